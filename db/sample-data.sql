@@ -731,3 +731,209 @@ INSERT INTO galritix_hl7objectidtype (objectidtypeid, description, oid) VALUES
     ('100', 'National Drug Code (NDC)', '2.16.840.1.999999.1.100'),
     ('104', 'Ingredient identifier (HIC_SEQN)', '2.16.840.1.999999.1.104'),
     ('110', 'Allergen group identifier (DAM_ALRGN_GRP)', '2.16.840.1.999999.1.110');
+
+-- == Jobs 16-21: monographs, disclaimers, counselling messages, label warnings ==
+-- Section and version codes of the monograph modules (types 156 and 505 come from the code-table section).
+INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
+    (75, 'Label Warning Version Code', 'Y', 'N'),
+    (157, 'Monograph Reference Category Code', 'Y', 'N'),
+    (159, 'Drug-Drug Monograph Section Code (Professional)', 'Y', 'N'),
+    (160, 'Drug-Food Monograph Section Code (Professional)', 'Y', 'N'),
+    (168, 'Drug-Drug Monograph Section Code (Consumer)', 'Y', 'N'),
+    (169, 'Drug-Food Monograph Section Code (Consumer)', 'Y', 'N');
+INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
+    (75, '1', 'Version 1'),
+    (75, '2', 'Version 2'),
+    (156, 'U', 'Uses'),
+    (156, 'S', 'Side Effects'),
+    (157, '1', 'Clinical Study'),
+    (157, '2', 'Case Report'),
+    (159, 'T', 'Title'),
+    (159, 'E', 'Clinical Effects'),
+    (159, 'M', 'Mechanism'),
+    (159, 'R', 'Recommendation'),
+    (160, 'T', 'Title'),
+    (160, 'E', 'Clinical Effects'),
+    (160, 'R', 'Recommendation'),
+    (168, 'T', 'Title'),
+    (168, 'E', 'What Might Happen'),
+    (168, 'R', 'What To Do'),
+    (168, 'Z', 'Disclaimer'),
+    (169, 'T', 'Title'),
+    (169, 'E', 'What Might Happen'),
+    (169, 'R', 'What To Do'),
+    (169, 'Z', 'Disclaimer'),
+    (505, '20', 'Dosing Text');
+
+-- AHFS monographs (XML under db/ahfs), their drugs and classes; 7003 is the general statement of 7002.
+INSERT INTO galritix_ahfs_mono (ahfs_mono_id, xml_file, title, searchtitle, phonetictitle, gen_stmt_ind, gen_stmt_id) VALUES
+    (7001, 'a007001.xml', 'Lisinopril', 'LISINOPRIL', 'LSNPRL', 0, NULL),
+    (7002, 'a007002.xml', 'Ibuprofen', 'IBUPROFEN', 'IBPRFN', 0, 7003),
+    (7003, 'a007003.xml', 'Nonsteroidal Anti-inflammatory Agents General Statement', 'NONSTEROIDAL ANTI-INFLAMMATORY AGENTS GENERAL STATEMENT', 'NNSTRTL ANTNFLMTR AJNTS JNRL STTMNT', 1, NULL);
+INSERT INTO galritix_ahfs_mono_drug (ahfs_mono_id, drugunivid) VALUES
+    (7001, 'GALRITIX.DISPGEN+7001'),
+    (7001, 'GALRITIX.DISPGEN+7002'),
+    (7002, 'GALRITIX.DISPGEN+7003'),
+    (7002, 'GALRITIX.DISPGEN+7004');
+INSERT INTO galritix_ahfs_mono_class (ahfs_mono_id, class_id) VALUES
+    (7001, '24320400'),
+    (7001, '24320000'),
+    (7002, '28080400'),
+    (7003, '28080400');
+INSERT INTO galritix_ahfs_disclaimer (line_seq, line_text) VALUES
+    (1, '<disclaimer><para>Sample monograph text, copyright [FDBYEAR]. '),
+    (2, 'For professional use only.</para></disclaimer>');
+
+-- Text monographs: drug-drug (DDIM), drug-food (DFIM), patient education (PEM, 0 = no monograph), dosing (DRC).
+INSERT INTO galritix_mono_text (module, mono_id, language_id, text_version, line_seq, section_code, format_code, line_text, ref_category) VALUES
+    ('DDIM', 7001, 1, 'P', 1, 'T', 0, 'ACE Inhibitors/NSAIDs', NULL),
+    ('DDIM', 7001, 1, 'P', 2, 'M', 1, 'NSAIDs may reduce the synthesis of vasodilating prostaglandins.', NULL),
+    ('DDIM', 7001, 1, 'P', 3, 'E', 1, 'The antihypertensive effect may be reduced.', '1'),
+    ('DDIM', 7001, 1, 'P', 4, 'E', 2, 'Renal function may decline.', '2'),
+    ('DDIM', 7001, 1, 'P', 5, 'R', 1, 'Monitor blood pressure.', NULL),
+    ('DDIM', 7001, 1, 'C', 1, 'T', 0, 'Blood Pressure Medicines and Pain Relievers', NULL),
+    ('DDIM', 7001, 1, 'C', 2, 'E', 1, 'Your blood pressure may not be controlled as well.', NULL),
+    ('DDIM', 7001, 1, 'C', 3, 'R', 1, 'Ask your doctor before taking pain relievers.', NULL),
+    ('DDIM', 7002, 1, 'P', 1, 'T', 0, 'Aspirin/Ibuprofen', NULL),
+    ('DDIM', 7002, 1, 'P', 2, 'E', 1, 'Ibuprofen may blunt the antiplatelet effect of aspirin.', '1'),
+    ('DFIM', 7001, 1, 'P', 1, 'T', 0, 'Acetaminophen/Alcohol', NULL),
+    ('DFIM', 7001, 1, 'P', 2, 'E', 1, 'Regular alcohol use may increase the risk of liver injury.', NULL),
+    ('DFIM', 7001, 1, 'P', 3, 'R', 1, 'Limit alcohol intake.', NULL),
+    ('DFIM', 7001, 1, 'C', 1, 'T', 0, 'Acetaminophen and Alcohol', NULL),
+    ('DFIM', 7001, 1, 'C', 2, 'R', 1, 'Do not drink alcohol while taking this medicine.', NULL),
+    ('DFIM', 7002, 1, 'P', 1, 'T', 0, 'Ibuprofen/Food', NULL),
+    ('DFIM', 7002, 1, 'P', 2, 'R', 1, 'Take with food to reduce stomach upset.', NULL),
+    ('PEM', 0, 1, 'C', 1, 'T', 0, 'No patient education monograph is available for this drug.', NULL),
+    ('PEM', 7001, 1, 'C', 1, 'T', 0, 'LISINOPRIL - ORAL', NULL),
+    ('PEM', 7001, 1, 'C', 2, 'U', 1, 'This medicine is used to treat high blood pressure.', NULL),
+    ('PEM', 7001, 1, 'C', 3, 'S', 1, 'A dry cough may occur.', NULL),
+    ('PEM', 7001, 2, 'C', 1, 'T', 0, 'LISINOPRIL - ORAL (SPANISH)', NULL),
+    ('PEM', 7001, 2, 'C', 2, 'U', 1, 'Sample Spanish text on uses.', NULL),
+    ('PEM', 7002, 1, 'C', 1, 'T', 0, 'IBUPROFEN - ORAL', NULL),
+    ('PEM', 7002, 1, 'C', 2, 'U', 1, 'This medicine relieves pain and fever.', NULL),
+    ('DRC', 7001, 1, 'C', 1, '19', 0, 'Lisinopril Renal Dosing', NULL),
+    ('DRC', 7001, 1, 'C', 2, '20', 1, 'Reduce the starting dose when creatinine clearance is low.', NULL),
+    ('DRC', 7001, 1, 'C', 3, '20', 0, ' Adjust by response.', NULL),
+    ('DRC', 7002, 1, 'C', 1, '19', 0, 'Ibuprofen Renal Dosing', NULL),
+    ('DRC', 7002, 1, 'C', 2, '20', 1, 'Avoid in severe renal impairment.', NULL);
+INSERT INTO galritix_mono_disclaimer (module, language_id, text_version, line_seq, section_code, format_code, line_text) VALUES
+    ('General', 1, 'P', 1, 'Z', 0, 'Sample general disclaimer for professionals.'),
+    ('General', 1, 'P', 2, 'Z', 1, 'Use clinical judgement.'),
+    ('General', 1, 'C', 1, 'Z', 0, 'Sample general disclaimer for consumers.'),
+    ('DDIM', 1, 'C', 1, 'Z', 0, 'Sample drug interaction disclaimer.'),
+    ('DFIM', 1, 'C', 1, 'Z', 0, 'Sample food interaction disclaimer.'),
+    ('PEM', 1, 'C', 1, 'Z', 0, 'Sample patient education disclaimer.'),
+    ('PEM', 2, 'C', 1, 'Z', 0, 'Sample Spanish disclaimer.');
+
+-- Patient counselling messages and label warnings, linked to dispensable generics
+-- (7001 lisinopril 10 mg, 7003 ibuprofen 200 mg); a dispensable drug uses its generic's links.
+INSERT INTO galritix_cmm (cmm_id, language_id, prof_msg1, prof_msg2, pat_msg1, pat_msg2) VALUES
+    (7001, 1, 'Counsel on dizziness at the start of therapy.', NULL, 'This medicine may make you dizzy at first.', 'Stand up slowly.'),
+    (7001, 2, 'Sample Spanish professional message.', NULL, 'Sample Spanish patient message.', NULL),
+    (7002, 1, 'Counsel on dry cough.', NULL, 'Tell your doctor if a dry cough develops.', NULL),
+    (7003, 1, 'Counsel to take with food.', NULL, 'Take this medicine with food or milk.', NULL);
+INSERT INTO galritix_cmm_drug_link (drugunivid, language_id, cmm_id, priority) VALUES
+    ('GALRITIX.DISPGEN+7001', 1, 7001, 1),
+    ('GALRITIX.DISPGEN+7001', 1, 7002, 2),
+    ('GALRITIX.DISPGEN+7001', 2, 7001, 1),
+    ('GALRITIX.DISPGEN+7003', 1, 7003, 1);
+INSERT INTO galritix_lblw (lblw_id, language_id, line_seq, warning_text) VALUES
+    ('7001', 1, 1, 'Take with food.'),
+    ('7001', 2, 1, 'Sample Spanish label warning.'),
+    ('7002', 1, 1, 'May cause drowsiness. '),
+    ('7002', 1, 2, 'Alcohol may intensify this effect.'),
+    ('7003', 1, 1, 'Do not take with potassium supplements.');
+INSERT INTO galritix_lblw_drug_link (drugunivid, lblw_id, priority) VALUES
+    ('GALRITIX.DISPGEN+7003', '7001', 1),
+    ('GALRITIX.DISPGEN+7003', '7002', 2),
+    ('GALRITIX.DISPGEN+7001', '7003', 1);
+INSERT INTO galritix_lblw_vendor (lblw_id, version_code, vendor_code) VALUES
+    ('7001', '1', 'A07'),
+    ('7001', '2', 'B12'),
+    ('7002', '1', 'C03');
+
+-- == APIShared: clinical code tables ==
+INSERT INTO galritix_master_unit (unit_id, description, unit_type_code, dose_unit_type_code, conversion_factor, component1_unit_id, component2_unit_id, component3_unit_id, patient_parameter_code, parameter_incorporated_unit_id) VALUES
+    (1, 'mg', 1, 1, 1, NULL, NULL, NULL, 0, NULL),
+    (2, 'g', 1, 1, 1000, NULL, NULL, NULL, 0, NULL),
+    (3, 'mcg', 1, 1, 0.001, NULL, NULL, NULL, 0, NULL),
+    (4, 'kg', 1, 0, 1000000, NULL, NULL, NULL, 0, NULL),
+    (5, 'lb', 1, 0, 453592.37, NULL, NULL, NULL, 0, NULL),
+    (6, 'mL', 2, 1, 1, NULL, NULL, NULL, 0, NULL),
+    (7, 'L', 2, 1, 1000, NULL, NULL, NULL, 0, NULL),
+    (8, 'each', 3, 2, 1, NULL, NULL, NULL, 0, NULL),
+    (9, 'IU', 6, 1, 1, NULL, NULL, NULL, 0, NULL),
+    (10, 'tablet', 3, 2, 1, NULL, NULL, NULL, 0, NULL),
+    (11, 'capsule', 3, 2, 1, NULL, NULL, NULL, 0, NULL),
+    (20, 'minute', 4, 0, 1, NULL, NULL, NULL, 0, NULL),
+    (21, 'hour', 4, 0, 60, NULL, NULL, NULL, 0, NULL),
+    (22, 'day', 4, 0, 1440, NULL, NULL, NULL, 0, NULL),
+    (23, 'week', 4, 0, 10080, NULL, NULL, NULL, 0, NULL),
+    (24, 'month', 4, 0, 43200, NULL, NULL, NULL, 0, NULL),
+    (25, 'year', 4, 0, 525600, NULL, NULL, NULL, 0, NULL),
+    (30, 'm2', 5, 0, 1, NULL, NULL, NULL, 0, NULL),
+    (31, '1.73 m2', 5, 0, 1.73, NULL, NULL, NULL, 0, NULL),
+    (40, 'mg/kg', 9, 1, NULL, 1, 4, NULL, 1, 1),
+    (41, 'mg/kg/day', 9, 1, NULL, 1, 4, 22, 1, 42),
+    (42, 'mg/day', 9, 1, NULL, 1, 22, NULL, 0, NULL),
+    (43, 'mg/m2', 9, 1, NULL, 1, 30, NULL, 2, 1),
+    (44, 'mg/m2/day', 9, 1, NULL, 1, 30, 22, 2, 42),
+    (45, 'mg/hour', 9, 1, NULL, 1, 21, NULL, 0, NULL),
+    (46, 'mg/minute', 9, 1, NULL, 1, 20, NULL, 0, NULL),
+    (47, 'mcg/kg/minute', 9, 1, NULL, 3, 4, 20, 1, 48),
+    (48, 'mcg/minute', 9, 1, NULL, 3, 20, NULL, 0, NULL),
+    (49, 'mcg/day', 9, 1, NULL, 3, 22, NULL, 0, NULL),
+    (50, 'g/day', 9, 1, NULL, 2, 22, NULL, 0, NULL),
+    (51, 'mL/hour', 9, 1, NULL, 6, 21, NULL, 0, NULL),
+    (52, 'mL/day', 9, 1, NULL, 6, 22, NULL, 0, NULL),
+    (53, 'tablet/day', 9, 2, NULL, 10, 22, NULL, 0, NULL),
+    (54, 'capsule/day', 9, 2, NULL, 11, 22, NULL, 0, NULL),
+    (55, 'each/day', 9, 2, NULL, 8, 22, NULL, 0, NULL),
+    (56, 'IU/day', 9, 1, NULL, 9, 22, NULL, 0, NULL),
+    (57, 'mg/mL', 9, 0, NULL, 1, 6, NULL, 0, NULL),
+    (161, 'administrations', 3, 0, 1, NULL, NULL, NULL, 0, NULL),
+    (195, 'mL/minute', 9, 1, NULL, 6, 20, NULL, 0, NULL),
+    (832, 'mL/minute/1.73 m2', 9, 0, NULL, 6, 20, 31, 2, 195);
+INSERT INTO galritix_master_route (route_id, description, continuous_ind) VALUES
+    (1, 'oral', 'N'),
+    (2, 'intravenous', 'N'),
+    (3, 'intravenous infusion', 'Y'),
+    (4, 'intramuscular', 'N'),
+    (5, 'subcutaneous', 'N'),
+    (6, 'topical', 'N');
+INSERT INTO galritix_master_dosage_form (dosage_form_id, description) VALUES
+    (1, 'tablet'),
+    (2, 'capsule'),
+    (3, 'solution'),
+    (4, 'suspension'),
+    (5, 'injection'),
+    (6, 'cream');
+INSERT INTO galritix_master_dose_type (dose_type_id, description) VALUES
+    (1, 'maintenance'),
+    (2, 'loading'),
+    (3, 'single');
+INSERT INTO galritix_master_frequency (frequency_id, description, sig_code, doses_per_day, frequency_amount, frequency_amount_upper, interval_amount, interval_amount_upper, interval_unit_id, alternate_frequency_id) VALUES
+    (1, 'once', 'ONCE', 1, 1, 1, NULL, NULL, NULL, NULL),
+    (2, 'once daily', 'QD', 1, 1, 1, 1, 1, 22, NULL),
+    (3, 'twice daily', 'BID', 2, 2, 2, 1, 1, 22, 8),
+    (4, 'three times daily', 'TID', 3, 3, 3, 1, 1, 22, 7),
+    (5, 'four times daily', 'QID', 4, 4, 4, 1, 1, 22, 6),
+    (6, 'every 6 hours', 'Q6H', 4, 1, 1, 6, 6, 21, 5),
+    (7, 'every 8 hours', 'Q8H', 3, 1, 1, 8, 8, 21, 4),
+    (8, 'every 12 hours', 'Q12H', 2, 1, 1, 12, 12, 21, 3),
+    (9, 'every 4 to 6 hours', 'Q4-6H', 6, 1, 1, 4, 6, 21, NULL),
+    (10, 'once weekly', 'QW', 0.142857142857, 1, 1, 1, 1, 23, NULL),
+    (97, 'as directed', 'UD', 0, 0, 0, NULL, NULL, NULL, NULL),
+    (191, 'as needed', 'PRN', 0, 0, 0, NULL, NULL, NULL, NULL);
+INSERT INTO galritix_master_gender (gender_id, description) VALUES
+    (1, 'female'),
+    (2, 'male'),
+    (3, 'not gender specific');
+INSERT INTO galritix_master_strength_type (strength_type_id, description) VALUES
+    (0, 'not specified'),
+    (1, 'base'),
+    (2, 'elemental');
+INSERT INTO galritix_master_strength_status (strength_status_id, description) VALUES
+    (0, 'not specified'),
+    (1, 'active'),
+    (2, 'inactive');

@@ -692,3 +692,75 @@ CREATE TABLE galritix_lblw_vendor (
     vendor_code TEXT NOT NULL,
     PRIMARY KEY (lblw_id, version_code)
 );
+-- == APIShared: custom attributes ==
+CREATE TABLE custom_attribute (attribute_name TEXT NOT NULL, item_id TEXT NOT NULL, attribute_value TEXT);
+
+-- == APIShared: clinical code tables ==
+-- Read whole by the APIShared code-table classes. Ids 0/NULL in *_id columns mean "none".
+-- unit_type_code: 1 mass, 2 volume, 3 quantity, 4 time, 5 area, 6 activity, 9 compound.
+-- dose_unit_type_code: 0 not available for dosing, 1 metric dosing unit, 2 dose form unit.
+-- conversion_factor: simple units only, to the base unit of the kind (mg, mL, each, minute, m2, IU).
+-- A compound unit is component1 per component2 (per component3); patient_parameter_code 1 = weight,
+-- 2 = body surface area; parameter_incorporated_unit_id = the unit once the parameter is applied.
+CREATE TABLE galritix_master_unit (
+    unit_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    unit_type_code INTEGER NOT NULL,
+    dose_unit_type_code INTEGER NOT NULL DEFAULT 0,
+    conversion_factor NUMERIC,
+    component1_unit_id INTEGER,
+    component2_unit_id INTEGER,
+    component3_unit_id INTEGER,
+    patient_parameter_code INTEGER NOT NULL DEFAULT 0,
+    parameter_incorporated_unit_id INTEGER
+);
+CREATE TABLE galritix_master_route (
+    route_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    continuous_ind TEXT NOT NULL DEFAULT 'N'
+);
+CREATE TABLE galritix_master_dosage_form (
+    dosage_form_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL
+);
+CREATE TABLE galritix_master_dose_type (
+    dose_type_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL
+);
+-- doses_per_day in the unit day; interval_* in interval_unit_id; alternate = same frequency written otherwise.
+CREATE TABLE galritix_master_frequency (
+    frequency_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    sig_code TEXT NOT NULL,
+    doses_per_day NUMERIC NOT NULL DEFAULT 0,
+    frequency_amount INTEGER NOT NULL DEFAULT 0,
+    frequency_amount_upper INTEGER NOT NULL DEFAULT 0,
+    interval_amount NUMERIC,
+    interval_amount_upper NUMERIC,
+    interval_unit_id INTEGER,
+    alternate_frequency_id INTEGER
+);
+CREATE TABLE galritix_master_gender (
+    gender_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL
+);
+CREATE TABLE galritix_master_strength_type (
+    strength_type_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL
+);
+CREATE TABLE galritix_master_strength_status (
+    strength_status_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL
+);
+
+-- == Jobs 1-3: drug concept search ==
+-- Search terms of a dispensable drug (searchtermtypecd: code type 1057); textsearch holds the
+-- SearchableText form of textdisplay, alttextsearch its Metaphone key; medicalsupplyind 0/1.
+CREATE TABLE galritix_dispensable_searchterm (
+    medid INTEGER NOT NULL REFERENCES galritix_dispensabledrug (medid),
+    searchtermtypecd INTEGER NOT NULL,
+    textdisplay TEXT NOT NULL,
+    textsearch TEXT NOT NULL,
+    alttextsearch TEXT NOT NULL,
+    medicalsupplyind INTEGER NOT NULL DEFAULT 0
+);

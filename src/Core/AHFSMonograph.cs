@@ -656,11 +656,11 @@ namespace BrimeDex.DIF4.Core
                 //Create an If to check config paths
                 ahfsXmlRootPath = Config.GetSetting("AHFSXMLRootDirectory");
                 string transformPath = ahfsXmlRootPath;
-                // A trailing backslash is added so the stylesheet can append image file names
+                // A trailing directory separator is added so the stylesheet can append image file names
                 // directly. For example, "C:\ahfs" becomes "C:\ahfs\".
-                if (!transformPath.EndsWith("\\"))
+                if (!transformPath.EndsWith(Path.DirectorySeparatorChar))
                 {
-                    transformPath = transformPath + @"\";
+                    transformPath = transformPath + Path.DirectorySeparatorChar;
                 }
                 xsltargs.AddParam("graphicPath", "", transformPath);
 

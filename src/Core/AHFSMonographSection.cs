@@ -188,14 +188,14 @@ namespace BrimeDex.DIF4.Core
                 {
                     XsltArgumentList xslList = new XsltArgumentList();
                     // The stylesheet receives graphicPath as a directory prefix. The trailing
-                    // backslash is forced so that prefix plus file name forms a valid path. For
+                    // directory separator is forced so that prefix plus file name forms a valid path. For
                     // example, "D:\ahfs" becomes "D:\ahfs\".
                     string imageFolderPath = Config.GetSetting("AHFSXMLRootDirectory");
 
 
-                    if (!imageFolderPath.EndsWith("\\"))
+                    if (!imageFolderPath.EndsWith(Path.DirectorySeparatorChar))
                     {
-                        imageFolderPath = string.Format("{0}\\", imageFolderPath);
+                        imageFolderPath = string.Format("{0}{1}", imageFolderPath, Path.DirectorySeparatorChar);
                     }
 
                     xslList.AddParam(name: "graphicPath", namespaceUri: "", parameter: imageFolderPath);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Text;
-using DataConnectionDIF4;
 using BrimeDex.APIShared;
 
 namespace BrimeDex.DIF4.Core
@@ -308,9 +307,9 @@ namespace BrimeDex.DIF4.Core
             {
                 if (HasChildren && !classificationChildrenLoaded)
                 {
-                    DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString());
+                    DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString());
 
-                    using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetClassChildren", par1))
+                    using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetClassChildren", par1))
                     {
                         foreach (DataRow row in results.Rows)
                         {
@@ -344,8 +343,8 @@ namespace BrimeDex.DIF4.Core
             // kept. The final link query still restricts results to this class.
             if (filterRoutedDoseFormDrugID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedDoseFormDrugID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_DispensableDrugByRoutedDoseFormID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedDoseFormDrugID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_DispensableDrugByRoutedDoseFormID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -361,11 +360,11 @@ namespace BrimeDex.DIF4.Core
             else
             {
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 // A LIKE prefix on the univID. It limits the linked concepts to dispensable drugs,
                 // because the same query serves every product level.
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.DISPDRUG%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.DISPDRUG%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -410,8 +409,8 @@ namespace BrimeDex.DIF4.Core
             var temp = new List<DispensableGeneric>();
             if (filterRoutedDoseFormGenericID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedDoseFormGenericID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_DispensableGenericByRoutedDoseFormGenericID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedDoseFormGenericID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_DispensableGenericByRoutedDoseFormGenericID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -427,11 +426,11 @@ namespace BrimeDex.DIF4.Core
             else
             {
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 // The same concept query as the other levels, narrowed by the dispensable-generic
                 // univID prefix.
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.DISPGEN%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.DISPGEN%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -472,8 +471,8 @@ namespace BrimeDex.DIF4.Core
             var temp = new List<DrugName>();
             if (filterGenericDrugID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterGenericDrugID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_DrugNameByGenericID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterGenericDrugID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_DrugNameByGenericID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -488,10 +487,10 @@ namespace BrimeDex.DIF4.Core
             else
             {
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 // The drug-name univID prefix selects drug-name concepts linked to this class.
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.DRUGNAME%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.DRUGNAME%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -531,9 +530,9 @@ namespace BrimeDex.DIF4.Core
             List<ClassificationDrugLink> cdls = new List<ClassificationDrugLink>();
             var temp = new List<GenericDrug>();
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.GENDRUG%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.GENDRUG%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -581,8 +580,8 @@ namespace BrimeDex.DIF4.Core
                 var monographs = new List<AHFSMonograph>();
                 // Passes the bare classification id, not the full univID used by the other
                 // queries.
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, classificationID);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetAHFSMonographs", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, classificationID);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetAHFSMonographs", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -640,8 +639,8 @@ namespace BrimeDex.DIF4.Core
             // packages. Without one, they are derived from this class's dispensable-generic links.
             if (filterDispensableDrugID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterDispensableDrugID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_PackagedDrugByDispensableDrugID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterDispensableDrugID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_PackagedDrugByDispensableDrugID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -680,7 +679,7 @@ namespace BrimeDex.DIF4.Core
                     // the SQL. The leading id is an int and is written as is.
                     sqlString += filterDispensableDrugID.IDAsInt + " and a.drugunivid = '" + escapeSqlLiteral(filterDispensableDrugID.ToString()) + "' and a.classunivid = '" + escapeSqlLiteral(Convert.ToString(ID)) + "' and pdid in " + buildSqlList(packIDs, true);
 
-                    using (DataTable results = DataConnection.GetInstance().ExecuteSQL("CLASS_FOR_PD_BY_DD_DYNAMIC", sqlString))
+                    using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("CLASS_FOR_PD_BY_DD_DYNAMIC", sqlString))
                     {
                         foreach (DataRow row in results.Rows)
                         {
@@ -784,8 +783,8 @@ namespace BrimeDex.DIF4.Core
             var temp = new List<RoutedDoseFormDrug>();
             if (filterRoutedDrugID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedDrugID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_RoutedDoseFormByRoutedDrugID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedDrugID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_RoutedDoseFormByRoutedDrugID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -800,10 +799,10 @@ namespace BrimeDex.DIF4.Core
             else
             {
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 // The routed dose form drug univID prefix selects that level's concepts.
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTDFDRUG%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTDFDRUG%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -846,8 +845,8 @@ namespace BrimeDex.DIF4.Core
             var temp = new List<RoutedDoseFormGeneric>();
             if (filterRoutedGenericID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedGenericID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_RoutedDoseFormGenericByRoutedGenericID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterRoutedGenericID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_RoutedDoseFormGenericByRoutedGenericID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -862,10 +861,10 @@ namespace BrimeDex.DIF4.Core
             else
             {
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 // The routed dose form generic univID prefix.
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTDFGEN%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTDFGEN%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -905,8 +904,8 @@ namespace BrimeDex.DIF4.Core
             var temp = new List<RoutedDrug>();
             if (filterDrugNameID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterDrugNameID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_RoutedDrugsByDrugNameID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterDrugNameID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_RoutedDrugsByDrugNameID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -921,10 +920,10 @@ namespace BrimeDex.DIF4.Core
             else
             {
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 // The routed drug univID prefix.
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTDRUG%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTDRUG%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -963,8 +962,8 @@ namespace BrimeDex.DIF4.Core
             var temp = new List<RoutedGeneric>();
             if (filterGenericDrugID != null)
             {
-                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterGenericDrugID.IDAsInt);
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_RoutedGenericByGenericDrugID", par1))
+                DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, filterGenericDrugID.IDAsInt);
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_RoutedGenericByGenericDrugID", par1))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -979,10 +978,10 @@ namespace BrimeDex.DIF4.Core
             else
             {
                 List<DataConnectionSQLParameter> pars = new List<DataConnectionSQLParameter>();
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 // The routed generic univID prefix.
-                pars.Add(new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTGEN%"));
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
+                pars.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, "GALRITIX.RTGEN%"));
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetGALRITIXConcepts", pars))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -1026,8 +1025,8 @@ namespace BrimeDex.DIF4.Core
                 {
                     if (!areIngredientsLoaded)
                     {
-                        DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString());
-                        using (DataTable dt = DataConnection.GetInstance().ExecuteSQL("Classification_GetIngredients", par1))
+                        DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString());
+                        using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_GetIngredients", par1))
                         {
                             foreach (DataRow row in dt.Rows)
                             {
@@ -1077,7 +1076,7 @@ namespace BrimeDex.DIF4.Core
                 string query_str = _baseSQL;
                 // Restricts the links to this classification and to the given drug ids.
                 query_str = query_str + "where classunivid = '" + escapeSqlLiteral(ID.ToString()) + "' and drugunivid IN (" + idList + ")";
-                using (DataTable results = DataConnection.GetInstance().ExecuteSQL("GetClassificationDrugLinks", query_str))
+                using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("GetClassificationDrugLinks", query_str))
                 {
                     foreach (DataRow row in results.Rows)
                     {
@@ -1118,14 +1117,14 @@ namespace BrimeDex.DIF4.Core
 			public override UnivIDDomain UnivIDDomain { get { return UnivIDDomain.GALRITIX; } }
 			public override IUnivIDObject GetInstance(UnivID univID)
 			{
-				DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", DbType.String, univID.ToString());
+				DataConnectionSQLParameter par1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, univID.ToString());
 
 				// The cache is checked first, so each classification is loaded from the database
 				// only once per cache.
 				Classification classification = (Classification)getCache().GetItem(univID);
 				if (classification == null)
 				{
-					using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_Load", par1))
+					using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_Load", par1))
 					{
 						// When there is no row, nothing is cached and null is returned. A later
 						// lookup for the same id queries again.
@@ -1179,7 +1178,7 @@ namespace BrimeDex.DIF4.Core
 				// The stored exhaustive SQL holds a {0} placeholder. It is filled with a condition
 				// on the descsearch column built from the text.
 				query_str = String.Format(query_str, text.ExhaustiveSql('%', "descsearch"));
-				using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_Search_Exhaustive", query_str))
+				using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_Search_Exhaustive", query_str))
 				{
 					foreach (DataRow row in results.Rows)
 					{
@@ -1204,7 +1203,7 @@ namespace BrimeDex.DIF4.Core
 
 				// The operator ("=" or "like") is passed with the parameter, so one stored search
 				// serves both exact and pattern matches.
-				using (DataTable results = DataConnection.GetInstance().ExecuteSQL("Classification_Search", parm1, searchOperator))
+				using (DataTable results = DataConnectionDIF4.GetInstance().ExecuteSQL("Classification_Search", parm1, searchOperator))
 				{
 					foreach (DataRow row in results.Rows)
 					{
@@ -1276,7 +1275,7 @@ namespace BrimeDex.DIF4.Core
 					// The phonetic SQL holds a {0} placeholder for the condition built above.
 					string query_str = Utilities.GetSQLText("ClassificationPhonetic_Search");
 
-					using (DataTable dt = DataConnection.GetInstance().ExecuteSQL(
+					using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL(
 						"ClassificationPhonetic_Search",
 						String.Format(query_str, searchLogic)))
 					{

@@ -192,7 +192,7 @@ namespace BrimeDex.DIF4.Core
                     }
                     catch (Exception e)
                     {
-                        Trace.WriteLine(Utilities.FormatMessage(CultureInfo.CurrentCulture, "Database_DBConnectionProvider_NotLocated\n\nSTACK\n" + e.StackTrace, dbConnectionProvider));
+                        Trace.WriteLine(Utilities.FormatMessage(CultureInfo.CurrentCulture, "Database_DBConnectionProvider_NotLocated", dbConnectionProvider) + "\n\nSTACK\n" + e.StackTrace);
                         Trace.Flush();
                         throw;
                     }

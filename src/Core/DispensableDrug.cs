@@ -714,7 +714,7 @@ namespace BrimeDex.DIF4.Core {
           // the list unloaded, not on later calls.
           List<IUnivIDObject> uniObjs = new List<IUnivIDObject>();
           uniObjs.AddRange(packagedDrugs);
-          PreFetchExtendedPropertyLoader.PreFetchExtendedProperties(uniObjs, "PackagedDrug_PreFetchExtendedProperties", 5);
+          PreFetchExtendedPropertyLoader.PreFetchExtendedProperties(uniObjs, "PackagedDrug_PreFetchExtendedProperties", 5, false);
         }
       }
       return packagedDrugs.ToArray();
@@ -812,7 +812,7 @@ namespace BrimeDex.DIF4.Core {
         List<IUnivIDObject> uniObjs = new List<IUnivIDObject>();
         uniObjs.AddRange(equivalentItems);
         // The prefetch runs on every call, not only after the first load.
-        PreFetchExtendedPropertyLoader.PreFetchExtendedProperties(uniObjs, "DispensableDrug_PreFetchExtendedProperties", 5);
+        PreFetchExtendedPropertyLoader.PreFetchExtendedProperties(uniObjs, "DispensableDrug_PreFetchExtendedProperties", 5, true);
         return equivalentItems.ToArray();
       }
     }
@@ -841,7 +841,7 @@ namespace BrimeDex.DIF4.Core {
         }
         List<IUnivIDObject> uniObjs = new List<IUnivIDObject>();
         uniObjs.AddRange(equivalentPackagedDrugs);
-        PreFetchExtendedPropertyLoader.PreFetchExtendedProperties(uniObjs, "PackagedDrug_PreFetchExtendedProperties", 5);
+        PreFetchExtendedPropertyLoader.PreFetchExtendedProperties(uniObjs, "PackagedDrug_PreFetchExtendedProperties", 5, false);
         // The returned array is a copy, so callers cannot change the cached list.
         return equivalentPackagedDrugs.ToArray();
       }
@@ -1272,7 +1272,7 @@ namespace BrimeDex.DIF4.Core {
       DoseRecords records = GetDosing(module);
       // A single record that carries a no-dosing or not-supported exclusion message means no
       // dosing.
-      if (records.Count == 1 && records.IndexOf(0).Messages.FilterInclude(DosingMessageType.ExclusionMessage_NoDosingForDrug, DosingMessageType.ExclusionMessage_DosingNotSupported).Count > 0) {
+      if (records.Count == 1 && records.IndexOf(0).Messages.FilterInclude(new[] { DosingMessageType.ExclusionMessage_NoDosingForDrug, DosingMessageType.ExclusionMessage_DosingNotSupported }).Count > 0) {
         return false;
       } else if (records.Count == 0) {
         return false;

@@ -13,7 +13,7 @@ using BrimeDex.DIF4.Screening.Dosing;
 namespace BrimeDex.DIF4.Core
 {
     [Serializable]
-    public sealed class DispensableGeneric : GALRITIXDrugConceptBase, IComparable, IComparable<DispensableGeneric>, IHasPackagedDrug, IHasIngredients, INameTypeCode, BrimeDex.DIF4.Screening.IScreenableAllergen, IScreenableDrug
+    public sealed class DispensableGeneric : GALRITIXDrugConceptBase, IComparable, IComparable<DispensableGeneric>, IHasPackagedDrug, IHasIngredients, INameTypeCode, BrimeDex.DIF4.Screening.IScreenableAllergen, IScreenableDrug, IDispensable
     {
         private const int FLD_GCNSEQNO = 0;
         private const int FLD_DESCRIPTION = 1;
@@ -969,7 +969,7 @@ namespace BrimeDex.DIF4.Core
         public bool HasDosing(DoseModule module)
         {
             DoseRecords items = GetDosing(module);
-            if (items.Count == 1 && items.IndexOf(0).Messages.FilterInclude(DosingMessageType.ExclusionMessage_NoDosingForDrug, DosingMessageType.ExclusionMessage_DosingNotSupported).Count > 0)
+            if (items.Count == 1 && items.IndexOf(0).Messages.FilterInclude(new[] { DosingMessageType.ExclusionMessage_NoDosingForDrug, DosingMessageType.ExclusionMessage_DosingNotSupported }).Count > 0)
                 return false;
             else if (items.Count == 0)
                 return false;

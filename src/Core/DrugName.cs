@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using System.Text;
 using BrimeDex.APIShared;
-using BrimeDex.APIShared.Exceptions;
 using BrimeDex.APIShared.Content;
 using BrimeDex.DIF4.Screening;
 using BrimeDex.DIF4.Core.Interoperability;

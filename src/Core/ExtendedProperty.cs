@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using BrimeDex.APIShared;
-using DataConnectionDIF4;
 
 namespace BrimeDex.DIF4.Core
 {
@@ -266,11 +265,11 @@ namespace BrimeDex.DIF4.Core
                 }
 
                 // Call for reading ExtendedProperty.            
-                DataConnectionSQLParameter parameter = new DataConnectionSQLParameter(DataConnection.PSParameterSymbol + "par1", System.Data.DbType.String, item.ID.ToString());
+                DataConnectionSQLParameter parameter = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", System.Data.DbType.String, item.ID.ToString());
 
                 // Columns are read by position: 0 property ID, 1 sequence, 2 text, 4 padding
                 // marker. The query result must keep this order.
-                using (DataTable dt = DataConnection.GetInstance().ExecuteSQL("ExtendedProperty_Load", parameter, null))
+                using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("ExtendedProperty_Load", parameter, null))
                 {
                     foreach (DataRow row in dt.Rows)
                     {

@@ -65,7 +65,7 @@ namespace BrimeDex.DIF4.Core
         {
             get
             {
-                if (PropertyName.CodeDefinitionType != CodeDefinitionEnum.Unknown)
+                if (PropertyName.CodeDefinitionType != CodeDefinitionType.None)
                 {
                     return GALRITIXCode.GetInstance(PropertyName.CodeDefinitionType, PropertyValue.ToString());
                 }

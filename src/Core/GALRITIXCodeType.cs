@@ -22,6 +22,11 @@ namespace BrimeDex.DIF4.Core
 																			new Factory(),
 																			true);
 		/// <summary>
+		/// Code type ids of the reference federal legend and tall-man data source codes
+		/// </summary>
+		internal const int ReferenceFederalLegend = 23;
+		internal const int TallManDataSource = 120;
+		/// <summary>
 		/// CodeType database field index
 		/// </summary>
 		private const int FLD_CODE_TYPE = 0;

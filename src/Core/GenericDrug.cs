@@ -5,10 +5,7 @@ using System.Linq;
 
 using BrimeDex.APIShared;
 using BrimeDex.APIShared.Content;
-using BrimeDex.DIF4.Core.CommonClinical;
-using BrimeDex.DIF4.Core.Competitors.Interoperability;
 using BrimeDex.DIF4.Core.Interoperability;
-using BrimeDex.DIF4.Lexicon;
 using BrimeDex.DIF4.Screening;
 
 namespace BrimeDex.DIF4.Core

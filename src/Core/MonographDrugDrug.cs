@@ -147,7 +147,7 @@ namespace BrimeDex.DIF4.Core
         {
             MonographDrugDrug result = null;
 
-            if (textVersion == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (textVersion == (GALRITIXCode)null)
             {
                 textVersion = TextVersionCode.ProfessionalText;
             }
@@ -175,7 +175,7 @@ namespace BrimeDex.DIF4.Core
         {
             MonographDrugDrug result = null;
 
-            if (textVersion == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (textVersion == (GALRITIXCode)null)
             {
                 textVersion = TextVersionCode.ProfessionalText;
             }

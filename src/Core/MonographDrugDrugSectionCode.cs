@@ -23,7 +23,7 @@ namespace BrimeDex.DIF4.Core
         {
             // A missing text version falls back to professional, so TextVersion is never null
             // after construction.
-            if (tv == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (tv == (GALRITIXCode)null)
             {
                 tv = TextVersionCode.ProfessionalText;
             }
@@ -36,7 +36,7 @@ namespace BrimeDex.DIF4.Core
             GALRITIXCode galritixCode = null;
 
             // A null version is treated as professional, the same default the constructor applies.
-            if (versionCode == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (versionCode == (GALRITIXCode)null)
             {
                 versionCode = TextVersionCode.ProfessionalText;
             }
@@ -54,7 +54,7 @@ namespace BrimeDex.DIF4.Core
 
             // Returns null rather than throwing when the code value is not found in the chosen
             // code type.
-            if (galritixCode != (BrimeDex.APIShared.GALRITIXCode)null)
+            if (galritixCode != (GALRITIXCode)null)
             {
                 return new MonographDrugDrugSectionCode(galritixCode, versionCode);
             }
@@ -70,7 +70,7 @@ namespace BrimeDex.DIF4.Core
         {
             GALRITIXCode galritixCode = null;
 
-            if (versionCode == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (versionCode == (GALRITIXCode)null)
             {
                 versionCode = TextVersionCode.ProfessionalText;
             }
@@ -95,7 +95,7 @@ namespace BrimeDex.DIF4.Core
         {
             GALRITIXCode galritixCode = GALRITIXCode.GetInstance(GALRITIX_CODETYPE_ID_PRO, codeValue);
 
-            if (galritixCode != (BrimeDex.APIShared.GALRITIXCode)null)
+            if (galritixCode != (GALRITIXCode)null)
             {
                 return new MonographDrugDrugSectionCode(galritixCode, TextVersionCode.ProfessionalText);
             }
@@ -116,7 +116,7 @@ namespace BrimeDex.DIF4.Core
         {
             List<MonographDrugDrugSectionCode> results = new List<MonographDrugDrugSectionCode>();
 
-            if (version == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (version == (GALRITIXCode)null)
             {
                 version = TextVersionCode.ProfessionalText;
             }
@@ -136,7 +136,7 @@ namespace BrimeDex.DIF4.Core
             {
                 MonographDrugDrugSectionCode instance = new MonographDrugDrugSectionCode(galritixCode, version);
 
-                if (instance != (BrimeDex.APIShared.GALRITIXCode)null)
+                if (instance != (GALRITIXCode)null)
                 {
                     results.Add(instance);
                 }
@@ -159,7 +159,7 @@ namespace BrimeDex.DIF4.Core
             {
                 instance = new MonographDrugDrugSectionCode(galritixCode, TextVersionCode.ConsumerText);
 
-                if (instance != (BrimeDex.APIShared.GALRITIXCode)null)
+                if (instance != (GALRITIXCode)null)
                 {
                     results.Add(instance);
                 }
@@ -169,7 +169,7 @@ namespace BrimeDex.DIF4.Core
             {
                 instance = new MonographDrugDrugSectionCode(galritixCode, TextVersionCode.ProfessionalText);
 
-                if (instance != (BrimeDex.APIShared.GALRITIXCode)null)
+                if (instance != (GALRITIXCode)null)
                 {
                     results.Add(instance);
                 }

@@ -146,7 +146,7 @@ namespace BrimeDex.DIF4.Core
             MonographDrugFood result = null;
 
             // A null text version defaults to professional before the constructor runs load.
-            if (textVersion == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (textVersion == (GALRITIXCode)null)
             {
                 textVersion = TextVersionCode.ProfessionalText;
             }
@@ -174,7 +174,7 @@ namespace BrimeDex.DIF4.Core
         {
             MonographDrugFood result = null;
 
-            if (textVersion == (BrimeDex.APIShared.GALRITIXCode)null)
+            if (textVersion == (GALRITIXCode)null)
             {
                 textVersion = TextVersionCode.ProfessionalText;
             }

@@ -97,7 +97,7 @@ namespace BrimeDex.DIF4.Core
         /// <summary>
         /// Returns the reference category.
         /// </summary>
-        public BrimeDex.APIShared.GALRITIXCode ReferenceCategoryCode
+        public GALRITIXCode ReferenceCategoryCode
         {
             get
             {

@@ -304,7 +304,7 @@ namespace BrimeDex.DIF4.Core
 
             if (pemXmlRootPath == null)
             {
-                pemXmlRootPath = BrimeDex.APIShared.Config.GetSetting("PEMXMLRootDirectory");
+                pemXmlRootPath = Config.GetSetting("PEMXMLRootDirectory");
             }
 
             // A null, empty or nonexistent root, after the config fallback, raises
@@ -314,16 +314,16 @@ namespace BrimeDex.DIF4.Core
                 throw new FileNotFoundException(String.Format("Invalid PEM XML Root File Path '{0}'.", pemXmlRootPath));
             }
 
-            // Ensures a trailing backslash so the path parts below join correctly.
-            if (!pemXmlRootPath.EndsWith(@"\"))
+            // Ensures a trailing directory separator so the path parts below join correctly.
+            if (!pemXmlRootPath.EndsWith(Path.DirectorySeparatorChar))
             {
-                pemXmlRootPath += @"\";
+                pemXmlRootPath += Path.DirectorySeparatorChar;
             }
 
             // The XML file name is the ID padded to four digits; ID 42 gives 0042.xml, and IDs
             // over 9999 keep all their digits.
-            string xmlFilePath = pemXmlRootPath + langTextVersionDir + @"\" +  ID.IDAsInt.ToString().PadLeft(4, '0') + ".xml";
-            string xsltFilePath = pemXmlRootPath + langTextVersionDir + @"\XSL_FILES\" + xsltFileName;
+            string xmlFilePath = pemXmlRootPath + langTextVersionDir + Path.DirectorySeparatorChar +  ID.IDAsInt.ToString().PadLeft(4, '0') + ".xml";
+            string xsltFilePath = Path.Combine(pemXmlRootPath + langTextVersionDir, "XSL_FILES", xsltFileName);
 
             // Only the stylesheet is checked here; a missing XML file fails when XmlReader.Create
             // opens it.

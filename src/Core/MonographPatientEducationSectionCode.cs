@@ -30,7 +30,7 @@ namespace BrimeDex.DIF4.Core
             // Returns null when the code value is not found in code type 156.
             GALRITIXCode galritixCode = GALRITIXCode.GetInstance(GALRITIX_CODETYPE_ID, codeValue);
 
-            if (galritixCode != (BrimeDex.APIShared.GALRITIXCode)null)
+            if (galritixCode != (GALRITIXCode)null)
             {
                 return new MonographPatientEducationSectionCode(galritixCode);
             }

@@ -2,7 +2,6 @@ using BrimeDex.APIShared;
 using BrimeDex.DIF4.Core.Dosing;
 using BrimeDex.DIF4.Core.Interoperability;
 using BrimeDex.DIF4.Screening;
-using BrimeDex.DIF4.Screening.IPD.Code;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -357,7 +356,7 @@ namespace BrimeDex.DIF4.Core
          // The XSLT runs on the tag-stripped plain-text copy, but section lookups below use the
          // original MonographXML. The sectionID values the stylesheet emits must therefore exist
          // as sect-id attributes in the original.
-         XmlDocument xdAHFSMonograph = item.transformRemoveTagsPlainText(item.MonographXML);
+         XmlDocument xdAHFSMonograph = item.transformRemoveTagsPlainText(item.MonographXML, true);
 
          if (searchType == AHFSMonographSearchType.Contains)
          {

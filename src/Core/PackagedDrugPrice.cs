@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using BrimeDex.APIShared;
 
 namespace BrimeDex.DIF4.Core
 {

@@ -5,7 +5,6 @@ using BrimeDex.APIShared;
 using BrimeDex.APIShared.Content;
 using BrimeDex.DIF4.Core.Interoperability;
 using BrimeDex.DIF4.Screening;
-using BrimeDex.DIF4.Utility;
 using System.Linq;
 using Linq = System.Linq.Enumerable;
 

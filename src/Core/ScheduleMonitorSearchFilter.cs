@@ -20,7 +20,7 @@ namespace BrimeDex.DIF4.Core
         /// </summary>
         internal static int DrugLimit = Config.HasSetting("SFCS_DrugConceptIdsPerQuery") ? Convert.ToInt32(Config.GetSetting("SFCS_DrugConceptIdsPerQuery")) : 500;
                 
-        internal ScheduleOrMonitorDateSearchType dateSearchType = ScheduleOrMonitorDateSearchType.Activation;
+        internal ScheduleOrMonitorDateSearchType dateSearchType = ScheduleOrMonitorDateSearchType.ActiveWithin;
         internal List<DrugScheduleCode> schedules = new List<DrugScheduleCode>();
         internal List<StateFederalDIFCode> stateFederalDIFCodeInclude = new List<StateFederalDIFCode>();
         internal List<ControlledSubstanceConceptType> types = new List<ControlledSubstanceConceptType>();
@@ -304,10 +304,10 @@ namespace BrimeDex.DIF4.Core
                 }
             }
 
-            // Activation matches rows whose active period overlaps the range; a null enddate means
-            // still active. Update matches rows whose startdate falls within the range. Dates are
+            // ActiveWithin matches rows whose active period overlaps the range; a null enddate means
+            // still active. StartsWithin matches rows whose startdate falls within the range. Dates are
             // compared as yyyyMMdd text, for example 2020-03-05 becomes '20200305'.
-            if (dateSearchType == ScheduleOrMonitorDateSearchType.Activation)
+            if (dateSearchType == ScheduleOrMonitorDateSearchType.ActiveWithin)
             {
                 if (StartDate != DateTime.MinValue && EndDate != DateTime.MinValue)
                 {
@@ -324,7 +324,7 @@ namespace BrimeDex.DIF4.Core
                     sb.AppendFormat("and (a.startdate <= '{0}')", EndDate.ToString("yyyyMMdd"));
                 }
             }
-            else // (dateSearchType == ScheduleOrMonitorDateSearchType.Update)
+            else // (dateSearchType == ScheduleOrMonitorDateSearchType.StartsWithin)
             {
                 if (StartDate != DateTime.MinValue && EndDate != DateTime.MinValue)
                 {

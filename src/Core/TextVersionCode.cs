@@ -35,7 +35,7 @@ namespace BrimeDex.DIF4.Core
             // Returns null for an unknown code value instead of throwing.
             GALRITIXCode galritixCode = GALRITIXCode.GetInstance(GALRITIX_CODETYPE_ID, codeValue);
 
-            if (galritixCode != (BrimeDex.APIShared.GALRITIXCode)null)
+            if (galritixCode != (GALRITIXCode)null)
             {
                 return new TextVersionCode(galritixCode);
             }

@@ -13,13 +13,6 @@ using BrimeDex.APIShared;
 using BrimeDex.APIShared.Content;
 using BrimeDex.DIF4.Core;
 using BrimeDex.DIF4.Core.Interoperability;
-using BrimeDex.DIF4.Core.UserManagement;
-using BrimeDex.DIF4.Core.UserManagement.ClinicalQuestionnaire;
-using BrimeDex.DIF4.Core.UserManagement.ClinicalQuestionnaire.Content;
-using BrimeDex.DIF4.Core.UserManagement.ClinicalQuestionnaire.Content.API;
-using BrimeDex.DIF4.Core.UserManagement.ListManagement;
-using BrimeDex.DIF4.Core.UserManagement.ConfigurationManagement;
-using BrimeDex.DIF4.Interactions;
 using BrimeDex.DIF4.Screening;
 using System.IO;
 
@@ -77,6 +70,8 @@ namespace BrimeDex.DIF4.Core
                 return 5;
             }
         }
+
+        internal const int ClinicalRounding = 5;
 
         internal static string FormatMessage(string name, params object[] args)
         {

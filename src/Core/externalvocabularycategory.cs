@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Data;
 using BrimeDex.APIShared;
-using BrimeDex.APIShared.Cycling;
 using System.Collections.Generic;
 using System.Resources;
 

@@ -4,7 +4,6 @@ using System.Data;
 using System.Collections.Generic;
 using BrimeDex.APIShared;
 using BrimeDex.APIShared.Content;
-using BrimeDex.APIShared.Common.ControlledSubstance;
 
 namespace BrimeDex.DIF4.Core
 {

@@ -228,7 +228,7 @@ namespace BrimeDex.DIF4.Screening {
 			}
 			// The dose set is enumerated directly; a null set adds nothing.
 			if (DoseScreenResults != null) {
-				foreach (DoseScreenResult res in DoseScreenResults) {
+				foreach (DoseScreenResults res in DoseScreenResults) {
 					all.Add(res);
 				}
 			}

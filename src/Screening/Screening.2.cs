@@ -41,6 +41,12 @@ namespace BrimeDex.DIF4.Screening {
     }
 
     /// <summary>
+    /// Any condition concept that should be allowed to be used in Screening should implement this interface
+    /// </summary>
+    public interface IScreenableCondition : IUnivIDObject {
+    }
+
+    /// <summary>
     /// Any IFDBDrugConcept that should be allowed to be used in Screening should implement this interface
     /// </summary>
     public interface IScreenableDrug : IFDBDrugConcept, IUnivIDObject, IComparable {

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using System.Resources;
 using System.Text;
@@ -14,7 +15,7 @@ namespace BrimeDex.DIF4.Screening {
     public sealed class Screening {
         public static DoseScreenResultsSet DoseScreen(IProfile profile, bool prospectiveOnly, DoseModule module) {
             validateProfile(profile, true, false);
-            List<DoseScreenResult> resultList = DoseScreenResult.GetScreenResults(profile, prospectiveOnly, module);
+            DoseScreenResults[] resultList = DoseScreenResult.GetScreenResults(profile, prospectiveOnly, module);
             return new DoseScreenResultsSet(resultList);
         }
 
@@ -291,7 +292,7 @@ namespace BrimeDex.DIF4.Screening {
                             // set flag if drug being interacted with has duplicates (dupplicated NDCs)
                             foreach (var itemScreenDrug in interactingDrugs[univID].GroupBy(x => x.ID).Select(grp => grp.First())) {
                                 if (drugHash[itemScreenDrug.ID].Count > 1) {
-                                    dupTherapyResult.HasDuplicateDrugs = true;
+                                    dupTherapyResult.ContainsDuplicateDrugs = true;
                                     break;
                                 }
                             }
@@ -344,7 +345,7 @@ namespace BrimeDex.DIF4.Screening {
                         // set flag if drug being interacted with has duplicates (dupplicated NDCs)
                         foreach (ScreenDrug scrntdsingdrug in workingDrugs.Distinct()) {
                             if (drugHash[scrntdsingdrug.ID].Count > 1) {
-                                dupTherapyResult.HasDuplicateDrugs = true;
+                                dupTherapyResult.ContainsDuplicateDrugs = true;
                                 break;
                             }
                         }
@@ -2621,7 +2622,7 @@ namespace BrimeDex.DIF4.Screening {
                     // Custom records are loaded only when an inclusion or exclusion category is
                     // set. Without one, both lists stay empty and only the drug's own clinical IDs
                     // are used.
-                    List<CustomClinicalDrugRecord> databaseCustomClinicalDrugRecords = CustomClinicalDrugRecord.GetCustomClinicalDrugRecords(null, univIDType, null);
+                    List<CustomClinicalDrugRecord> databaseCustomClinicalDrugRecords = CustomClinicalDrugRecord.GetCustomClinicalDrugRecords(null, univIDType, null).ToList();
                     foreach (CustomClinicalDrugRecord ccdr in databaseCustomClinicalDrugRecords) {
                         if (ccdr.IncludeDrug == true && customExclusionInclusion.DrugInclusionCategory != null && customExclusionInclusion.DrugInclusionCategory.Equals(ccdr.Category)) {
                             screenIncludeTypeDrugs.Add(ccdr);
@@ -2729,7 +2730,7 @@ namespace BrimeDex.DIF4.Screening {
         private static List<UnivID> getClinicalModuleUnivIDsToExclude(CustomExclusionInclusionCategories category, UnivIDType moduleType) {
             List<UnivID> clinicalModTosExclude = new List<UnivID>();
             if (category != null && category.ExclusionCategory != null) {
-                List<CustomClinicalExclusionRecord> ccClinRecords = CustomClinicalExclusionRecord.GetExcludedClinicalModules(category.ExclusionCategory, moduleType);
+                List<CustomClinicalExclusionRecord> ccClinRecords = CustomClinicalExclusionRecord.GetExcludedClinicalModules(category.ExclusionCategory, moduleType).ToList();
                 foreach (CustomClinicalExclusionRecord indCCEdrug in ccClinRecords) {
                     clinicalModTosExclude.Add(indCCEdrug.GetExcludedModule().ID);
                 }

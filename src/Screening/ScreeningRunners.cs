@@ -1,5 +1,4 @@
 using BrimeDex.APIShared;
-using BrimeDex.APIShared.IO;
 using BrimeDex.DIF4.Core;
 using BrimeDex.DIF4.Screening;
 using System;

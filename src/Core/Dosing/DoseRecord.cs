@@ -4,10 +4,7 @@ using System.Data;
 using BrimeDex.APIShared;
 using BrimeDex.APIShared.Content;
 using BrimeDex.DIF4.Core;
-using BrimeDex.DIF4.Core.Content;
 using BrimeDex.DIF4.Core.Dosing;
-using BrimeDex.DIF4.Core.Interaction;
-using BrimeDex.DIF4.Core.Interoperation;
 using BrimeDex.DIF4.Screening.Dosing;
 using GALRITIXDrugConceptBase = BrimeDex.DIF4.Core.GALRITIXDrugConceptBase;
 
@@ -291,12 +288,12 @@ namespace BrimeDex.DIF4.Core.Dosing
 			{
 				if (duration == null)
 				{
-					// The suppressExceptionOnNull flag lets an all-null duration be built for
+					// The overriderangevalidation flag lets an all-null duration be built for
 					// records that have no treatment duration.
 					duration = new DurationRange(null,
 													null,
 													null,
-													suppressExceptionOnNull: true);
+													overriderangevalidation: true);
 				}
 				return duration;
 			}

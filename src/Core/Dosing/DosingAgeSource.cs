@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BrimeDex.APIShared;
-using BrimeDex.DIF4.Core.Content;
 
 namespace BrimeDex.DIF4.Core.Dosing
 {

@@ -3,7 +3,6 @@ using System.Data;
 using System.Collections.Generic;
 using BrimeDex.APIShared;
 using BrimeDex.DIF4.Core;
-using BrimeDex.DIF4.Core.Content;
 using BrimeDex.DIF4.Screening;
 
 namespace BrimeDex.DIF4.Core.Dosing

@@ -2,7 +2,6 @@
 using System;
 using BrimeDex.APIShared;
 using BrimeDex.APIShared.Content;
-using BrimeDex.DIF4.IO;
 
 namespace BrimeDex.DIF4.Core.Dosing
 {

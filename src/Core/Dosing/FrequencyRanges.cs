@@ -1,7 +1,6 @@
 using BrimeDex.APIShared;
 using BrimeDex.APIShared.Content;
 using BrimeDex.DIF4.Core;
-using BrimeDex.DIF4.Core.Content;
 using System.Diagnostics.CodeAnalysis;
 
 namespace BrimeDex.DIF4.Core.Dosing

@@ -6,11 +6,6 @@ using System.Data.SqlClient;
 using System.Collections.Generic;
 
 using BrimeDex.APIShared;
-using BrimeDex.APIShared.SearchResult;
-using BrimeDex.APIShared.SearchResult.SearchItem;
-using BrimeDex.APIShared.SearchResult.BinarySearchResult;
-using BrimeDex.APIShared.SearchResult.StringSearchResult;
-using BrimeDex.APIShared.SearchResult.UnivIDSearchResult;
 using BrimeDex.APIShared.Content;
 namespace BrimeDex.DIF4.Core.Dosing
 {

@@ -52,6 +52,11 @@ namespace BrimeDex.DIF4.Core.Interoperability {
     /// </summary>
     public enum SNOMEDAllergenCodeDesignation {
         /// <summary>
+        /// No designation has been set
+        /// </summary>
+        Undefined = 0,
+
+        /// <summary>
         /// The preferred designation of the SNOMED allergen code
         /// </summary>
         Preferred = 1,

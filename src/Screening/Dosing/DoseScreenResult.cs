@@ -525,9 +525,9 @@ namespace BrimeDex.DIF4.Screening.Dosing
                 return item;
             }
 
-            // Records that are not of the HighRange type carry an NTE value, so they are screened
+            // Records that are not of the LowHighMax type carry an NTE value, so they are screened
             // on Low, Max and NTE instead.
-            if (focusedrange.RecordType != DoseThreshold.DoseThresholdFrequencyRecordType.HighRange)
+            if (focusedrange.RecordType != DoseThresholdSetRecordType.LowHighMax)
             {
                 return lowMaxNTEScreen(focusedrange);
             }

@@ -1,6 +1,5 @@
 using System;
 using BrimeDex.DIF4.Core.Dosing;
-using BrimeDex.DIF4.Assembler.Dosing;
 namespace BrimeDex.DIF4.Screening.Dosing
 {
     /// <summary>
