@@ -72,8 +72,8 @@ namespace BrimeDex.DIF4.Core.Interoperability
         {
             if (id == null)
             {
-                // makeKey is called with a null id here and returns null, so the exception carries
-                // a null id.
+                // makeKey is called with a null id here and returns "null", so the exception
+                // carries that text.
                 throw new IDNotFoundException(Factory.makeKey(id, type));
             }
             ClinicalQualityMeasure[] instance = ClinicalQualityMeasure.Factory.GetInstance(id, type);
@@ -213,12 +213,11 @@ namespace BrimeDex.DIF4.Core.Interoperability
 
             internal static string makeKey(string id, ClinicalQualityMeasureIDType type)
             {
-                // The concatenated string is never null, so this always returns the id alone. Keys
-                // for an eMeasure ID and an OID with the same text therefore share one cache
-                // entry.
-                if ("USHIK.CQM+" + type + "-" + id != null)
+                // The key holds the id type, so an eMeasure ID and an OID with the same text get
+                // separate cache entries.
+                if (id != null)
                 {
-                    return id;
+                    return "USHIK.CQM+" + type + "-" + id;
                 }
                 return "null";
             }
