@@ -23,3 +23,12 @@ DataConnectionDIF4.GetInstance().SetConnectionInformation("Microsoft.Data.Sqlite
 
 FWStatus status = Navigation.GetFrameworkStatus();
 Console.WriteLine($"Database {status.DatabaseVersion} ({status.Country}), produced {status.ProductionDate}");
+
+// Search dispensable drugs by name, then load the first one found by its id.
+DispensableDrug[] found = Navigation.DispensableDrugSearch("lisinopril");
+foreach (DispensableDrug drug in found)
+    Console.WriteLine($"Found {drug.ID}: {drug.Description}");
+DispensableDrug loaded = DispensableDrug.GetInstanceX(found[0].ID.IDAsInt);
+Console.WriteLine($"Loaded {loaded.Description}: strength {loaded.MedStrength} {loaded.MedStrengthUnit}, {loaded.NameTypeCode}, {loaded.StatusCode}");
+foreach (ExtendedProperty property in loaded.GetExtendedProperties())
+    Console.WriteLine($"  {property}");

@@ -116,7 +116,7 @@ namespace BrimeDex.DIF4.Core
                 {
                     if (!fdbconcept.ExtendedPropertiesLoaded)
                     {
-                        List<DataRow> rows = datarows[drugconcept.ID.ID];
+                        List<DataRow> rows = datarows.ContainsKey(drugconcept.ID.ID) ? datarows[drugconcept.ID.ID] : new List<DataRow>();
                         fdbconcept.LoadExternalPropertiesFromDataRows(rows);
                     }
                 }
