@@ -82,8 +82,8 @@ INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
     (14, '3', 'Moderate'),
     (14, '9', 'Unknown');
 INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
-    (16, '1', 'Mostsignificant'),
-    (16, '2', 'Moresignificant'),
+    (16, '1', 'Most significant'),
+    (16, '2', 'More significant'),
     (16, '3', 'Significant');
 INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
     (17, 'C', 'Consumertext'),
@@ -937,3 +937,856 @@ INSERT INTO galritix_master_strength_status (strength_status_id, description) VA
     (0, 'not specified'),
     (1, 'active'),
     (2, 'inactive');
+
+-- == Jobs 1-3: drug concept search ==
+INSERT INTO galritix_dispensable_searchterm (medid, searchtermtypecd, textdisplay, textsearch, alttextsearch, medicalsupplyind) VALUES
+    (10004, 2, 'APAP 500 mg Tablet', 'APAP 500 MG TABLET', 'APP MK TBLT', 0),
+    (10103, 2, 'APAP 500 mg Caplet', 'APAP 500 MG CAPLET', 'APP MK KPLT', 0),
+    (10005, 1, 'APAP IV Infusion Set', 'APAP IV INFUSION SET', 'APP IF INFXN ST', 1),
+    (10006, 1, 'Baby Aspirin 81 mg', 'BABY ASPIRIN 81 MG', 'BB ASPRN MK', 0);
+-- == Jobs 7-8: classifications and allergens ==
+-- AHFS (type 1): 24 cardiovascular > 24:32 RAAS inhibitors > 24:32.04 ACE inhibitors; 28 CNS > 28:08 analgesics >
+-- 28:08.04 NSAIDs, 28:08.08 opiate agonists, 28:08.92 miscellaneous. ETC (type 3): 2500 > 2553, 2554. No ATC rows.
+INSERT INTO galritix_class (classunivid, descdisplay, altcode, classtypecode, descsearch, ultimatechildcode, directdruglinkind, parentclassunivid, formularylevelcode, presentationseq, ultimateparentclassunivid, hierarchylevel, sortnumber, retiredind, retireddate, altdescsearch) VALUES
+    ('GALRITIX.CLASS+1-24000000', 'Cardiovascular Drugs', '24:00', '1', 'CARDIOVASCULAR DRUGS', 0, 'N', NULL, NULL, 1, 'GALRITIX.CLASS+1-24000000', 1, 24000000, 'N', NULL, 'KRTFSKLR TRKS'),
+    ('GALRITIX.CLASS+1-24320000', 'Renin-Angiotensin-Aldosterone System Inhibitors', '24:32', '1', 'RENIN-ANGIOTENSIN-ALDOSTERONE SYSTEM INHIBITORS', 0, 'N', 'GALRITIX.CLASS+1-24000000', NULL, 1, 'GALRITIX.CLASS+1-24000000', 2, 24320000, 'N', NULL, 'RNNNJTNSNLTSTRN SSTM INHBTRS'),
+    ('GALRITIX.CLASS+1-24320400', 'Angiotensin-Converting Enzyme Inhibitors', '24:32.04', '1', 'ANGIOTENSIN-CONVERTING ENZYME INHIBITORS', 1, 'Y', 'GALRITIX.CLASS+1-24320000', NULL, 1, 'GALRITIX.CLASS+1-24000000', 3, 24320400, 'N', NULL, 'ANJTNSNKNFRTNK ENSM INHBTRS'),
+    ('GALRITIX.CLASS+1-28000000', 'Central Nervous System Agents', '28:00', '1', 'CENTRAL NERVOUS SYSTEM AGENTS', 0, 'N', NULL, NULL, 2, 'GALRITIX.CLASS+1-28000000', 1, 28000000, 'N', NULL, 'SNTRL NRFS SSTM AJNTS'),
+    ('GALRITIX.CLASS+1-28080000', 'Analgesics and Antipyretics', '28:08', '1', 'ANALGESICS AND ANTIPYRETICS', 0, 'N', 'GALRITIX.CLASS+1-28000000', NULL, 1, 'GALRITIX.CLASS+1-28000000', 2, 28080000, 'N', NULL, 'ANLJSKS ANT ANTPRTKS'),
+    ('GALRITIX.CLASS+1-28080400', 'Nonsteroidal Anti-inflammatory Agents', '28:08.04', '1', 'NONSTEROIDAL ANTI-INFLAMMATORY AGENTS', 1, 'Y', 'GALRITIX.CLASS+1-28080000', NULL, 1, 'GALRITIX.CLASS+1-28000000', 3, 28080400, 'N', NULL, 'NNSTRTL ANTNFLMTR AJNTS'),
+    ('GALRITIX.CLASS+1-28080800', 'Opiate Agonists', '28:08.08', '1', 'OPIATE AGONISTS', 1, 'Y', 'GALRITIX.CLASS+1-28080000', NULL, 2, 'GALRITIX.CLASS+1-28000000', 3, 28080800, 'N', NULL, 'OPT AKNSTS'),
+    ('GALRITIX.CLASS+1-28089200', 'Analgesics and Antipyretics, Miscellaneous', '28:08.92', '1', 'ANALGESICS AND ANTIPYRETICS, MISCELLANEOUS', 1, 'Y', 'GALRITIX.CLASS+1-28080000', NULL, 3, 'GALRITIX.CLASS+1-28000000', 3, 28089200, 'N', NULL, 'ANLJSKS ANT ANTPRTKS MSLNS'),
+    ('GALRITIX.CLASS+3-2500', 'Analgesics', NULL, '3', 'ANALGESICS', 0, 'N', NULL, NULL, 1, 'GALRITIX.CLASS+3-2500', 1, 2500, 'N', NULL, 'ANLJSKS'),
+    ('GALRITIX.CLASS+3-2553', 'Analgesic, Non-Opioid', NULL, '3', 'ANALGESIC, NON-OPIOID', 1, 'Y', 'GALRITIX.CLASS+3-2500', NULL, 1, 'GALRITIX.CLASS+3-2500', 2, 2553, 'N', NULL, 'ANLJSK NNPT'),
+    ('GALRITIX.CLASS+3-2554', 'Analgesic, Opioid Combinations', NULL, '3', 'ANALGESIC, OPIOID COMBINATIONS', 1, 'Y', 'GALRITIX.CLASS+3-2500', NULL, 2, 'GALRITIX.CLASS+3-2500', 2, 2554, 'Y', '20240101', 'ANLJSK OPT KMBNXNS');
+-- Drug links at every concept level; lisinopril 20 mg (10002, 7002) is common use but not default use.
+INSERT INTO galritix_class_drug_link (classunivid, drugunivid, commonuseind, defaultuseind, relativeorder) VALUES
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.DRUGNAME+2001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.DRUGNAME+2101', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.RTDRUG+4001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.RTDRUG+4101', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.RTDFDRUG+8001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.RTDFDRUG+8101', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.DISPDRUG+10001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.DISPDRUG+10002', 'Y', 'N', 2),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.DISPDRUG+10101', 'N', 'Y', 3),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.GENDRUG+1001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.RTGEN+5001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.RTDFGEN+6001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.DISPGEN+7001', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-24320400', 'GALRITIX.DISPGEN+7002', 'Y', 'N', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DRUGNAME+2002', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DRUGNAME+2102', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DRUGNAME+2005', 'Y', 'Y', 3),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDRUG+4002', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDRUG+4102', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDRUG+4005', 'Y', 'Y', 3),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDFDRUG+8002', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDFDRUG+8102', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDFDRUG+8005', 'Y', 'Y', 3),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DISPDRUG+10003', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DISPDRUG+10102', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DISPDRUG+10006', 'Y', 'Y', 3),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.GENDRUG+1002', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.GENDRUG+1005', 'Y', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTGEN+5002', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTGEN+5006', 'Y', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDFGEN+6002', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDFGEN+6003', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.RTDFGEN+6007', 'Y', 'Y', 3),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DISPGEN+7003', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DISPGEN+7004', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080400', 'GALRITIX.DISPGEN+7008', 'Y', 'Y', 3),
+    ('GALRITIX.CLASS+1-28080800', 'GALRITIX.DRUGNAME+2004', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080800', 'GALRITIX.DRUGNAME+2104', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28080800', 'GALRITIX.DISPDRUG+10104', 'N', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080800', 'GALRITIX.GENDRUG+1004', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28080800', 'GALRITIX.DISPGEN+7007', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.DRUGNAME+2003', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.DRUGNAME+2103', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.DISPDRUG+10004', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.DISPDRUG+10005', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.DISPDRUG+10103', 'N', 'Y', 3),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.GENDRUG+1003', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.DISPGEN+7005', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+1-28089200', 'GALRITIX.DISPGEN+7006', 'N', 'Y', 2),
+    ('GALRITIX.CLASS+3-2553', 'GALRITIX.DRUGNAME+2002', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+3-2553', 'GALRITIX.DRUGNAME+2003', 'Y', 'Y', 2),
+    ('GALRITIX.CLASS+3-2553', 'GALRITIX.DISPDRUG+10003', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+3-2553', 'GALRITIX.DISPDRUG+10004', 'Y', 'Y', 2),
+    ('GALRITIX.CLASS+3-2553', 'GALRITIX.DISPGEN+7003', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+3-2553', 'GALRITIX.DISPGEN+7005', 'Y', 'Y', 2),
+    ('GALRITIX.CLASS+3-2554', 'GALRITIX.DISPDRUG+10104', 'Y', 'Y', 1),
+    ('GALRITIX.CLASS+3-2554', 'GALRITIX.DISPGEN+7007', 'Y', 'Y', 1);
+INSERT INTO galritix_class_ingredient (classunivid, hicseqno) VALUES
+    ('GALRITIX.CLASS+1-24320400', 3001),
+    ('GALRITIX.CLASS+1-28080400', 3002),
+    ('GALRITIX.CLASS+1-28080400', 3006),
+    ('GALRITIX.CLASS+1-28080800', 3005),
+    ('GALRITIX.CLASS+1-28089200', 3003);
+-- Allergen groups (4 replaced by 2, 5 retired), their ingredients, cross-sensitivities.
+INSERT INTO galritix_allergen_group (allergengroupid, descdisplay, statuscode, potentiallyinactivecode, descsearch, altdescsearch) VALUES
+    (1, 'ACE Inhibitors', '0', NULL, 'ACE INHIBITORS', 'AS INHBTRS'),
+    (2, 'NSAIDs', '0', NULL, 'NSAIDS', 'NSTS'),
+    (3, 'Opioid Analgesics', '0', NULL, 'OPIOID ANALGESICS', 'OPT ANLJSKS'),
+    (4, 'Salicylates', '1', NULL, 'SALICYLATES', 'SLSLTS'),
+    (5, 'Sulfonamides', '2', NULL, 'SULFONAMIDES', 'SLFNMTS');
+INSERT INTO galritix_allergen_group_ingredient (allergengroupid, hicseqno) VALUES
+    (1, 3001),
+    (2, 3002),
+    (2, 3006),
+    (3, 3004),
+    (3, 3005),
+    (4, 3006);
+INSERT INTO galritix_allergen_xsens (axsid, descdisplay, statuscode, potentiallyinactivecode) VALUES
+    (1, 'NSAIDs and Salicylates', '0', NULL),
+    (2, 'Opioid Analgesics (phenanthrenes)', '1', NULL);
+-- Allergen pick-list: names and cross-reference names of allergen groups, ingredients and drug names.
+INSERT INTO galritix_allergen_picklist (conceptunivid, descdisplay, descsearch, altdescsearch) VALUES
+    ('GALRITIX.ALGNGRP+1', 'ACE Inhibitors', 'ACE INHIBITORS', 'AS INHBTRS'),
+    ('GALRITIX.ALGNGRP+2', 'NSAIDs', 'NSAIDS', 'NSTS'),
+    ('GALRITIX.ALGNGRP+2', 'Nonsteroidal Anti-Inflammatory Drugs', 'NONSTEROIDAL ANTI-INFLAMMATORY DRUGS', 'NNSTRTL ANTNFLMTR TRKS'),
+    ('GALRITIX.ALGNGRP+3', 'Opioid Analgesics', 'OPIOID ANALGESICS', 'OPT ANLJSKS'),
+    ('GALRITIX.ALGNGRP+3', 'Opioid Pain Relievers', 'OPIOID PAIN RELIEVERS', 'OPT PN RLFRS'),
+    ('GALRITIX.ALGNGRP+3', 'Narcotic Analgesics', 'NARCOTIC ANALGESICS', 'NRKTK ANLJSKS'),
+    ('GALRITIX.ALGNGRP+4', 'Salicylates', 'SALICYLATES', 'SLSLTS'),
+    ('GALRITIX.INGREDIENT+3002', 'Ibuprofen', 'IBUPROFEN', 'IBPRFN'),
+    ('GALRITIX.INGREDIENT+3003', 'Acetaminophen', 'ACETAMINOPHEN', 'ASTMNFN'),
+    ('GALRITIX.INGREDIENT+3003', 'Paracetamol', 'PARACETAMOL', 'PRSTML'),
+    ('GALRITIX.DRUGNAME+2102', 'Ibuprex', 'IBUPREX', 'IBPRKS'),
+    ('GALRITIX.DRUGNAME+2104', 'Oxyceta', 'OXYCETA', 'OKSST');
+INSERT INTO galritix_custom_allergen_picklist (conceptunivid, descdisplay, descsearch, altdescsearch) VALUES
+    ('GALRITIX.ALGNGRP+2', 'Anti-inflammatory pain relievers', 'ANTI-INFLAMMATORY PAIN RELIEVERS', 'ANTNFLMTR PN RLFRS'),
+    ('GALRITIX.INGREDIENT+3003', 'Fever reducers', 'FEVER REDUCERS', 'FFR RTSRS'),
+    ('GALRITIX.ALGNGRP+3', 'Morphine-like medicines', 'MORPHINE-LIKE MEDICINES', 'MRFNLK MTSNS');
+-- == Job 15: clinical quality measures ==
+INSERT INTO galritix_cqm VALUES
+    (122, 'Medication, Active: Antihypertensive', '2.16.840.1.999.1', 'RXNORM', '2024-01', '900101', 'Controlling High Blood Pressure', '0018', '12.1.000', 'Numerator', 'Medication', 'Antihypertensive Medications', '20240101', 'Lisinopril 10 MG Oral Tablet'),
+    (122, 'Medication, Active: Antihypertensive', '2.16.840.1.999.1', 'RXNORM', '2024-01', '900102', 'Controlling High Blood Pressure', '0018', '12.1.000', 'Numerator', 'Medication', 'Antihypertensive Medications', '20240101', 'Lisinopril 20 MG Oral Tablet'),
+    (135, 'Medication, Order: Analgesic', '2.16.840.1.999.2', 'RXNORM', '2024-01', '900201', 'Pain Assessment', '0420', '9.0.000', 'Denominator', 'Medication', 'Analgesic Medications', '20240101', 'Ibuprofen 200 MG Oral Tablet'),
+    (135, 'Medication, Order: Analgesic', '122', 'RXNORM', '2024-01', '900202', 'Pain Assessment', '0420', '9.0.000', 'Denominator', 'Medication', 'Analgesic Value Set 122', '20240101', 'Acetaminophen 500 MG Oral Tablet');
+
+-- == Jobs 4-6: hierarchy, ingredients and strengths, ingredient search ==
+-- A retired brand name (replaced by Zestrilo), a retired ingredient name (replaced by acetaminophen)
+-- and three inactive ingredients.
+INSERT INTO galritix_drugname (mnid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, gen_mnid, descsearch, altdescsearch) VALUES
+    (13001, 'Prinolix', NULL, '1', 'Y', 'N', '1', 'N', 'N', '2', '20220630', NULL, 2001, 'PRINOLIX', 'PRNLKS');
+INSERT INTO galritix_ingredient (hicseqno, description, baseingredid, statuscode, potentiallyinactivecode, descsearch, altdescsearch) VALUES
+    (13001, 'lactose monohydrate', 13001, '0', NULL, 'LACTOSE MONOHYDRATE', 'LKTS MNTRT'),
+    (13002, 'magnesium stearate', 13002, '0', NULL, 'MAGNESIUM STEARATE', 'MKNSM STRT'),
+    (13003, 'FD&C Yellow No. 6', 13003, '0', NULL, 'FD&C YELLOW NO. 6', 'FTK YL N'),
+    (13010, 'paracetamol', 13010, '1', NULL, 'PARACETAMOL', 'PRSTML');
+INSERT INTO galritix_replacement (univid, replacementunivid) VALUES
+    ('GALRITIX.DRUGNAME+13001', 'GALRITIX.DRUGNAME+2101'),
+    ('GALRITIX.INGREDIENT+13010', 'GALRITIX.INGREDIENT+3003');
+-- Units: 1 mg, 57 mg/mL. Strength types: 0 not specified, 1 base. Oxycodone HCl 5 mg = 4.4815 mg base.
+INSERT INTO galritix_ingredient_strength (gcnseqno, hicseqno, strengthstatusid, strength, strengthuomid, strengthtypeid, basestrength, basestrengthuomid, basestrengthtypeid) VALUES
+    (7001, 3001, 1, 10, 1, 0, 0, 0, 0),
+    (7002, 3001, 1, 20, 1, 0, 0, 0, 0),
+    (7003, 3002, 1, 200, 1, 0, 0, 0, 0),
+    (7004, 3002, 1, 400, 1, 0, 0, 0, 0),
+    (7005, 3003, 1, 500, 1, 0, 0, 0, 0),
+    (7006, 3003, 1, 10, 57, 0, 0, 0, 0),
+    (7007, 3003, 1, 325, 1, 0, 0, 0, 0),
+    (7007, 3004, 1, 5, 1, 0, 4.4815, 1, 1),
+    (7008, 3006, 1, 81, 1, 0, 0, 0, 0);
+-- Lisinopril 10 mg: both products researched (00001000110 with lactose and magnesium stearate,
+-- 00002000130 with lactose and yellow no. 6); the Lisinopril name has one of its two products
+-- researched; ibuprofen 200 mg has none researched.
+INSERT INTO galritix_inactive_ingred_lookup (drugunivid, totalproductscount, researchedproductscount) VALUES
+    ('GALRITIX.DISPGEN+7001', 2, 2),
+    ('GALRITIX.DISPDRUG+10001', 1, 1),
+    ('GALRITIX.DISPDRUG+10101', 1, 1),
+    ('GALRITIX.PACKDRUG+00001000110', 1, 1),
+    ('GALRITIX.PACKDRUG+00002000130', 1, 1),
+    ('GALRITIX.DRUGNAME+2001', 2, 1),
+    ('GALRITIX.DISPDRUG+10003', 1, 0);
+INSERT INTO galritix_inactive_ingred (drugunivid, hicseqno, notpresentcount, presentcount) VALUES
+    ('GALRITIX.DISPGEN+7001', 13001, 0, 2),
+    ('GALRITIX.DISPGEN+7001', 13002, 1, 1),
+    ('GALRITIX.DISPGEN+7001', 13003, 1, 1),
+    ('GALRITIX.DISPDRUG+10001', 13001, 0, 1),
+    ('GALRITIX.DISPDRUG+10001', 13002, 0, 1),
+    ('GALRITIX.DISPDRUG+10101', 13001, 0, 1),
+    ('GALRITIX.DISPDRUG+10101', 13003, 0, 1),
+    ('GALRITIX.PACKDRUG+00001000110', 13001, 0, 1),
+    ('GALRITIX.PACKDRUG+00001000110', 13002, 0, 1),
+    ('GALRITIX.PACKDRUG+00002000130', 13001, 0, 1),
+    ('GALRITIX.PACKDRUG+00002000130', 13003, 0, 1),
+    ('GALRITIX.DRUGNAME+2001', 13001, 0, 1),
+    ('GALRITIX.DRUGNAME+2001', 13002, 0, 1);
+
+-- == Jobs 22-25: prices, supply data, controlled substances, high-risk drugs ==
+-- Extended property 8801: the FDA application (BLA) number of a packaged drug.
+INSERT INTO galritix_extprop_name (propertyid, description, groupcode, codedefinitiontype) VALUES
+    (8801, 'FDA Application Number', 0, 0);
+-- Packaged-drug prices (price type codes of type 74: 09 WAC unit, 10 WAC package).
+INSERT INTO galritix_packageddrug_price (pdid, price_type_cd, effective_date, price, current_price_ind) VALUES
+    ('00002000410', '09', '20230101', 0.80, 'N'),
+    ('00002000410', '09', '20240101', 0.95, 'Y'),
+    ('00002000410', '10', '20240101', 95.00, 'Y'),
+    ('00003000110', '09', '20240301', 0.05, 'Y');
+-- Product prices: products 8001 (Oxyceta) and 8002 (acetaminophen 500 mg); UOM 9 bottle.
+INSERT INTO galritix_product_price_type (price_type_id, short_description, long_description, price_type_definition) VALUES
+    (1, 'WAC', 'Wholesale Acquisition Cost', 'List price to wholesalers.'),
+    (2, 'FUL', 'Federal Upper Limit', 'Upper reimbursement limit for multiple-source drugs.');
+INSERT INTO galritix_product (galritix_product_id, drugunivid) VALUES
+    (8001, 'GALRITIX.PACKDRUG+00002000410'),
+    (8002, 'GALRITIX.PACKDRUG+00003000110');
+INSERT INTO galritix_product_price (galritix_product_id, price_type_id, price_effective_date, price, price_quantity, price_uom_id, currency_code) VALUES
+    (8001, 1, '20230101', 80.00, 100, 9, 'USD'),
+    (8001, 1, '20240101', 95.00, 100, 9, 'USD'),
+    (8001, 1, '20991231', 99.00, 100, 9, 'USD'),
+    (8001, 2, '20240601', 60.00, 100, 9, 'USD'),
+    (8002, 1, '20240301', 5.00, 100, 9, 'USD');
+INSERT INTO galritix_price_attribute (attribute_code, description, attribute_type_description, type_length, type_precision) VALUES
+    ('AGPIDA', 'AGP Indirect Attribute', 'Chr', 1, 0),
+    ('PKGBASIS', 'Package Size Basis', 'Num', 8, 2);
+INSERT INTO galritix_product_price_attribute (galritix_product_id, price_type_id, price_effective_date, attribute_code, property_value) VALUES
+    (8001, 1, '20240101', 'AGPIDA', 'Y'),
+    (8001, 1, '20240101', 'PKGBASIS', '100.00');
+-- Labelers of dispensable drugs (repackager codes of type 84).
+INSERT INTO galritix_dispensable_labeler (medid, labelerid, repackager_cd, pkg_prod_name_link_ind) VALUES
+    (10104, '00002', '0', 'Y'),
+    (10104, '00003', '1', 'N'),
+    (10004, '00003', '0', 'Y');
+-- Clinical quantities of packaged drugs.
+INSERT INTO galritix_clinical_quantity (pdid, medid, medidsn, clnqtysubunitqty, clnqtysubuomdesc, clnqtypkgdesc, clnqtydesc, erxqty, erxscriptuomdesc, erxscriptpotunitcd) VALUES
+    ('00001000110', 10001, 1, 1, 'tablet', 'bottle of 100', '1 tablet', 1, 'Tablet', 'C48542'),
+    ('00002000130', 10101, 1, 1, 'tablet', 'bottle of 30', '1 tablet', 1, 'Tablet', 'C48542'),
+    ('00003000110', 10004, 1, 1, 'tablet', 'bottle of 100', '1 tablet', 1, 'Tablet', 'C48542'),
+    ('00003000210', 10005, 1, 100, 'mL', 'vial of 100 mL', '1 vial (100 mL)', 100, 'Milliliter', 'C28254');
+-- Paracetol 500 mg (00002000320) moved from dispensable drug 10004 to 10103 (move codes 176/177).
+INSERT INTO galritix_pkgdrug_move_history (pdid, move_type_cd, production_date, prev_medid, prev_name_source_cd, prev_old_status_cd, prev_new_status_cd, prev_med_desc, curr_medid, curr_name_source_cd, curr_old_status_cd, curr_new_status_cd, curr_med_desc) VALUES
+    ('00002000320', '1', '20230615', 10004, '2', '0', '0', 'Acetaminophen 500 mg Oral Tablet', 10103, '1', '0', '0', 'Paracetol 500 mg Oral Tablet'),
+    ('00002000320', '2', '20240110', 10004, '2', '0', '0', 'Acetaminophen 500 mg Oral Tablet', 10103, '1', '0', '0', 'Paracetol 500 mg Oral Tablet');
+INSERT INTO galritix_pkgdrug_move_reason (pdid, move_type_cd, production_date, move_reason_cd) VALUES
+    ('00002000320', '1', '20230615', '5'),
+    ('00002000320', '1', '20230615', '6'),
+    ('00002000320', '2', '20240110', '1');
+-- Biosimilar link: Paracetol 500 mg (reference, BLA800001) and acetaminophen 500 mg (BLA800002).
+INSERT INTO galritix_packageddrug_value (pdid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    ('00002000320', 8801, 1, 'BLA800001', 0),
+    ('00003000110', 8801, 1, 'BLA800002', 0);
+INSERT INTO galritix_fda_app_relationship (appl_id_reference, appl_type_reference, appl_id_biosimilar, appl_type_biosimilar, appl_relationship_type_id, start_date, end_date) VALUES
+    ('BLA800001', '1', 'BLA800002', '2', '2', '20220101', NULL);
+-- Controlled substances. Oxyceta (10104, 00002000410) is a narcotic schedule 2 drug (9086 'Y'
+-- from the foundation; federal multi-source 9087 here); acetaminophen IV (10005) is made up as a
+-- non-narcotic schedule 5, then 4 drug, and schedule 3 in New York.
+INSERT INTO galritix_dispensable_value (medid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    (10104, 9087, 1, '1', 0),
+    (10005, 9086, 1, 'N', 0);
+INSERT INTO galritix_fcs_federalschedule (drugunivid, federalschedule_cd, startdate, enddate) VALUES
+    ('GALRITIX.DISPDRUG+10104', '2', '20200101', NULL),
+    ('GALRITIX.PACKDRUG+00002000410', '2', '20200101', NULL),
+    ('GALRITIX.DISPDRUG+10005', '5', '20180101', '20211231'),
+    ('GALRITIX.DISPDRUG+10005', '4', '20220101', NULL);
+INSERT INTO galritix_fcs_stateschedule (drugunivid, state_cd, stateschedule_cd, statefederaldiff_cd, startdate, enddate) VALUES
+    ('GALRITIX.DISPDRUG+10104', 'CA', '2', '1', '20200101', NULL),
+    ('GALRITIX.DISPDRUG+10104', 'TX', '2', '1', '20200101', NULL),
+    ('GALRITIX.PACKDRUG+00002000410', 'CA', '2', '1', '20200101', NULL),
+    ('GALRITIX.DISPDRUG+10005', 'NY', '3', '2', '20220101', NULL);
+INSERT INTO galritix_fcs_statemulticode (drugunivid, state_cd, multitype_cd) VALUES
+    ('GALRITIX.DISPDRUG+10104', 'CA', '1');
+INSERT INTO galritix_fcs_pdmpmonitor (drugunivid, state_cd, pdmplisttype_cd, pdmpsource_cd, startdate, enddate) VALUES
+    ('GALRITIX.DISPDRUG+10104', 'CA', '1', '2', '20200101', NULL),
+    ('GALRITIX.DISPDRUG+10104', 'NY', '2', '1', '20210101', '20221231'),
+    ('GALRITIX.DISPDRUG+10005', 'NY', '1', '2', '20220101', NULL);
+-- Script DEA codes: subset 1 has a code per schedule 2-5 and an unspecified code; subset 2 has
+-- schedule 2 and an obsolete unspecified code.
+INSERT INTO galritix_scriptdea (scriptdea_id, scriptdea_desc, scriptdea_cd, obsolete_date, dea_subset_id, schedule_cd) VALUES
+    (8001, 'Schedule II', 'C48672', NULL, 1, '2'),
+    (8002, 'Schedule III', 'C48675', NULL, 1, '3'),
+    (8003, 'Schedule IV', 'C48676', NULL, 1, '4'),
+    (8004, 'Schedule V', 'C48677', NULL, 1, '5'),
+    (8005, 'Unspecified', 'C38046', NULL, 1, NULL),
+    (8011, 'CII', 'CII', NULL, 2, '2'),
+    (8012, 'Not given', 'NG', '20201231', 2, NULL);
+-- High risk: REMS 8001 (2015-2019) replaced by 8002, and boxed warning 8003.
+INSERT INTO galritix_highrisk (risk_id, risk_type_cd, risk_status_cd, risk_group_desc, url_text, start_date, end_date, version_date, replaced_by_risk_id) VALUES
+    (8001, '1', '1', 'Opioid Analgesic REMS', 'https://example.org/rems/opioid-2015', '20150101', '20191231', '20150101', 8002),
+    (8002, '1', '0', 'Opioid Analgesic REMS', 'https://example.org/rems/opioid', '20200101', NULL, '20200101', NULL),
+    (8003, '2', '0', 'Boxed Warning: Addiction, Abuse and Misuse', NULL, '20180101', NULL, '20180101', NULL);
+INSERT INTO galritix_highrisk_drug (drugunivid, risk_id) VALUES
+    ('GALRITIX.DISPDRUG+10104', 8002),
+    ('GALRITIX.DISPDRUG+10104', 8003),
+    ('GALRITIX.PACKDRUG+00002000410', 8002);
+INSERT INTO galritix_highrisk_action (action_id, action_desc, parent_action_id) VALUES
+    (8001, 'Complete the prescriber training', NULL),
+    (8002, 'Review the prescriber training material', 8001),
+    (8003, 'Counsel the patient on safe storage and disposal', NULL);
+INSERT INTO galritix_highrisk_mitigation (risk_id, sequence_num, action_id, actor_cd, med_cycle_cd, additional_text) VALUES
+    (8002, 1, 8002, 500000, '701000', 'Before the first prescription.'),
+    (8002, 2, 8003, 502000, '702000', NULL);
+INSERT INTO galritix_highrisk_monograph (monograph_id, risk_id, monograph_type_cd) VALUES
+    (8001, 8002, 1),
+    (8002, 8002, 2);
+INSERT INTO galritix_highrisk_monograph_text (monograph_id, line_num, line_text) VALUES
+    (8001, 1, 'Opioid analgesics carry a risk of addiction.'),
+    (8001, 2, 'Prescribers complete the training before prescribing.'),
+    (8002, 1, 'Training and patient counselling are required.');
+INSERT INTO galritix_highrisk_infobyte (infobyte_id, infobyte_desc, risk_id, sequence_num, category_cd, start_date, end_date, version_date) VALUES
+    (8001, 'Risk of addiction, abuse and misuse', 8003, 1, 2, '20180101', NULL, '20180101'),
+    (8002, 'Life-threatening respiratory depression', 8003, 2, 1, '20180101', NULL, '20180101');
+INSERT INTO galritix_highrisk_infobyte_action (risk_id, infobyte_id, sequence_num, action_id, med_cycle_cd, actor_cd) VALUES
+    (8003, 8001, 1, 8003, '706000', 501000);
+-- == Jobs 7-8: allergen group replacement (table of jobs 4-6) ==
+INSERT INTO galritix_replacement (univid, replacementunivid) VALUES
+    ('GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+2');
+
+-- == Jobs 12, 28-29, 33-35: clinical modules and interaction screens ==
+-- Clinical code types used by the clinical-module records and their screen messages.
+INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
+    (15, 'Drug-drug clinical effect code', 'Y', 'N'),
+    (90, 'Lactation excretion effect code', 'Y', 'N'),
+    (91, 'Lactation effect code', 'Y', 'N'),
+    (134, 'DDI documentation: manufacturer', 'Y', 'N'),
+    (135, 'DDI documentation: human trial', 'Y', 'N'),
+    (136, 'DDI documentation: case report', 'Y', 'N'),
+    (137, 'DDI documentation: meeting abstract', 'Y', 'N'),
+    (138, 'DDI documentation: animal study', 'Y', 'N'),
+    (139, 'DDI documentation: review article', 'Y', 'N'),
+    (144, 'Geriatric system: renal', 'Y', 'N'),
+    (145, 'Geriatric system: hepatic', 'Y', 'N'),
+    (146, 'Geriatric system: cardiovascular', 'Y', 'N'),
+    (147, 'Geriatric system: pulmonary', 'Y', 'N'),
+    (148, 'Geriatric system: neurologic', 'Y', 'N'),
+    (149, 'Geriatric system: endocrine', 'Y', 'N'),
+    (150, 'Geriatric Beers list', 'Y', 'N'),
+    (151, 'Geriatric HEDIS list', 'Y', 'N'),
+    (152, 'Geriatric STOPP list', 'Y', 'N'),
+    (181, 'Pregnancy monograph section code', 'Y', 'N'),
+    (182, 'Pregnancy reference type code', 'Y', 'N'),
+    (1088, 'Geriatric severity screen message', 'Y', 'N'),
+    (1089, 'Lactation severity screen message', 'Y', 'N'),
+    (1092, 'Pediatric severity screen message', 'Y', 'N'),
+    (1093, 'Pregnancy severity screen message', 'Y', 'N');
+INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
+    (15, '1', 'Decreased effect of the object drug'),
+    (15, '2', 'Increased toxicity of the object drug'),
+    (90, '1', 'Excreted in breast milk'),
+    (90, '2', 'Excretion in breast milk unknown'),
+    (91, '1', 'Effect on the infant unknown'),
+    (91, '2', 'May cause sedation in the infant'),
+    (134, 'Y', 'Documented'), (134, 'N', 'Not documented'),
+    (135, 'Y', 'Documented'), (135, 'N', 'Not documented'),
+    (136, 'Y', 'Documented'), (136, 'N', 'Not documented'),
+    (137, 'Y', 'Documented'), (137, 'N', 'Not documented'),
+    (138, 'Y', 'Documented'), (138, 'N', 'Not documented'),
+    (139, 'Y', 'Documented'), (139, 'N', 'Not documented'),
+    (144, 'Y', 'Affects the renal system'), (144, 'N', 'Does not affect the renal system'),
+    (145, 'Y', 'Affects the hepatic system'), (145, 'N', 'Does not affect the hepatic system'),
+    (146, 'Y', 'Affects the cardiovascular system'), (146, 'N', 'Does not affect the cardiovascular system'),
+    (147, 'Y', 'Affects the pulmonary system'), (147, 'N', 'Does not affect the pulmonary system'),
+    (148, 'Y', 'Affects the neurologic system'), (148, 'N', 'Does not affect the neurologic system'),
+    (149, 'Y', 'Affects the endocrine system'), (149, 'N', 'Does not affect the endocrine system'),
+    (150, 'Y', 'On the Beers list'), (150, 'N', 'Not on the Beers list'),
+    (151, 'Y', 'On the HEDIS list'), (151, 'N', 'Not on the HEDIS list'),
+    (152, 'Y', 'On the STOPP list'), (152, 'N', 'Not on the STOPP list'),
+    (181, '1', 'Risk summary'),
+    (181, '2', 'Clinical considerations'),
+    (182, '1', 'Journal article'),
+    (182, '2', 'Product labeling'),
+    (1088, '1', 'contraindicated'),
+    (1088, '2', 'use with caution'),
+    (1089, '1', 'contraindicated while breastfeeding'),
+    (1089, '2', 'use with caution while breastfeeding'),
+    (1089, '3', 'no known risk while breastfeeding'),
+    (1092, '1', 'contraindicated'),
+    (1092, '2', 'use with great caution'),
+    (1092, '3', 'use with caution'),
+    (1093, '1', 'contraindicated in pregnancy'),
+    (1093, '2', 'use only when clearly needed'),
+    (1093, '3', 'known or theoretical risk to the fetus'),
+    (1093, '4', 'assess risk and benefit'),
+    (1093, '5', 'no known fetal or neonatal risk'),
+    (1093, 'A', 'no known risk'),
+    (1093, 'B', 'risk unknown'),
+    (1093, 'C', 'assess risk and benefit'),
+    (1093, 'D', 'known or theoretical risk to the fetus'),
+    (1093, 'X', 'contraindicated in pregnancy');
+INSERT INTO galritix_codelongdesc (codetypeid, codevalue, linenumber, linetext) VALUES
+    (89, '1', 1, 'Absolute contraindication:'),
+    (89, '1', 2, 'do not use while breastfeeding.'),
+    (89, '2', 1, 'Precaution:'),
+    (89, '2', 2, 'weigh the benefit against the risk to the infant.'),
+    (93, '1', 1, 'Contraindicated:'),
+    (93, '1', 2, 'the risk to the fetus outweighs any benefit.'),
+    (93, '4', 1, 'Assess risk and benefit:'),
+    (93, '4', 2, 'use only if the benefit justifies the risk.');
+INSERT INTO galritix_ddim_severity_consumer (codevalue, linenumber, linetext) VALUES
+    ('1', 1, 'Do not take these medicines together.'),
+    ('2', 1, 'Taking these medicines together may harm you.'),
+    ('2', 2, 'Ask your doctor first.'),
+    ('3', 1, 'Your doctor may need to check you while you take these medicines.');
+-- Interaction 1001 pairs with 30999, 1002 with 30998, 1003 (an inactive ingredient) with 30997.
+INSERT INTO galritix_ddim (interaction_id, description, severity_code, monograph_id, edi_page_ref, doc_manuf, doc_human_trial, doc_animal_study, doc_meeting_abstract, doc_review_article, doc_case_report, clin_effect1, clin_effect2) VALUES
+    (1001, 'ACE Inhibitors/NSAIDs', '3', 7001, 'E-101', 'N', 'Y', 'N', 'N', 'Y', 'Y', '1', '2'),
+    (30999, 'NSAIDs/ACE Inhibitors', '3', 7001, 'E-101', 'N', 'Y', 'N', 'N', 'Y', 'Y', '1', '2'),
+    (1002, 'Aspirin/Ibuprofen', '2', 7002, 'E-102', 'Y', 'Y', 'N', 'N', 'N', 'N', '1', NULL),
+    (30998, 'Ibuprofen/Aspirin', '2', 7002, 'E-102', 'Y', 'Y', 'N', 'N', 'N', 'N', '1', NULL),
+    (1003, 'FD&C Yellow No. 6/Aspirin', '3', 0, NULL, 'N', 'N', 'N', 'N', 'N', 'Y', '2', NULL),
+    (30997, 'Aspirin/FD&C Yellow No. 6', '3', 0, NULL, 'N', 'N', 'N', 'N', 'N', 'Y', '2', NULL);
+INSERT INTO galritix_ddim_custom_severity (category, interaction_id, severity_code) VALUES
+    ('CLINIC', 1001, '2'),
+    ('CLINIC', 1002, '1'),
+    ('WARD', 1001, '9');
+INSERT INTO galritix_ddim_custom_pair (category, drugunivid1, drugunivid2, interaction_id) VALUES
+    ('CLINIC', 'GALRITIX.DISPDRUG+10001', 'GALRITIX.DISPDRUG+10003', 1001),
+    ('WARD', 'GALRITIX.DISPDRUG+10002', 'GALRITIX.DISPDRUG+10102', 1001);
+INSERT INTO galritix_dfim (dfim_id, interactor, monograph_id, result, advice, significance_code) VALUES
+    (2001, 'Alcohol', 7001, 'Regular alcohol use may increase the risk of liver injury.', 'Limit alcohol intake.', '1'),
+    (2002, 'Food', 7002, 'Food slows absorption but reduces stomach upset.', 'Take with food.', '3'),
+    (2003, 'Potassium-containing salt substitutes', 0, 'Potassium levels may rise.', 'Avoid salt substitutes.', '2');
+INSERT INTO galritix_dpt_class (dpt_class_id, description, allowance) VALUES
+    (3001, 'ACE Inhibitors', 0),
+    (3002, 'NSAIDs', 0),
+    (3003, 'Analgesics', 1),
+    (99999999, 'Not applicable', 0);
+INSERT INTO galritix_dpt_custom_allowance (dpt_class_id, category, allowance) VALUES
+    (3001, 'CLINIC', 1),
+    (3003, 'CLINIC', 0);
+INSERT INTO galritix_geri (geri_id, description, severity_code, sys_renal, sys_hepatic, sys_cardio, sys_pulmonary, sys_neuro, sys_endocrine, beers, hedis, stopp, narrative) VALUES
+    (4001, 'Nonsteroidal anti-inflammatory agents', '2', 'Y', 'N', 'Y', 'N', 'N', 'N', 'Y', 'N', 'Y', 'May cause gastrointestinal bleeding and kidney injury in older adults.'),
+    (4002, 'Oxycodone', '1', 'N', 'N', 'N', 'Y', 'Y', 'N', 'Y', 'Y', 'N', NULL);
+INSERT INTO galritix_lact (lact_id, description, severity_code, excretion_effect, lactation_effect, narrative) VALUES
+    (5001, 'Lisinopril', '2', '2', '1', 'No data on excretion in breast milk.'),
+    (5002, 'Oxycodone', '1', '1', '2', NULL);
+INSERT INTO galritix_pedi (pedi_id, description, severity_code, age_low_days, age_high_days, narrative) VALUES
+    (6001, 'Aspirin', '1', 0, 6569, 'Avoid in children and teenagers because of the risk of Reye syndrome.'),
+    (6002, 'Ibuprofen', '3', 0, 180, 'Safety under 6 months of age is not established.');
+INSERT INTO galritix_preg (preg_id, description, severity_code, boxed_warning_ind) VALUES
+    (7001, 'Lisinopril', '1', 'Y'),
+    (7002, 'Ibuprofen', '4', 'N');
+INSERT INTO galritix_preg_mono (monograph_id, section_code, line_seq, line_text) VALUES
+    (801, 1, 1, 'Drugs acting on the renin-angiotensin system '),
+    (801, 1, 2, 'can injure the developing fetus.'),
+    (801, 2, 1, 'Stop as soon as pregnancy is detected.'),
+    (802, 1, 1, 'Avoid use from 30 weeks of gestation.');
+INSERT INTO galritix_preg_mono_link (pregunivid, monograph_id) VALUES
+    ('GALRITIX.PREG+7001', 801),
+    ('GALRITIX.PREG+7002', 802);
+INSERT INTO galritix_preg_reference (pregunivid, reference_id, reference_type_id, title, author, name, issue_date, volume, issue, page, pubmed_id, url_text) VALUES
+    ('GALRITIX.PREG+7001', 1, 1, 'Fetal effects of ACE inhibitor exposure', 'Sample A, Example B', 'Journal of Sample Medicine', '2001-05', '12', '3', '101-105', '10000001', NULL),
+    ('GALRITIX.PREG+7001', 2, 2, 'Lisinopril tablets prescribing information', NULL, 'Sample Labeler', '2015-01', NULL, NULL, NULL, NULL, 'https://example.org/lisinopril-label');
+INSERT INTO galritix_custom_clinical_drug (category, clinicalunivid, drugunivid, include_ind) VALUES
+    ('CLINIC', 'GALRITIX.PEDI+6002', 'GALRITIX.DISPDRUG+10003', 'N'),
+    ('CLINIC', 'GALRITIX.LACT+5001', 'GALRITIX.DISPDRUG+10006', 'Y');
+INSERT INTO galritix_custom_clinical_exclusion (category, clinicalunivid) VALUES
+    ('CLINIC', 'GALRITIX.DDIM+1001'),
+    ('CLINIC', 'GALRITIX.DFIM+2002'),
+    ('CLINIC', 'GALRITIX.GERI+4001'),
+    ('CLINIC', 'GALRITIX.PREG+7002');
+INSERT INTO galritix_clinical_link (drugunivid, clinicalunivid) VALUES
+    ('GALRITIX.DISPDRUG+10004', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.DISPDRUG+10005', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.DISPDRUG+10103', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.DISPDRUG+10104', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.DISPGEN+7005', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.DISPGEN+7006', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.DISPGEN+7007', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.RTDRUG+4003', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.RTDFDRUG+8003', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.RTGEN+5003', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.RTDFGEN+6004', 'GALRITIX.DFIM+2001'),
+    ('GALRITIX.DISPDRUG+10003', 'GALRITIX.DFIM+2002'),
+    ('GALRITIX.DISPDRUG+10102', 'GALRITIX.DFIM+2002'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.DFIM+2002'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.DFIM+2002'),
+    ('GALRITIX.DISPDRUG+10001', 'GALRITIX.DFIM+2003'),
+    ('GALRITIX.DISPDRUG+10002', 'GALRITIX.DFIM+2003'),
+    ('GALRITIX.DISPDRUG+10101', 'GALRITIX.DFIM+2003'),
+    ('GALRITIX.DISPGEN+7001', 'GALRITIX.DFIM+2003'),
+    ('GALRITIX.DISPGEN+7002', 'GALRITIX.DFIM+2003'),
+    ('GALRITIX.DISPDRUG+10001', 'GALRITIX.DPT+3001'),
+    ('GALRITIX.DISPDRUG+10002', 'GALRITIX.DPT+3001'),
+    ('GALRITIX.DISPDRUG+10101', 'GALRITIX.DPT+3001'),
+    ('GALRITIX.DISPGEN+7001', 'GALRITIX.DPT+3001'),
+    ('GALRITIX.DISPGEN+7002', 'GALRITIX.DPT+3001'),
+    ('GALRITIX.DISPDRUG+10003', 'GALRITIX.DPT+3002'),
+    ('GALRITIX.DISPDRUG+10102', 'GALRITIX.DPT+3002'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.DPT+3002'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.DPT+3002'),
+    ('GALRITIX.DISPDRUG+10006', 'GALRITIX.DPT+3002'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.DPT+3002'),
+    ('GALRITIX.DISPDRUG+10003', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPDRUG+10102', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPDRUG+10004', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPDRUG+10103', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPDRUG+10104', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPGEN+7005', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPGEN+7007', 'GALRITIX.DPT+3003'),
+    ('GALRITIX.DISPDRUG+10003', 'GALRITIX.GERI+4001'),
+    ('GALRITIX.DISPDRUG+10102', 'GALRITIX.GERI+4001'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.GERI+4001'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.GERI+4001'),
+    ('GALRITIX.DISPDRUG+10006', 'GALRITIX.GERI+4001'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.GERI+4001'),
+    ('GALRITIX.DISPDRUG+10104', 'GALRITIX.GERI+4002'),
+    ('GALRITIX.DISPGEN+7007', 'GALRITIX.GERI+4002'),
+    ('GALRITIX.DISPDRUG+10001', 'GALRITIX.LACT+5001'),
+    ('GALRITIX.DISPDRUG+10002', 'GALRITIX.LACT+5001'),
+    ('GALRITIX.DISPDRUG+10101', 'GALRITIX.LACT+5001'),
+    ('GALRITIX.DISPGEN+7001', 'GALRITIX.LACT+5001'),
+    ('GALRITIX.DISPGEN+7002', 'GALRITIX.LACT+5001'),
+    ('GALRITIX.DISPDRUG+10104', 'GALRITIX.LACT+5002'),
+    ('GALRITIX.DISPGEN+7007', 'GALRITIX.LACT+5002'),
+    ('GALRITIX.DISPDRUG+10006', 'GALRITIX.PEDI+6001'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.PEDI+6001'),
+    ('GALRITIX.DISPDRUG+10003', 'GALRITIX.PEDI+6002'),
+    ('GALRITIX.DISPDRUG+10102', 'GALRITIX.PEDI+6002'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.PEDI+6002'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.PEDI+6002'),
+    ('GALRITIX.DISPDRUG+10001', 'GALRITIX.PREG+7001'),
+    ('GALRITIX.DISPDRUG+10002', 'GALRITIX.PREG+7001'),
+    ('GALRITIX.DISPDRUG+10101', 'GALRITIX.PREG+7001'),
+    ('GALRITIX.DISPGEN+7001', 'GALRITIX.PREG+7001'),
+    ('GALRITIX.DISPGEN+7002', 'GALRITIX.PREG+7001'),
+    ('GALRITIX.DISPDRUG+10003', 'GALRITIX.PREG+7002'),
+    ('GALRITIX.DISPDRUG+10102', 'GALRITIX.PREG+7002'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.PREG+7002'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.PREG+7002'),
+    ('GALRITIX.DISPDRUG+10001', 'GALRITIX.PEMONO+7001'),
+    ('GALRITIX.DISPGEN+7001', 'GALRITIX.PEMONO+7001'),
+    ('GALRITIX.DISPDRUG+10003', 'GALRITIX.PEMONO+7002');
+INSERT INTO galritix_ddim_drug_link (drugunivid, interaction_id, complement_id, hicseqno) VALUES
+    ('GALRITIX.DISPDRUG+10001', 1001, 30999, NULL),
+    ('GALRITIX.DISPDRUG+10002', 1001, 30999, NULL),
+    ('GALRITIX.DISPDRUG+10101', 1001, 30999, NULL),
+    ('GALRITIX.DISPGEN+7001', 1001, 30999, NULL),
+    ('GALRITIX.DISPGEN+7002', 1001, 30999, NULL),
+    ('GALRITIX.DISPDRUG+10003', 30999, 1001, NULL),
+    ('GALRITIX.DISPDRUG+10102', 30999, 1001, NULL),
+    ('GALRITIX.DISPGEN+7003', 30999, 1001, NULL),
+    ('GALRITIX.DISPGEN+7004', 30999, 1001, NULL),
+    ('GALRITIX.DISPDRUG+10006', 30999, 1001, NULL),
+    ('GALRITIX.DISPGEN+7008', 30999, 1001, NULL),
+    ('GALRITIX.DISPDRUG+10006', 1002, 30998, NULL),
+    ('GALRITIX.DISPGEN+7008', 1002, 30998, NULL),
+    ('GALRITIX.DISPDRUG+10003', 30998, 1002, NULL),
+    ('GALRITIX.DISPDRUG+10102', 30998, 1002, NULL),
+    ('GALRITIX.DISPGEN+7003', 30998, 1002, NULL),
+    ('GALRITIX.DISPGEN+7004', 30998, 1002, NULL),
+    ('GALRITIX.DISPDRUG+10006', 30997, 1003, NULL),
+    ('GALRITIX.DISPGEN+7008', 30997, 1003, NULL),
+    ('GALRITIX.DISPDRUG+10101', 1003, 30997, 13003),
+    ('GALRITIX.PACKDRUG+00002000130', 1003, 30997, 13003);
+
+-- == Job 36: dose-range checking (min/max and DRC records) ==
+INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
+    (511, 'Renal Dosing Adjustment Code', 'Y', 'N'),
+    (512, 'Dosing Warning Code', 'Y', 'N'),
+    (513, 'Dosing Age Source', 'Y', 'N'),
+    (180, 'Patient Parameter Unit', 'Y', 'N');
+INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
+    (180, '1', 'Patient weight is required'),
+    (180, '2', 'Patient body surface area is required'),
+    (180, '5', 'Patient body surface area is required (pediatric)'),
+    (507, '1', 'No dosing information'),
+    (507, '2', 'Age exclusion: infants'),
+    (507, '3', 'Not screened for dose range'),
+    (507, '4', 'Topical product'),
+    (507, '5', 'Diagnostic agent'),
+    (511, '10', 'Adjust dose: broadest range'),
+    (511, '20', 'Avoid use'),
+    (512, '1', 'Not recommended for this age'),
+    (513, '1', 'Labeled'),
+    (513, '2', 'Literature');
+-- Min/max: acetaminophen 500 mg tablet (7005) for children (mg/kg/day) and adults; ibuprofen 200 mg
+-- tablet (7003) for adults with a not-to-exceed; ibuprofen 400 mg capsule (7004) only a warning.
+INSERT INTO galritix_dose_minmax (drugunivid, lowage, highage, mindailydosestrength, mindailydosestrengthunitid, mindailydoseunits, mindailydoseunitsunitid, maxdailydosestrength, maxdailydosestrengthunitid, maxdailydoseunits, maxdailydoseunitsunitid, ntedailydosestrength, ntedailydosestrengthunitid, ntedailydoseunits, ntedailydoseunitsunitid, dosingagesourcecode, warningcode, patientparamreqind) VALUES
+    ('GALRITIX.DISPGEN+7005', 365, 6569, 40, 41, NULL, NULL, 75, 41, NULL, NULL, NULL, NULL, NULL, NULL, '2', NULL, 'Y'),
+    ('GALRITIX.DISPGEN+7005', 6570, 40150, 1300, 42, 2, 53, 4000, 42, 8, 53, NULL, NULL, NULL, NULL, '1', NULL, 'N'),
+    ('GALRITIX.DISPGEN+7003', 4380, 40150, 400, 42, 2, 53, 1200, 42, 6, 53, 3200, 42, 16, 53, '1', NULL, 'N'),
+    ('GALRITIX.DISPGEN+7004', 0, 40150, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, '1', 'N');
+-- DRC: acetaminophen 500 mg tablet (7005), oral maintenance, all common indications (4892): an
+-- infant exclusion, a weight-based child record and an adult record with renal and hepatic
+-- warnings; aspirin 81 mg (7008) excluded as a whole.
+INSERT INTO galritix_dose_drc (drugunivid, rtid, lowagedays, highagedays, dxid, dosetypecode, lowgestbirthageweeks, highgestbirthageweeks, lowcurrentweightgrams, highcurrentweightgrams, exclusioncode, patientparamreqind, dosingagesourcecode,
+        lowdoseperday_m, lowdoseperdayunitid_m, highdoseperday_m, highdoseperdayunitid_m, lowdoseperday_f, lowdoseperdayunitid_f, highdoseperday_f, highdoseperdayunitid_f,
+        maxdoseperday_m, maxdoseperdayunitid_m, maxdoseperday_f, maxdoseperdayunitid_f, maxsingledose_m, maxsingledoseunitid_m, maxsingledose_f, maxsingledoseunitid_f,
+        ntesingledose_m, ntesingledoseunitid_m, ntesingledose_f, ntesingledoseunitid_f, lowfrequency_m, highfrequency_m, lowfrequency_f, highfrequency_f,
+        lowdurationoftx, highdurationoftx, maxdurationoftx, hepaticimpairmentind, renalimpairmentind, creatinineclrthreshold, creatinineclrthresholdunitid, exclusionmessagetext) VALUES
+    ('GALRITIX.DISPGEN+7005', 1, 0, 364, 4892, 1, 0, 0, 0, 0, '2', 'N', NULL,
+        NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL,
+        NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL,
+        NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL,
+        NULL, NULL, NULL, 'N', 'N', NULL, NULL, 'Dosing of <DrugDescription> for infants under one year is not covered.'),
+    ('GALRITIX.DISPGEN+7005', 1, 365, 6569, 4892, 1, 0, 0, 0, 0, NULL, 'Y', '2',
+        40, 41, 60, 41, NULL, NULL, NULL, NULL,
+        75, 41, NULL, NULL, 15, 40, NULL, NULL,
+        1000, 1, NULL, NULL, 1, 5, NULL, NULL,
+        1, 5, 5, 'Y', 'N', NULL, NULL, NULL),
+    ('GALRITIX.DISPGEN+7005', 1, 6570, 40150, 4892, 1, 0, 0, 0, 0, NULL, 'N', '1',
+        1300, 42, 3250, 42, 2, 53, 6.5, 53,
+        4000, 42, 8, 53, 1000, 1, 2, 10,
+        1000, 1, 2, 10, 1, 4, 1, 4,
+        1, 10, 10, 'Y', 'Y', 30, 1, NULL);
+INSERT INTO galritix_dose_drc (drugunivid, rtid, lowagedays, highagedays, dxid, dosetypecode, exclusioncode, exclusionmessagetext) VALUES
+    ('GALRITIX.DISPGEN+7008', NULL, 0, 40150, 4892, NULL, '3', '<DrugDescription> is not screened for dose range.');
+-- Renal adjustments of the adult acetaminophen record: a reduced range below 30 mL/minute and an
+-- exclusion below 10 mL/minute.
+INSERT INTO galritix_dose_drc_renal (drugunivid, rtid, lowagedays, highagedays, dxid, dosetypecode, lowcreatinineclr, highcreatinineclr, sortorder, dosingadjustmenttypecode, patientparamreqind,
+        lowdoseperday_m, lowdoseperdayunitid_m, highdoseperday_m, highdoseperdayunitid_m, maxdoseperday_m, maxdoseperdayunitid_m,
+        maxsingledose_m, maxsingledoseunitid_m, ntesingledose_m, ntesingledoseunitid_m, lowfrequency_m, highfrequency_m, footnote, monographid) VALUES
+    ('GALRITIX.DISPGEN+7005', 1, 6570, 40150, 4892, 1, 10, 29.99, 1, '10', 'N', 1300, 42, 2600, 42, 3000, 42, 1000, 1, 1000, 1, 1, 3, 'Give at least 8 hours apart.', 0),
+    ('GALRITIX.DISPGEN+7005', 1, 6570, 40150, 4892, 1, 0, 9.99, 2, '20', 'N', NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL, 'Avoid in severe renal impairment.', 0);
+INSERT INTO galritix_dose_pediatric_weight (lowageindays, highageindays, agerangedescription, weightinkilo, percentile, gendercode) VALUES
+    (0, 364, '0-11 months', 7.4, 50, 1),
+    (365, 729, '12-23 months', 10.8, 50, 1),
+    (0, 364, '0-11 months', 7.9, 50, 2),
+    (365, 729, '12-23 months', 11.3, 50, 2);
+
+-- == Jobs 13-14: external vocabularies and interoperability ==
+-- External vocabulary categories: code type 175, code value = the category's HL7 OID.
+INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
+    (175, 'External Vocabulary Category', 'Y', 'N');
+INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
+    (175, '2.16.840.1.113883.6.88', 'RxNorm'),
+    (175, '2.16.840.1.113883.6.60', 'CDC Vaccine Manufacturers (MVX)'),
+    (175, '2.16.840.1.113883.12.292', 'CDC Vaccines Administered (CVX)'),
+    (175, '2.16.840.1.113883.3.26.1.5', 'VA NDF-RT'),
+    (175, '2.16.840.1.113883.4.9', 'FDA Unique Ingredient Identifier (UNII)'),
+    (175, '2.16.840.1.113883.6.96', 'SNOMED CT'),
+    (175, '9000', 'NCPDP SCRIPT Standard'),
+    (175, '2.16.840.1.113883.6.12', 'Current Procedural Terminology (CPT)');
+-- External vocabulary property names (17001 holds the description of non-associated concepts).
+INSERT INTO galritix_extprop_name (propertyid, description, groupcode, codedefinitiontype) VALUES
+    (17001, 'External Vocabulary Description', 0, 0),
+    (17002, 'Term Type', 0, 0),
+    (17003, 'Vocabulary Note', 0, 0);
+INSERT INTO galritix_ext_vocab_type (extvocabtypecode, hl7oid) VALUES
+    ('500', '2.16.840.1.113883.6.88'), ('501', '2.16.840.1.113883.6.88'), ('502', '2.16.840.1.113883.6.88'),
+    ('503', '2.16.840.1.113883.6.88'), ('504', '2.16.840.1.113883.6.88'), ('505', '2.16.840.1.113883.6.88'),
+    ('506', '2.16.840.1.113883.6.88'), ('507', '2.16.840.1.113883.6.88'), ('508', '2.16.840.1.113883.6.88'),
+    ('509', '2.16.840.1.113883.6.88'), ('510', '2.16.840.1.113883.6.88'), ('511', '2.16.840.1.113883.6.88'),
+    ('512', '2.16.840.1.113883.6.88'), ('513', '2.16.840.1.113883.6.88'), ('514', '2.16.840.1.113883.6.88'),
+    ('530', '2.16.840.1.113883.3.26.1.5'), ('531', '2.16.840.1.113883.3.26.1.5'), ('532', '2.16.840.1.113883.3.26.1.5'),
+    ('550', '2.16.840.1.113883.4.9'), ('570', '2.16.840.1.113883.6.96'),
+    ('701', '2.16.840.1.113883.12.292'), ('702', '2.16.840.1.113883.6.60'), ('703', '2.16.840.1.113883.6.12'),
+    ('9000', '9000');
+INSERT INTO galritix_ext_vocab (extvocabtypecode, extvocabid, description, desc_search, alt_desc_search) VALUES
+    ('500', 'V1001', 'lisinopril', 'LISINOPRIL', 'LSNPRL'),
+    ('500', 'V1002', 'ibuprofen', 'IBUPROFEN', 'IBPRFN'),
+    ('500', 'V1003', 'acetaminophen', 'ACETAMINOPHEN', 'ASTMNFN'),
+    ('501', 'V2001', 'lisinopril 10 MG Oral Tablet', 'LISINOPRIL 10 MG ORAL TABLET', 'LSNPRL MK ORL TBLT'),
+    ('501', 'V2002', 'ibuprofen 200 MG Oral Tablet', 'IBUPROFEN 200 MG ORAL TABLET', 'IBPRFN MK ORL TBLT'),
+    ('502', 'V3001', 'Zestrilo 10 MG Oral Tablet', 'ZESTRILO 10 MG ORAL TABLET', 'SSTRL MK ORL TBLT'),
+    ('550', 'V5501', 'aspirin UNII', 'ASPIRIN UNII', 'ASPRN UN'),
+    ('570', 'V7001', 'Nonsteroidal anti-inflammatory agent', 'NONSTEROIDAL ANTI-INFLAMMATORY AGENT', 'NNSTRTL ANTNFLMTR AJNT'),
+    ('570', 'V7002', 'Angiotensin-converting enzyme inhibitor', 'ANGIOTENSIN-CONVERTING ENZYME INHIBITOR', 'ANJTNSNKNFRTNK ENSM INHBTR'),
+    ('701', 'V8001', 'influenza vaccine, made-up', 'INFLUENZA VACCINE, MADE-UP', 'INFLNS FKSN MTP');
+INSERT INTO galritix_ext_vocab_link (univid, extvocabtypecode, extvocabid, rank) VALUES
+    ('GALRITIX.DISPDRUG+10001', '501', 'V2001', 0),
+    ('GALRITIX.DISPDRUG+10101', '502', 'V3001', 0),
+    ('GALRITIX.DISPDRUG+10101', '501', 'V2001', 1),
+    ('GALRITIX.DISPDRUG+10003', '501', 'V2002', 0),
+    ('GALRITIX.INGREDIENT+3001', '500', 'V1001', 0),
+    ('GALRITIX.INGREDIENT+3002', '500', 'V1002', 0),
+    ('GALRITIX.INGREDIENT+3003', '500', 'V1003', 0),
+    ('GALRITIX.INGREDIENT+3006', '550', 'V5501', 0),
+    ('GALRITIX.ALGNGRP+1', '570', 'V7002', 0),
+    ('GALRITIX.ALGNGRP+2', '570', 'V7001', 0),
+    ('GALRITIX.ALGNGRP+2', '500', 'V1002', 1);
+-- V1000 was replaced by V1001; V2000 by V2010, itself replaced by V2001; V1099 by V1002.
+INSERT INTO galritix_ext_vocab_history (extvocabtypecode, replacedid, replacementid) VALUES
+    ('500', 'V1000', 'V1001'),
+    ('501', 'V2000', 'V2010'),
+    ('501', 'V2010', 'V2001'),
+    ('500', 'V1099', 'V1002');
+INSERT INTO galritix_ext_vocab_nonassoc (extvocabtypecode, extvocabid, desc_search, alt_desc_search) VALUES
+    ('703', 'V90001', 'IMMUNIZATION ADMINISTRATION, FIRST VACCINE', 'IMNSXN ATMNSTRXN FRST FKSN'),
+    ('703', 'V90002', 'IMMUNIZATION ADMINISTRATION, EACH ADDITIONAL VACCINE', 'IMNSXN ATMNSTRXN EX ATXNL FKSN'),
+    ('701', 'V8001', 'INFLUENZA VACCINE, INJECTABLE', 'INFLNS FKSN INJKTBL');
+INSERT INTO galritix_ext_vocab_nonassoc_link (extvocabtypecode1, extvocabid1, extvocabtypecode2, extvocabid2) VALUES
+    ('703', 'V90001', '701', 'V8001');
+INSERT INTO galritix_ext_vocab_value (extvocabtypecode, extvocabid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    ('703', 'V90001', 17001, 1, 'Immunization administration,', 1),
+    ('703', 'V90001', 17001, 2, 'first vaccine', 1),
+    ('703', 'V90002', 17001, 1, 'Immunization administration, each additional vaccine', 0),
+    ('701', 'V8001', 17001, 1, 'Influenza vaccine, injectable', 0),
+    ('500', 'V1001', 17002, 1, 'IN', 0),
+    ('500', 'V1001', 17003, 1, 'Made-up note', 1),
+    ('500', 'V1001', 17003, 2, 'in two lines.', 1),
+    ('501', 'V2001', 17002, 1, 'SCD', 0);
+-- Interoperable drugs, allergens and conditions and the GALRITIX concepts they stand for.
+INSERT INTO galritix_interop_concept (conceptkind, code, extvocabtypecode, description, desc_search, alt_desc_search) VALUES
+    ('D', 'V1001', '500', 'lisinopril', 'LISINOPRIL', 'LSNPRL'),
+    ('D', 'V2001', '501', 'lisinopril 10 MG Oral Tablet', 'LISINOPRIL 10 MG ORAL TABLET', 'LSNPRL MK ORL TBLT'),
+    ('D', 'V2002', '501', 'ibuprofen 200 MG Oral Tablet', 'IBUPROFEN 200 MG ORAL TABLET', 'IBPRFN MK ORL TBLT'),
+    ('A', 'V1002', '500', 'ibuprofen', 'IBUPROFEN', 'IBPRFN'),
+    ('A', 'V7001', '570', 'Nonsteroidal anti-inflammatory agent', 'NONSTEROIDAL ANTI-INFLAMMATORY AGENT', 'NNSTRTL ANTNFLMTR AJNT'),
+    ('A', 'V7002', '570', 'Angiotensin-converting enzyme inhibitor', 'ANGIOTENSIN-CONVERTING ENZYME INHIBITOR', 'ANJTNSNKNFRTNK ENSM INHBTR'),
+    ('C', 'V7101', '570', 'Rash', 'RASH', 'RX'),
+    ('C', 'V7102', '570', 'Urticaria', 'URTICARIA', 'URTKR');
+INSERT INTO galritix_interop_link (conceptkind, code, extvocabtypecode, univid, preferredind, dampicklistind, multisetind, relatedind, partialind, rxcui, adddate, inactivedate, valuesetid) VALUES
+    ('D', 'V1001', '500', 'GALRITIX.DISPGEN+7001', 0, 0, 1, 0, 1, 'V1001', 20200101, NULL, 0),
+    ('D', 'V1001', '500', 'GALRITIX.DISPGEN+7002', 0, 0, 1, 0, 1, 'V1001', 20200101, NULL, 0),
+    ('D', 'V2001', '501', 'GALRITIX.DISPDRUG+10001', 1, 0, 0, 0, 0, 'V2001', 20200101, NULL, 0),
+    ('D', 'V2001', '501', 'GALRITIX.DISPGEN+7001', 1, 0, 0, 0, 0, 'V2001', 20200101, NULL, 0),
+    ('D', 'V2001', '501', 'GALRITIX.DISPDRUG+10101', 0, 0, 0, 0, 0, 'V2001', 20200101, 20220101, 0),
+    ('D', 'V2002', '501', 'GALRITIX.DISPGEN+7003', 1, 0, 0, 0, 0, 'V2002', 20200101, NULL, 0),
+    ('A', 'V1002', '500', 'GALRITIX.INGREDIENT+3002', 1, 1, 0, 0, 0, 'V1002', 20200101, NULL, 0),
+    ('A', 'V1002', '500', 'GALRITIX.ALGNGRP+2', 0, 1, 0, 1, 0, 'V1002', 20200101, 20210101, 0),
+    ('A', 'V7001', '570', 'GALRITIX.ALGNGRP+2', 1, 1, 0, 0, 0, NULL, 20200101, NULL, 6),
+    ('A', 'V7002', '570', 'GALRITIX.ALGNGRP+1', 1, 1, 0, 0, 0, NULL, 20200101, NULL, 6),
+    ('C', 'V7101', '570', 'GALRITIX.MEDCON+17001', 1, 0, 0, 0, 0, NULL, 20200101, NULL, 3),
+    ('C', 'V7102', '570', 'GALRITIX.MEDCON+17002', 1, 0, 0, 0, 0, NULL, 20200101, NULL, 3);
+INSERT INTO galritix_interop_typeclass (valuesetid, description, comment, extvocabtypecode, adddate, inactivedate) VALUES
+    (1, 'SNOMED Problem Severity', NULL, '570', 20200101, NULL),
+    (2, 'SNOMED Allergy/Adverse Event Type', NULL, '570', 20200101, NULL),
+    (3, 'SNOMED Reaction', NULL, '570', 20200101, NULL),
+    (4, 'SNOMED Food', NULL, '570', 20200101, NULL),
+    (5, 'SNOMED Environmental Agent', NULL, '570', 20200101, NULL),
+    (6, 'SNOMED Drug Class', NULL, '570', 20200101, NULL);
+INSERT INTO galritix_interop_unscreened (rxcui, unscreenedrxcui, description) VALUES
+    ('V2001', 'V2901', 'lisinopril 10 MG Oral Tablet [made-up pack]'),
+    ('V2001', 'V2902', 'lisinopril 10 MG Oral Tablet [made-up kit]');
+INSERT INTO galritix_rxnorm_rxcui (rxn_term_id, rxcui, description, extvocabtypecode, rxn_sab, rxn_tty, rxn_code, rxn_suppress, galritix_exclude_rxcui_ind, evd_prescribable_rxcui_ind, search_desc, alt_search_desc) VALUES
+    (1, 'V2001', 'lisinopril 10 MG Oral Tablet', '501', 'RXNORM', 'SCD', 'V2001', 'N', 'N', 'Y', 'LISINOPRIL 10 MG ORAL TABLET', 'LSNPRL MK ORL TBLT'),
+    (2, 'V2001', 'Lisinopril 10mg tab', '501', 'VANDF', 'CD', 'V40012', 'N', 'N', 'Y', 'LISINOPRIL 10MG TAB', 'LSNPRL MK TB'),
+    (3, 'V1001', 'lisinopril', '500', 'RXNORM', 'IN', 'V1001', 'N', 'N', 'N', 'LISINOPRIL', 'LSNPRL'),
+    (4, 'V2002', 'ibuprofen 200 MG Oral Tablet', '501', 'RXNORM', 'SCD', 'V2002', 'N', 'Y', 'Y', 'IBUPROFEN 200 MG ORAL TABLET', 'IBPRFN MK ORL TBLT');
+INSERT INTO galritix_snomed_code (sct_description_id, snomed_value_set_id, extvocabid, extvocabtypecode, description, add_date, inactive_date, sct_type_id, term_search, alt_term_search) VALUES
+    ('V70011', 6, 'V7001', '570', 'Nonsteroidal anti-inflammatory agent', 20200101, NULL, 1, 'NONSTEROIDAL ANTI-INFLAMMATORY AGENT', 'NNSTRTL ANTNFLMTR AJNT'),
+    ('V70012', 6, 'V7001', '570', 'NSAID', 20200101, NULL, 2, 'NSAID', 'NST'),
+    ('V70013', 6, 'V7001', '570', 'Nonsteroidal anti-inflammatory agent (substance)', 20200101, NULL, 3, 'NONSTEROIDAL ANTI-INFLAMMATORY AGENT (SUBSTANCE)', 'NNSTRTL ANTNFLMTR AJNT SBSTNS'),
+    ('V70014', 6, 'V7001', '570', 'Non-steroidal anti-inflammatory drug', 20200101, 20210101, 2, 'NON-STEROIDAL ANTI-INFLAMMATORY DRUG', 'NNSTRTL ANTNFLMTR TRK'),
+    ('V70021', 6, 'V7002', '570', 'Angiotensin-converting enzyme inhibitor', 20200101, NULL, 1, 'ANGIOTENSIN-CONVERTING ENZYME INHIBITOR', 'ANJTNSNKNFRTNK ENSM INHBTR'),
+    ('V71011', 3, 'V7101', '570', 'Rash', 20200101, NULL, 1, 'RASH', 'RX'),
+    ('V71021', 3, 'V7102', '570', 'Urticaria', 20200101, NULL, 1, 'URTICARIA', 'URTKR'),
+    ('V71022', 3, 'V7102', '570', 'Hives', 20200101, NULL, 2, 'HIVES', 'HFS');
+
+-- == Jobs 9-11, 31-32: medical conditions, indications, contraindications, side effects ==
+INSERT INTO galritix_medcond (dxid, descriptionshort, descriptionlong, statuscode, fdbdx, diseasedurationcode, haschildrenind, toplevelind, hasdrugsthatcauseind, hasdrugsthattreatind, hasdrugstoavoidind, descsearchshort, descsearchlong, altdescsearchshort, altdescsearchlong) VALUES
+    (4892, 'ALL COMMON IND', 'All Common Indications', '0', NULL, NULL, 'N', 'Y', 'N', 'Y', 'N', 'ALL COMMON IND', 'ALL COMMON INDICATIONS', 'AL KMN INT', 'AL KMN INTKXNS'),
+    (15001, 'CARDIOVASC DIS', 'Cardiovascular Disease', '0', 'F15001', '2', 'Y', 'Y', 'N', 'Y', 'N', 'CARDIOVASC DIS', 'CARDIOVASCULAR DISEASE', 'KRTFSK TS', 'KRTFSKLR TSS'),
+    (15002, 'HYPERTENSION', 'Hypertension', '0', 'F15002', '2', 'Y', 'N', 'N', 'Y', 'Y', 'HYPERTENSION', 'HYPERTENSION', 'HPRTNXN', 'HPRTNXN'),
+    (15003, 'RENAL HTN', 'Renal Hypertension', '0', 'F15003', '2', 'N', 'N', 'N', 'N', 'N', 'RENAL HTN', 'RENAL HYPERTENSION', 'RNL HTN', 'RNL HPRTNXN'),
+    (15004, 'PAIN', 'Pain', '0', 'F15004', '3', 'Y', 'Y', 'N', 'Y', 'N', 'PAIN', 'PAIN', 'PN', 'PN'),
+    (15005, 'PEPTIC ULCER', 'Peptic Ulcer Disease', '0', 'F15005', '3', 'N', 'Y', 'N', 'N', 'Y', 'PEPTIC ULCER', 'PEPTIC ULCER DISEASE', 'PPTK ULSR', 'PPTK ULSR TSS'),
+    (15006, 'GI HEMORRHAGE', 'Gastrointestinal Hemorrhage', '0', 'F15006', '1', 'N', 'Y', 'Y', 'N', 'N', 'GI HEMORRHAGE', 'GASTROINTESTINAL HEMORRHAGE', 'J HMRHJ', 'KSTRNTSTNL HMRHJ'),
+    (15007, 'ANGIOEDEMA', 'Angioedema', '0', 'F15007', '1', 'N', 'Y', 'Y', 'N', 'N', 'ANGIOEDEMA', 'ANGIOEDEMA', 'ANJTM', 'ANJTM'),
+    (15008, 'COUGH', 'Cough', '0', 'F15008', '1', 'N', 'Y', 'Y', 'N', 'N', 'COUGH', 'COUGH', 'KK', 'KK'),
+    (15009, 'LIVER DISEASE', 'Liver Disease', '0', 'F15009', '2', 'N', 'Y', 'N', 'N', 'Y', 'LIVER DISEASE', 'LIVER DISEASE', 'LFR TSS', 'LFR TSS'),
+    (15010, 'GASTRIC ULCER OLD', 'Gastric Ulcer (Retired Code)', '1', 'F15010', '3', 'N', 'Y', 'N', 'N', 'N', 'GASTRIC ULCER OLD', 'GASTRIC ULCER (RETIRED CODE)', 'KSTRK ULSR OLT', 'KSTRK ULSR RTRT KT'),
+    (15011, 'FEVER', 'Fever', '0', 'F15011', '1', 'N', 'Y', 'N', 'Y', 'N', 'FEVER', 'FEVER', 'FFR', 'FFR'),
+    (15012, 'HEADACHE', 'Headache', '0', 'F15012', '1', 'N', 'N', 'N', 'Y', 'N', 'HEADACHE', 'HEADACHE', 'HTX', 'HTX');
+INSERT INTO galritix_medcond_ext (vocabid, vocabtypeid, descriptionshort, descriptionlong, statuscode, clinicallinkind, hasdrugsthatcauseind, hasdrugsthattreatind, hasdrugstoavoidind, haschildind, toplevelind, icdfirstdate, icdlastdate, descsearchshort, descsearchlong, altdescsearchshort, altdescsearchlong) VALUES
+    ('I10', '05', 'ESSENTIAL HTN', 'Essential (primary) hypertension', '0', 'Y', 'N', 'Y', 'Y', 'N', 'Y', '20151001', NULL, 'ESSENTIAL HTN', 'ESSENTIAL (PRIMARY) HYPERTENSION', 'ESNXL HTN', 'ESNXL PRMR HPRTNXN'),
+    ('I15', '05', 'SECONDARY HTN', 'Secondary hypertension', '0', 'Y', 'N', 'N', 'Y', 'Y', 'Y', '20151001', NULL, 'SECONDARY HTN', 'SECONDARY HYPERTENSION', 'SKNTR HTN', 'SKNTR HPRTNXN'),
+    ('I15.0', '05', 'RENOVASCULAR HTN', 'Renovascular hypertension', '0', 'Y', 'N', 'N', 'Y', 'N', 'N', '20151001', NULL, 'RENOVASCULAR HTN', 'RENOVASCULAR HYPERTENSION', 'RNFSKLR HTN', 'RNFSKLR HPRTNXN'),
+    ('K25', '05', 'GASTRIC ULCER', 'Gastric ulcer', '0', 'Y', 'N', 'N', 'Y', 'N', 'Y', '20151001', NULL, 'GASTRIC ULCER', 'GASTRIC ULCER', 'KSTRK ULSR', 'KSTRK ULSR'),
+    ('K92.2', '05', 'GI HEMORRHAGE NOS', 'Gastrointestinal hemorrhage, unspecified', '0', 'Y', 'Y', 'N', 'N', 'N', 'Y', '20151001', NULL, 'GI HEMORRHAGE NOS', 'GASTROINTESTINAL HEMORRHAGE, UNSPECIFIED', 'J HMRHJ NS', 'KSTRNTSTNL HMRHJ UNSPSFT'),
+    ('401.9', '01', 'HTN NOS', 'Hypertension, unspecified', '2', 'Y', 'N', 'Y', 'Y', 'N', 'Y', '19791001', '20150930', 'HTN NOS', 'HYPERTENSION, UNSPECIFIED', 'HTN NS', 'HPRTNXN UNSPSFT'),
+    ('38341003', '10', 'HYPERTENSIVE DIS', 'Hypertensive disorder', '0', 'Y', 'N', 'Y', 'Y', 'N', 'Y', NULL, NULL, 'HYPERTENSIVE DIS', 'HYPERTENSIVE DISORDER', 'HPRTNSF TS', 'HPRTNSF TSRTR'),
+    ('397825006', '10', 'GASTRIC ULCER', 'Gastric ulcer', '0', 'Y', 'N', 'N', 'Y', 'N', 'Y', NULL, NULL, 'GASTRIC ULCER', 'GASTRIC ULCER', 'KSTRK ULSR', 'KSTRK ULSR'),
+    ('49727002', '10', 'COUGH', 'Cough', '0', 'Y', 'Y', 'N', 'N', 'N', 'Y', NULL, NULL, 'COUGH', 'COUGH', 'KK', 'KK');
+INSERT INTO galritix_medcond_synonym (synonymid, dxid, nametypecode, descriptionlong, descriptionshort, statuscode, descsearchlong, descsearchshort, altdescsearchlong, altdescsearchshort) VALUES
+    (15001, 15002, '01', 'Arterial Hypertension', 'Arterial Hypertension', '0', 'ARTERIAL HYPERTENSION', 'ARTERIAL HYPERTENSION', 'ARTRL HPRTNXN', 'ARTRL HPRTNXN'),
+    (15002, 15002, '03', 'High Blood Pressure', 'High Blood Pressure', '0', 'HIGH BLOOD PRESSURE', 'HIGH BLOOD PRESSURE', 'HK BLT PRSR', 'HK BLT PRSR'),
+    (15003, 15002, '04', 'HTN', 'HTN', '0', 'HTN', 'HTN', 'HTN', 'HTN'),
+    (15004, 15005, '03', 'Stomach Ulcer', 'Stomach Ulcer', '0', 'STOMACH ULCER', 'STOMACH ULCER', 'STMX ULSR', 'STMX ULSR'),
+    (15005, 15004, '03', 'Aches', 'Aches', '2', 'ACHES', 'ACHES', 'AXS', 'AXS');
+INSERT INTO galritix_medcond_rel (parent_dxid, child_dxid) VALUES
+    (15001, 15002),
+    (15002, 15003),
+    (15004, 15012);
+INSERT INTO galritix_medcond_ext_rel (vocabtypeid, parent_vocabid, child_vocabid) VALUES
+    ('05', 'I15', 'I15.0');
+INSERT INTO galritix_medcond_replacement (dxid, replacement_dxid) VALUES
+    (15010, 15005);
+INSERT INTO galritix_medcond_value (dxid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    (15002, 15001, 1, 'Cardiovascular', 0),
+    (15002, 15002, 1, 'Confirm with two readings', 1),
+    (15002, 15002, 2, 'on separate visits.', 1),
+    (15008, 15001, 1, 'Respiratory', 0);
+INSERT INTO galritix_medcond_ext_value (vocabtypeid, vocabid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    ('05', 'I10', 15001, 1, 'Circulatory system', 0),
+    ('05', 'K25', 15001, 1, 'Digestive system', 0);
+INSERT INTO galritix_medcond_ext_billable (vocabtypeid, vocabid, firstbillabledate, lastbillabledate) VALUES
+    ('05', 'I10', '20151001', NULL),
+    ('05', 'I15', '20151001', '20171231'),
+    ('05', 'I15', '20190101', NULL);
+INSERT INTO galritix_medcond_nav (dxid, hit_dxid, navcode) VALUES
+    (4892, 4892, '01'),
+    (15001, 15001, '01'),
+    (15002, 15002, '01'),
+    (15003, 15003, '01'),
+    (15004, 15004, '01'),
+    (15005, 15005, '01'),
+    (15006, 15006, '01'),
+    (15007, 15007, '01'),
+    (15008, 15008, '01'),
+    (15009, 15009, '01'),
+    (15010, 15010, '01'),
+    (15011, 15011, '01'),
+    (15012, 15012, '01'),
+    (15003, 15002, '02'),
+    (15002, 15003, '03'),
+    (15012, 15004, '02');
+INSERT INTO galritix_medcond_ext_link (vocabtypeid, vocabid, dxid, navcode, bestfitind, firstactivedate, lastactivedate) VALUES
+    ('05', 'I10', 15002, '01', 'Y', '20151001', NULL),
+    ('05', 'I15', 15002, '03', 'N', NULL, NULL),
+    ('05', 'I15.0', 15003, '01', 'Y', '20151001', NULL),
+    ('05', 'K25', 15005, '01', 'Y', '20151001', NULL),
+    ('05', 'K92.2', 15006, '01', 'Y', '20151001', NULL),
+    ('01', '401.9', 15002, '01', 'Y', '19791001', '20150930'),
+    ('10', '38341003', 15002, '01', 'N', NULL, NULL),
+    ('10', '397825006', 15005, '01', 'N', NULL, NULL),
+    ('10', '49727002', 15008, '01', 'N', NULL, NULL);
+INSERT INTO galritix_indication (indcts, gcnseqno, sequencenumber, dxid, labeledcode, proxyind, predictorcode, hitdrugdesc) VALUES
+    (15001, 7001, 1, 15002, 'L', 'Y', '1', 'Lisinopril'),
+    (15001, 7002, 1, 15002, 'L', 'Y', '1', 'Lisinopril'),
+    (15002, 7003, 1, 15004, 'L', NULL, NULL, 'Ibuprofen'),
+    (15002, 7004, 1, 15004, 'L', NULL, NULL, 'Ibuprofen'),
+    (15002, 7003, 2, 15011, 'U', NULL, NULL, 'Ibuprofen'),
+    (15002, 7004, 2, 15011, 'U', NULL, NULL, 'Ibuprofen'),
+    (15003, 7005, 1, 15004, 'L', NULL, NULL, 'Acetaminophen'),
+    (15003, 7005, 2, 15011, 'L', NULL, NULL, 'Acetaminophen'),
+    (15003, 7006, 2, 15011, 'L', NULL, NULL, 'Acetaminophen'),
+    (15004, 7007, 1, 15004, 'L', NULL, NULL, 'Oxycodone-Acetaminophen'),
+    (15005, 7008, 1, 15004, 'U', NULL, NULL, 'Aspirin'),
+    (15005, 7008, 2, 15001, 'L', 'Y', '2', 'Aspirin');
+INSERT INTO galritix_drug_disease (ddxcn, gcnseqno, sequencenumber, dxid, severitylevelcode, hitdrugdesc) VALUES
+    (15001, 7003, 1, 15005, '1', 'Ibuprofen'),
+    (15001, 7004, 1, 15005, '1', 'Ibuprofen'),
+    (15001, 7003, 2, 15002, '3', 'Ibuprofen'),
+    (15001, 7004, 2, 15002, '3', 'Ibuprofen'),
+    (15002, 7008, 1, 15005, '2', 'Aspirin'),
+    (15003, 7005, 1, 15009, '2', 'Acetaminophen'),
+    (15003, 7006, 1, 15009, '2', 'Acetaminophen'),
+    (15004, 7007, 1, 15009, '1', 'Oxycodone-Acetaminophen');
+INSERT INTO galritix_side_effect (sideid, gcnseqno, sequencenumber, dxid, frequencycode, severitylevelcode, visibilitycode, labcode, physiciancode, hypersensind, hitdrugdesc) VALUES
+    (15001, 7001, 1, 15008, '0', '0', '1', '0', '0', NULL, 'Lisinopril'),
+    (15001, 7002, 1, 15008, '0', '0', '1', '0', '0', NULL, 'Lisinopril'),
+    (15001, 7001, 2, 15007, '2', '1', '1', '0', '1', 'Y', 'Lisinopril'),
+    (15001, 7002, 2, 15007, '2', '1', '1', '0', '1', 'Y', 'Lisinopril'),
+    (15002, 7003, 1, 15006, '1', '1', '0', '1', '1', NULL, 'Ibuprofen'),
+    (15002, 7004, 1, 15006, '1', '1', '0', '1', '1', NULL, 'Ibuprofen'),
+    (15003, 7008, 1, 15006, '2', '1', '0', '1', '1', NULL, 'Aspirin');
+INSERT INTO galritix_custom_indication (category, rtgenid, vocabid, vocabtypeid, comments) VALUES
+    ('CLINIC', 5001, '15003', '07', 'Renal referral first'),
+    ('CLINIC', 5002, '15012', '07', NULL),
+    ('Formulary', 5001, '15002', '07', 'Preferred agent'),
+    ('Formulary', 5001, 'I10', '05', 'Preferred agent');
+INSERT INTO galritix_extprop_name (propertyid, description, groupcode, codedefinitiontype) VALUES
+    (15001, 'Body System', 0, 0),
+    (15002, 'Clinical Note', 0, 0);
+INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
+    (96, 'Side effect visibility code', 'Y', 'N'),
+    (97, 'Side effect lab test code', 'Y', 'N'),
+    (98, 'Side effect contact physician code', 'Y', 'N');
+INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
+    (96, '0', 'Not Visible'),
+    (96, '1', 'Visible'),
+    (97, '0', 'No Lab Test'),
+    (97, '1', 'Lab Test'),
+    (98, '0', 'No Need To Contact'),
+    (98, '1', 'Contact Physician');
+INSERT INTO galritix_codelongdesc (codetypeid, codevalue, linenumber, linetext) VALUES
+    (115, '1', 1, 'The drug is given almost only '),
+    (115, '1', 2, 'for this condition.'),
+    (115, '2', 1, 'The drug is often given for this condition.');

@@ -764,3 +764,700 @@ CREATE TABLE galritix_dispensable_searchterm (
     alttextsearch TEXT NOT NULL,
     medicalsupplyind INTEGER NOT NULL DEFAULT 0
 );
+-- == Jobs 7-8: classifications and allergens ==
+-- Classifications (AHFS, GALRITIX, ETC, ATC; type = code type 119). classunivid is "GALRITIX.CLASS+<type>-<id>"
+-- (AHFS ids unformatted, e.g. 24320400). ultimatechildcode 1 marks a leaf; indicators are 'Y'/'N'; formularylevelcode
+-- is code type 132. Column order is the order Classification(DataRow) reads.
+CREATE TABLE galritix_class (
+    classunivid TEXT NOT NULL PRIMARY KEY,
+    descdisplay TEXT NOT NULL,
+    altcode TEXT,
+    classtypecode TEXT NOT NULL,
+    descsearch TEXT NOT NULL,
+    ultimatechildcode INTEGER NOT NULL,
+    directdruglinkind TEXT NOT NULL,
+    parentclassunivid TEXT,
+    formularylevelcode TEXT,
+    presentationseq INTEGER NOT NULL,
+    ultimateparentclassunivid TEXT NOT NULL,
+    hierarchylevel INTEGER NOT NULL,
+    sortnumber INTEGER NOT NULL,
+    retiredind TEXT NOT NULL DEFAULT 'N',
+    retireddate TEXT,
+    altdescsearch TEXT NOT NULL
+);
+-- Direct drug links of a classification, any concept level, by drug UnivID ("GALRITIX.DISPDRUG+10001").
+-- Packaged drugs have no rows: they take the links of their dispensable drug or dispensable generic.
+CREATE TABLE galritix_class_drug_link (
+    classunivid TEXT NOT NULL REFERENCES galritix_class (classunivid),
+    drugunivid TEXT NOT NULL,
+    commonuseind TEXT NOT NULL,
+    defaultuseind TEXT NOT NULL,
+    relativeorder INTEGER NOT NULL,
+    PRIMARY KEY (classunivid, drugunivid)
+);
+-- Ingredients directly linked to a classification.
+CREATE TABLE galritix_class_ingredient (
+    classunivid TEXT NOT NULL REFERENCES galritix_class (classunivid),
+    hicseqno INTEGER NOT NULL REFERENCES galritix_ingredient (hicseqno),
+    PRIMARY KEY (classunivid, hicseqno)
+);
+-- Allergen groups (statuscode = code type 122, potentiallyinactivecode = code type 129) and their ingredients.
+CREATE TABLE galritix_allergen_group (
+    allergengroupid INTEGER NOT NULL PRIMARY KEY,
+    descdisplay TEXT NOT NULL,
+    statuscode TEXT NOT NULL DEFAULT '0',
+    potentiallyinactivecode TEXT,
+    descsearch TEXT NOT NULL,
+    altdescsearch TEXT NOT NULL
+);
+CREATE TABLE galritix_allergen_group_ingredient (
+    allergengroupid INTEGER NOT NULL REFERENCES galritix_allergen_group (allergengroupid),
+    hicseqno INTEGER NOT NULL REFERENCES galritix_ingredient (hicseqno),
+    PRIMARY KEY (allergengroupid, hicseqno)
+);
+-- Allergen group cross-sensitivities (statuscode = code type 153).
+CREATE TABLE galritix_allergen_xsens (
+    axsid INTEGER NOT NULL PRIMARY KEY,
+    descdisplay TEXT NOT NULL,
+    statuscode TEXT NOT NULL DEFAULT '0',
+    potentiallyinactivecode TEXT
+);
+-- Allergen pick-list: each row is one searchable description (the concept's own name or a cross-reference) of
+-- an allergen concept (allergen group, ingredient or drug name UnivID).
+CREATE TABLE galritix_allergen_picklist (
+    conceptunivid TEXT NOT NULL,
+    descdisplay TEXT NOT NULL,
+    descsearch TEXT NOT NULL,
+    altdescsearch TEXT NOT NULL,
+    PRIMARY KEY (conceptunivid, descsearch)
+);
+-- The user's own pick-list descriptions of GALRITIX allergen concepts (same layout).
+CREATE TABLE galritix_custom_allergen_picklist (
+    conceptunivid TEXT NOT NULL,
+    descdisplay TEXT NOT NULL,
+    descsearch TEXT NOT NULL,
+    altdescsearch TEXT NOT NULL,
+    PRIMARY KEY (conceptunivid, descsearch)
+);
+-- == Job 15: clinical quality measures ==
+CREATE TABLE galritix_cqm (
+    emeasureid INTEGER NOT NULL,
+    qualitydataelement TEXT,
+    valuesetoid TEXT NOT NULL,
+    codesystem TEXT,
+    codesystemversion TEXT,
+    conceptid TEXT NOT NULL,
+    title TEXT,
+    nqfid TEXT,
+    version TEXT,
+    eligibility TEXT,
+    category TEXT,
+    valuesetname TEXT,
+    valuesetversion TEXT,
+    conceptdescription TEXT
+);
+
+-- == Jobs 4-6: hierarchy, ingredients and strengths, ingredient search ==
+-- Replacements of a retired concept (drug, ingredient, allergen group ...): both sides as UnivID text.
+CREATE TABLE galritix_replacement (
+    univid TEXT NOT NULL,
+    replacementunivid TEXT NOT NULL,
+    PRIMARY KEY (univid, replacementunivid)
+);
+-- Strengths of the ingredients of a dispensable generic. Amounts 0 mean "none"; *uomid are
+-- galritix_master_unit ids, *typeid galritix_master_strength_type ids, strengthstatusid
+-- galritix_master_strength_status ids. The base and total range maxima use strengthuomid.
+CREATE TABLE galritix_ingredient_strength (
+    gcnseqno INTEGER NOT NULL REFERENCES galritix_dispensablegeneric (gcnseqno),
+    hicseqno INTEGER NOT NULL REFERENCES galritix_ingredient (hicseqno),
+    strengthstatusid INTEGER NOT NULL DEFAULT 1,
+    strength NUMERIC NOT NULL DEFAULT 0,
+    strengthuomid INTEGER NOT NULL DEFAULT 0,
+    strengthtypeid INTEGER NOT NULL DEFAULT 0,
+    rangemin NUMERIC NOT NULL DEFAULT 0,
+    rangeminuomid INTEGER NOT NULL DEFAULT 0,
+    basestrength NUMERIC NOT NULL DEFAULT 0,
+    basestrengthuomid INTEGER NOT NULL DEFAULT 0,
+    basestrengthtypeid INTEGER NOT NULL DEFAULT 0,
+    rangemax NUMERIC NOT NULL DEFAULT 0,
+    rangemaxuomid INTEGER NOT NULL DEFAULT 0,
+    baserangemax NUMERIC NOT NULL DEFAULT 0,
+    totalrangemax NUMERIC NOT NULL DEFAULT 0,
+    PRIMARY KEY (gcnseqno, hicseqno)
+);
+-- Inactive-ingredient research per drug (any concept, by UnivID text): how many of its products
+-- exist and how many were researched; then per inactive ingredient in how many researched products
+-- it is present / not present. A packaged drug with rows here has an inactive-ingredient evaluation.
+CREATE TABLE galritix_inactive_ingred_lookup (
+    drugunivid TEXT NOT NULL PRIMARY KEY,
+    totalproductscount INTEGER NOT NULL,
+    researchedproductscount INTEGER NOT NULL
+);
+CREATE TABLE galritix_inactive_ingred (
+    drugunivid TEXT NOT NULL,
+    hicseqno INTEGER NOT NULL REFERENCES galritix_ingredient (hicseqno),
+    notpresentcount INTEGER NOT NULL,
+    presentcount INTEGER NOT NULL,
+    PRIMARY KEY (drugunivid, hicseqno)
+);
+
+-- == Jobs 12, 28-29, 33-35: clinical modules and interaction screens ==
+-- Clinical-module ids of a drug concept (by UnivID text, e.g. 'GALRITIX.DISPDRUG+10001'):
+-- 'GALRITIX.DDIM+n', DFIM, DPT, GERI, LACT, PEDI, PREG, PEMONO. A packaged drug uses its dispensable drug's rows.
+CREATE TABLE galritix_clinical_link (
+    drugunivid TEXT NOT NULL,
+    clinicalunivid TEXT NOT NULL,
+    PRIMARY KEY (drugunivid, clinicalunivid)
+);
+-- Drug-drug interaction records. Ids below 16001 pair with 32000 - id (the same interaction, agents reversed).
+-- severity_code: code type 14; clin_effect1/2: code type 15; doc_*: code types 134-139.
+CREATE TABLE galritix_ddim (
+    interaction_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    severity_code TEXT NOT NULL,
+    monograph_id INTEGER NOT NULL DEFAULT 0,
+    edi_page_ref TEXT,
+    doc_manuf TEXT,
+    doc_human_trial TEXT,
+    doc_animal_study TEXT,
+    doc_meeting_abstract TEXT,
+    doc_review_article TEXT,
+    doc_case_report TEXT,
+    clin_effect1 TEXT,
+    clin_effect2 TEXT
+);
+-- Drug-drug links of a drug concept; complement_id = 32000 - interaction_id. A row with hicseqno
+-- set is an inactive-ingredient link (that ingredient is in the drug as an inactive ingredient).
+CREATE TABLE galritix_ddim_drug_link (
+    drugunivid TEXT NOT NULL,
+    interaction_id INTEGER NOT NULL REFERENCES galritix_ddim (interaction_id),
+    complement_id INTEGER NOT NULL,
+    hicseqno INTEGER REFERENCES galritix_ingredient (hicseqno),
+    PRIMARY KEY (drugunivid, interaction_id)
+);
+-- Consumer wording of the drug-drug severity codes (professional wording: galritix_codelongdesc, type 14).
+CREATE TABLE galritix_ddim_severity_consumer (
+    codevalue TEXT NOT NULL,
+    linenumber INTEGER NOT NULL,
+    linetext TEXT NOT NULL,
+    PRIMARY KEY (codevalue, linenumber)
+);
+-- Customer-defined severities and drug pairs of interactions, by category.
+CREATE TABLE galritix_ddim_custom_severity (
+    category TEXT NOT NULL,
+    interaction_id INTEGER NOT NULL,
+    severity_code TEXT NOT NULL,
+    PRIMARY KEY (category, interaction_id)
+);
+CREATE TABLE galritix_ddim_custom_pair (
+    category TEXT NOT NULL,
+    drugunivid1 TEXT NOT NULL,
+    drugunivid2 TEXT NOT NULL,
+    interaction_id INTEGER NOT NULL,
+    PRIMARY KEY (category, drugunivid1, drugunivid2, interaction_id)
+);
+-- Drug-food interactions; significance_code: code type 16.
+CREATE TABLE galritix_dfim (
+    dfim_id INTEGER NOT NULL PRIMARY KEY,
+    interactor TEXT NOT NULL,
+    monograph_id INTEGER NOT NULL DEFAULT 0,
+    result TEXT,
+    advice TEXT,
+    significance_code TEXT NOT NULL
+);
+-- Duplicate-therapy classes (99999999 = not applicable) and customer allowances per category.
+CREATE TABLE galritix_dpt_class (
+    dpt_class_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    allowance INTEGER NOT NULL
+);
+CREATE TABLE galritix_dpt_custom_allowance (
+    dpt_class_id INTEGER NOT NULL REFERENCES galritix_dpt_class (dpt_class_id),
+    category TEXT NOT NULL,
+    allowance INTEGER NOT NULL,
+    PRIMARY KEY (dpt_class_id, category)
+);
+-- Geriatric precautions: severity code type 88; system codes types 144-149; Beers/HEDIS/STOPP list codes 150-152 ('Y'/'N').
+CREATE TABLE galritix_geri (
+    geri_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    severity_code TEXT NOT NULL,
+    sys_renal TEXT NOT NULL DEFAULT 'N',
+    sys_hepatic TEXT NOT NULL DEFAULT 'N',
+    sys_cardio TEXT NOT NULL DEFAULT 'N',
+    sys_pulmonary TEXT NOT NULL DEFAULT 'N',
+    sys_neuro TEXT NOT NULL DEFAULT 'N',
+    sys_endocrine TEXT NOT NULL DEFAULT 'N',
+    beers TEXT NOT NULL DEFAULT 'N',
+    hedis TEXT NOT NULL DEFAULT 'N',
+    stopp TEXT NOT NULL DEFAULT 'N',
+    narrative TEXT
+);
+-- Lactation precautions: severity code type 89, excretion effect type 90, lactation effect type 91.
+CREATE TABLE galritix_lact (
+    lact_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    severity_code TEXT NOT NULL,
+    excretion_effect TEXT,
+    lactation_effect TEXT,
+    narrative TEXT
+);
+-- Pediatric precautions: severity code type 92; the patient age range in days they apply to.
+CREATE TABLE galritix_pedi (
+    pedi_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    severity_code TEXT NOT NULL,
+    age_low_days INTEGER NOT NULL,
+    age_high_days INTEGER NOT NULL,
+    narrative TEXT
+);
+-- Pregnancy precautions: severity code type 93; boxed warning 'Y'/'N'.
+CREATE TABLE galritix_preg (
+    preg_id INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    severity_code TEXT NOT NULL,
+    boxed_warning_ind TEXT NOT NULL DEFAULT 'N'
+);
+-- Pregnancy monographs: lines per section (section_code: code type 181), linked to records by UnivID.
+CREATE TABLE galritix_preg_mono (
+    monograph_id INTEGER NOT NULL,
+    section_code INTEGER NOT NULL,
+    line_seq INTEGER NOT NULL,
+    line_text TEXT NOT NULL,
+    PRIMARY KEY (monograph_id, section_code, line_seq)
+);
+CREATE TABLE galritix_preg_mono_link (
+    pregunivid TEXT NOT NULL,
+    monograph_id INTEGER NOT NULL,
+    PRIMARY KEY (pregunivid, monograph_id)
+);
+-- Literature references of pregnancy records (reference_type_id: code type 182).
+CREATE TABLE galritix_preg_reference (
+    pregunivid TEXT NOT NULL,
+    reference_id INTEGER NOT NULL,
+    reference_type_id INTEGER NOT NULL,
+    title TEXT,
+    author TEXT,
+    name TEXT,
+    issue_date TEXT,
+    volume TEXT,
+    issue TEXT,
+    page TEXT,
+    pubmed_id TEXT,
+    url_text TEXT,
+    PRIMARY KEY (pregunivid, reference_id)
+);
+-- Customer screening rules by category: add ('Y') or remove ('N') a clinical module for a drug,
+-- and clinical modules excluded from screening altogether.
+CREATE TABLE galritix_custom_clinical_drug (
+    category TEXT NOT NULL,
+    clinicalunivid TEXT NOT NULL,
+    drugunivid TEXT NOT NULL,
+    include_ind TEXT NOT NULL,
+    PRIMARY KEY (category, clinicalunivid, drugunivid)
+);
+CREATE TABLE galritix_custom_clinical_exclusion (
+    category TEXT NOT NULL,
+    clinicalunivid TEXT NOT NULL,
+    PRIMARY KEY (category, clinicalunivid)
+);
+
+-- == Job 36: dose-range checking (min/max and DRC records) ==
+-- drugunivid: the dispensable generic's UnivID text ('GALRITIX.DISPGEN+n'). Ages in days.
+-- Amount columns pair with a *unitid column (galritix_master_unit); NULL or 0 unit = none.
+-- MinMax daily strengths are metric (e.g. 42 mg/day, 41 mg/kg/day), daily units are dose-form
+-- units (e.g. 53 tablet/day). warningcode: code type 512; dosingagesourcecode: code type 513.
+CREATE TABLE galritix_dose_minmax (
+    drugunivid TEXT NOT NULL,
+    lowage INTEGER NOT NULL,
+    highage INTEGER NOT NULL,
+    mindailydosestrength NUMERIC,
+    mindailydosestrengthunitid INTEGER,
+    mindailydoseunits NUMERIC,
+    mindailydoseunitsunitid INTEGER,
+    maxdailydosestrength NUMERIC,
+    maxdailydosestrengthunitid INTEGER,
+    maxdailydoseunits NUMERIC,
+    maxdailydoseunitsunitid INTEGER,
+    ntedailydosestrength NUMERIC,
+    ntedailydosestrengthunitid INTEGER,
+    ntedailydoseunits NUMERIC,
+    ntedailydoseunitsunitid INTEGER,
+    dosingagesourcecode TEXT,
+    warningcode TEXT,
+    patientparamreqind TEXT NOT NULL DEFAULT 'N',
+    PRIMARY KEY (drugunivid, lowage)
+);
+-- DRC records: _m metric, _f dose-form side; per-day amounts in daily units, frequencies in doses
+-- per day, durations in days. rtid: galritix_master_route; dosetypecode: galritix_master_dose_type;
+-- dxid: medical condition (4892 = all common indications). exclusioncode (code type 507) marks an
+-- exclusion row without limits; creatinineclrthresholdunitid 1 = mL/minute, 2 = mL/minute/1.73 m2.
+CREATE TABLE galritix_dose_drc (
+    drugunivid TEXT NOT NULL,
+    rtid INTEGER,
+    lowagedays INTEGER NOT NULL,
+    highagedays INTEGER NOT NULL,
+    dxid INTEGER,
+    dosetypecode INTEGER,
+    lowgestbirthageweeks INTEGER,
+    highgestbirthageweeks INTEGER,
+    lowcurrentweightgrams INTEGER,
+    highcurrentweightgrams INTEGER,
+    exclusioncode TEXT,
+    patientparamreqind TEXT NOT NULL DEFAULT 'N',
+    dosingagesourcecode TEXT,
+    lowdoseperday_m NUMERIC, lowdoseperdayunitid_m INTEGER,
+    highdoseperday_m NUMERIC, highdoseperdayunitid_m INTEGER,
+    lowdoseperday_f NUMERIC, lowdoseperdayunitid_f INTEGER,
+    highdoseperday_f NUMERIC, highdoseperdayunitid_f INTEGER,
+    maxdoseperday_m NUMERIC, maxdoseperdayunitid_m INTEGER,
+    maxdoseperday_f NUMERIC, maxdoseperdayunitid_f INTEGER,
+    maxsingledose_m NUMERIC, maxsingledoseunitid_m INTEGER,
+    maxsingledose_f NUMERIC, maxsingledoseunitid_f INTEGER,
+    maxlifedose_m NUMERIC, maxlifedoseunitid_m INTEGER,
+    maxlifedose_f NUMERIC, maxlifedoseunitid_f INTEGER,
+    ntesingledose_m NUMERIC, ntesingledoseunitid_m INTEGER,
+    ntesingledose_f NUMERIC, ntesingledoseunitid_f INTEGER,
+    lowelimhalflife NUMERIC,
+    highelimhalflife NUMERIC,
+    halflifeunitid INTEGER,
+    lowfrequency_m NUMERIC,
+    highfrequency_m NUMERIC,
+    lowfrequency_f NUMERIC,
+    highfrequency_f NUMERIC,
+    lowdurationoftx NUMERIC,
+    highdurationoftx NUMERIC,
+    maxdurationoftx NUMERIC,
+    hepaticimpairmentind TEXT NOT NULL DEFAULT 'N',
+    renalimpairmentind TEXT NOT NULL DEFAULT 'N',
+    creatinineclrthreshold NUMERIC,
+    creatinineclrthresholdunitid INTEGER,
+    exclusionreasonid INTEGER,
+    severitylevelcode INTEGER,
+    availableprecautionind TEXT NOT NULL DEFAULT 'N',
+    exclusionmessagetext TEXT,
+    nextscreeningdosetext TEXT,
+    nextscreeningdoseagetext TEXT,
+    antineoplastics_ind TEXT NOT NULL DEFAULT 'N'
+);
+-- Renal adjustments of DRC records: creatinine clearance in mL/minute; dosingadjustmenttypecode:
+-- code type 511. A row without limits is a renal exclusion.
+CREATE TABLE galritix_dose_drc_renal (
+    drugunivid TEXT NOT NULL,
+    rtid INTEGER,
+    lowagedays INTEGER NOT NULL,
+    highagedays INTEGER NOT NULL,
+    dxid INTEGER,
+    dosetypecode INTEGER,
+    lowcreatinineclr NUMERIC NOT NULL,
+    highcreatinineclr NUMERIC NOT NULL,
+    sortorder INTEGER NOT NULL,
+    dosingadjustmenttypecode TEXT,
+    patientparamreqind TEXT NOT NULL DEFAULT 'N',
+    lowdoseperday_m NUMERIC, lowdoseperdayunitid_m INTEGER,
+    highdoseperday_m NUMERIC, highdoseperdayunitid_m INTEGER,
+    lowdoseperday_f NUMERIC, lowdoseperdayunitid_f INTEGER,
+    highdoseperday_f NUMERIC, highdoseperdayunitid_f INTEGER,
+    maxdoseperday_m NUMERIC, maxdoseperdayunitid_m INTEGER,
+    maxdoseperday_f NUMERIC, maxdoseperdayunitid_f INTEGER,
+    maxsingledose_m NUMERIC, maxsingledoseunitid_m INTEGER,
+    maxsingledose_f NUMERIC, maxsingledoseunitid_f INTEGER,
+    ntesingledose_m NUMERIC, ntesingledoseunitid_m INTEGER,
+    ntesingledose_f NUMERIC, ntesingledoseunitid_f INTEGER,
+    lowfrequency_m NUMERIC,
+    highfrequency_m NUMERIC,
+    lowfrequency_f NUMERIC,
+    highfrequency_f NUMERIC,
+    footnote TEXT,
+    monographid INTEGER NOT NULL DEFAULT 0
+);
+-- Median pediatric weights by age (days) and gender (galritix_master_gender: 1 female, 2 male).
+CREATE TABLE galritix_dose_pediatric_weight (
+    lowageindays INTEGER NOT NULL,
+    highageindays INTEGER NOT NULL,
+    agerangedescription TEXT NOT NULL,
+    weightinkilo NUMERIC NOT NULL,
+    percentile NUMERIC NOT NULL,
+    gendercode INTEGER NOT NULL,
+    PRIMARY KEY (gendercode, lowageindays)
+);
+
+-- == Jobs 13-14: external vocabularies and interoperability ==
+-- External vocabulary types (code type 170) and the HL7 OID of their category (code type 175).
+CREATE TABLE galritix_ext_vocab_type (
+    extvocabtypecode TEXT NOT NULL PRIMARY KEY,
+    hl7oid TEXT NOT NULL
+);
+-- GALRITIX-associated external vocabulary concepts; desc_search / alt_desc_search as in the other search columns.
+CREATE TABLE galritix_ext_vocab (
+    extvocabtypecode TEXT NOT NULL,
+    extvocabid TEXT NOT NULL,
+    description TEXT NOT NULL,
+    desc_search TEXT NOT NULL,
+    alt_desc_search TEXT NOT NULL,
+    PRIMARY KEY (extvocabtypecode, extvocabid)
+);
+-- Links of GALRITIX concepts (UnivID text) to external vocabulary concepts; rank 0 is the best match.
+CREATE TABLE galritix_ext_vocab_link (
+    univid TEXT NOT NULL,
+    extvocabtypecode TEXT NOT NULL,
+    extvocabid TEXT NOT NULL,
+    rank INTEGER NOT NULL DEFAULT 0,
+    PRIMARY KEY (univid, extvocabtypecode, extvocabid)
+);
+-- Replaced external vocabulary ids (associated and non-associated alike).
+CREATE TABLE galritix_ext_vocab_history (
+    extvocabtypecode TEXT NOT NULL,
+    replacedid TEXT NOT NULL,
+    replacementid TEXT NOT NULL,
+    PRIMARY KEY (extvocabtypecode, replacedid)
+);
+-- Non-GALRITIX-associated concepts; their description is property 17001 in galritix_ext_vocab_value.
+CREATE TABLE galritix_ext_vocab_nonassoc (
+    extvocabtypecode TEXT NOT NULL,
+    extvocabid TEXT NOT NULL,
+    desc_search TEXT NOT NULL,
+    alt_desc_search TEXT NOT NULL,
+    PRIMARY KEY (extvocabtypecode, extvocabid)
+);
+-- Associations between two non-associated concepts (side 1 to side 2).
+CREATE TABLE galritix_ext_vocab_nonassoc_link (
+    extvocabtypecode1 TEXT NOT NULL,
+    extvocabid1 TEXT NOT NULL,
+    extvocabtypecode2 TEXT NOT NULL,
+    extvocabid2 TEXT NOT NULL,
+    PRIMARY KEY (extvocabtypecode1, extvocabid1, extvocabtypecode2, extvocabid2)
+);
+-- Interoperable concepts: conceptkind 'D' drug, 'A' allergen, 'C' condition; code = external vocabulary id.
+CREATE TABLE galritix_interop_concept (
+    conceptkind TEXT NOT NULL,
+    code TEXT NOT NULL,
+    extvocabtypecode TEXT NOT NULL,
+    description TEXT NOT NULL,
+    desc_search TEXT NOT NULL,
+    alt_desc_search TEXT NOT NULL,
+    PRIMARY KEY (conceptkind, code, extvocabtypecode)
+);
+-- The GALRITIX concepts (UnivID text) an interoperable concept stands for. Indicators are 1/0; dates are
+-- yyyymmdd numbers; valuesetid is the type classification (0 = unclassified).
+CREATE TABLE galritix_interop_link (
+    conceptkind TEXT NOT NULL,
+    code TEXT NOT NULL,
+    extvocabtypecode TEXT NOT NULL,
+    univid TEXT NOT NULL,
+    preferredind INTEGER NOT NULL DEFAULT 0,
+    dampicklistind INTEGER NOT NULL DEFAULT 0,
+    multisetind INTEGER NOT NULL DEFAULT 0,
+    relatedind INTEGER NOT NULL DEFAULT 0,
+    partialind INTEGER NOT NULL DEFAULT 0,
+    rxcui TEXT,
+    adddate INTEGER,
+    inactivedate INTEGER,
+    valuesetid INTEGER NOT NULL DEFAULT 0,
+    PRIMARY KEY (conceptkind, code, extvocabtypecode, univid)
+);
+-- Interoperable type classifications (value sets).
+CREATE TABLE galritix_interop_typeclass (
+    valuesetid INTEGER NOT NULL PRIMARY KEY,
+    description TEXT NOT NULL,
+    comment TEXT,
+    extvocabtypecode TEXT NOT NULL,
+    adddate INTEGER,
+    inactivedate INTEGER
+);
+-- RxCUIs of an interoperable drug that screening does not cover.
+CREATE TABLE galritix_interop_unscreened (
+    rxcui TEXT NOT NULL,
+    unscreenedrxcui TEXT NOT NULL,
+    description TEXT NOT NULL,
+    PRIMARY KEY (rxcui, unscreenedrxcui)
+);
+-- RxNorm terms of an RxCUI (one row per source term).
+CREATE TABLE galritix_rxnorm_rxcui (
+    rxn_term_id INTEGER NOT NULL PRIMARY KEY,
+    rxcui TEXT NOT NULL,
+    description TEXT NOT NULL,
+    extvocabtypecode TEXT,
+    rxn_sab TEXT,
+    rxn_tty TEXT,
+    rxn_code TEXT,
+    rxn_suppress TEXT,
+    galritix_exclude_rxcui_ind TEXT NOT NULL DEFAULT 'N',
+    evd_prescribable_rxcui_ind TEXT NOT NULL DEFAULT 'N',
+    search_desc TEXT NOT NULL,
+    alt_search_desc TEXT NOT NULL
+);
+-- SNOMED allergen terms; sct_type_id = SNOMEDAllergenCodeDesignation (1 preferred, 2 synonym, 3 fully specified).
+CREATE TABLE galritix_snomed_code (
+    sct_description_id TEXT NOT NULL PRIMARY KEY,
+    snomed_value_set_id INTEGER NOT NULL,
+    extvocabid TEXT NOT NULL,
+    extvocabtypecode TEXT NOT NULL,
+    description TEXT NOT NULL,
+    add_date INTEGER,
+    inactive_date INTEGER,
+    sct_type_id INTEGER NOT NULL,
+    term_search TEXT NOT NULL,
+    alt_term_search TEXT NOT NULL
+);
+
+-- == Jobs 9-11, 31-32: medical conditions, indications, contraindications, side effects ==
+-- Medical conditions by DXID (statuscode '0' live, '1' replaced, '2' retired; diseasedurationcode
+-- 1 acute, 2 chronic, 3 both). Search columns: SearchableText (descsearch*) and Metaphone (altdescsearch*) forms.
+CREATE TABLE galritix_medcond (
+    dxid INTEGER NOT NULL PRIMARY KEY,
+    descriptionshort TEXT NOT NULL,
+    descriptionlong TEXT NOT NULL,
+    statuscode TEXT NOT NULL DEFAULT '0',
+    fdbdx TEXT,
+    diseasedurationcode TEXT,
+    haschildrenind TEXT NOT NULL DEFAULT 'N',
+    toplevelind TEXT NOT NULL DEFAULT 'N',
+    hasdrugsthatcauseind TEXT NOT NULL DEFAULT 'N',
+    hasdrugsthattreatind TEXT NOT NULL DEFAULT 'N',
+    hasdrugstoavoidind TEXT NOT NULL DEFAULT 'N',
+    descsearchshort TEXT NOT NULL,
+    descsearchlong TEXT NOT NULL,
+    altdescsearchshort TEXT NOT NULL,
+    altdescsearchlong TEXT NOT NULL
+);
+-- External-vocabulary conditions (vocabtypeid: code type 500, e.g. '05' ICD-10-CM, '10' SNOMED).
+CREATE TABLE galritix_medcond_ext (
+    vocabid TEXT NOT NULL,
+    vocabtypeid TEXT NOT NULL,
+    descriptionshort TEXT NOT NULL,
+    descriptionlong TEXT NOT NULL,
+    statuscode TEXT NOT NULL DEFAULT '0',
+    clinicallinkind TEXT NOT NULL DEFAULT 'N',
+    hasdrugsthatcauseind TEXT NOT NULL DEFAULT 'N',
+    hasdrugsthattreatind TEXT NOT NULL DEFAULT 'N',
+    hasdrugstoavoidind TEXT NOT NULL DEFAULT 'N',
+    haschildind TEXT NOT NULL DEFAULT 'N',
+    toplevelind TEXT NOT NULL DEFAULT 'N',
+    icdfirstdate TEXT,
+    icdlastdate TEXT,
+    descsearchshort TEXT NOT NULL,
+    descsearchlong TEXT NOT NULL,
+    altdescsearchshort TEXT NOT NULL,
+    altdescsearchlong TEXT NOT NULL,
+    PRIMARY KEY (vocabid, vocabtypeid)
+);
+-- Synonyms of DXID conditions (nametypecode: code type 503).
+CREATE TABLE galritix_medcond_synonym (
+    synonymid INTEGER NOT NULL PRIMARY KEY,
+    dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    nametypecode TEXT NOT NULL,
+    descriptionlong TEXT NOT NULL,
+    descriptionshort TEXT NOT NULL,
+    statuscode TEXT NOT NULL DEFAULT '0',
+    descsearchlong TEXT NOT NULL,
+    descsearchshort TEXT NOT NULL,
+    altdescsearchlong TEXT NOT NULL,
+    altdescsearchshort TEXT NOT NULL
+);
+-- Hierarchies, replacements, extended properties and billable history.
+CREATE TABLE galritix_medcond_rel (
+    parent_dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    child_dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    PRIMARY KEY (parent_dxid, child_dxid)
+);
+CREATE TABLE galritix_medcond_ext_rel (
+    vocabtypeid TEXT NOT NULL,
+    parent_vocabid TEXT NOT NULL,
+    child_vocabid TEXT NOT NULL,
+    PRIMARY KEY (vocabtypeid, parent_vocabid, child_vocabid)
+);
+CREATE TABLE galritix_medcond_replacement (
+    dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    replacement_dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    PRIMARY KEY (dxid, replacement_dxid)
+);
+CREATE TABLE galritix_medcond_value (
+    dxid INTEGER NOT NULL, propertyid INTEGER NOT NULL,
+    sequencenumber INTEGER NOT NULL DEFAULT 1, propertyvalue TEXT NOT NULL, longtextind INTEGER NOT NULL DEFAULT 0
+);
+CREATE TABLE galritix_medcond_ext_value (
+    vocabtypeid TEXT NOT NULL, vocabid TEXT NOT NULL, propertyid INTEGER NOT NULL,
+    sequencenumber INTEGER NOT NULL DEFAULT 1, propertyvalue TEXT NOT NULL, longtextind INTEGER NOT NULL DEFAULT 0
+);
+CREATE TABLE galritix_medcond_ext_billable (
+    vocabtypeid TEXT NOT NULL,
+    vocabid TEXT NOT NULL,
+    firstbillabledate TEXT NOT NULL,
+    lastbillabledate TEXT,
+    PRIMARY KEY (vocabtypeid, vocabid, firstbillabledate)
+);
+-- Navigation from a condition to the conditions its clinical records are coded on
+-- (navcode: code type 502, '01' equal, '02' broader, '03' narrower, '04' related); every condition has its '01' row.
+CREATE TABLE galritix_medcond_nav (
+    dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    hit_dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    navcode TEXT NOT NULL,
+    PRIMARY KEY (dxid, hit_dxid)
+);
+-- The same from external-vocabulary conditions; navcode '01' rows are the cross-reference, bestfitind
+-- rows the best fit of the DXID (link active from firstactivedate until lastactivedate, open when null).
+CREATE TABLE galritix_medcond_ext_link (
+    vocabtypeid TEXT NOT NULL,
+    vocabid TEXT NOT NULL,
+    dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    navcode TEXT NOT NULL,
+    bestfitind TEXT NOT NULL DEFAULT 'N',
+    firstactivedate TEXT,
+    lastactivedate TEXT,
+    PRIMARY KEY (vocabtypeid, vocabid, dxid)
+);
+-- Clinical records per clinical formulation (gcnseqno); labeledcode: code type 86, predictorcode 115,
+-- severitylevelcode 85 (drug-disease) / 95 (side effect), frequencycode 94, visibility/lab/physician codes 96/97/98.
+CREATE TABLE galritix_indication (
+    indcts INTEGER NOT NULL,
+    gcnseqno INTEGER NOT NULL REFERENCES galritix_dispensablegeneric (gcnseqno),
+    sequencenumber INTEGER NOT NULL,
+    dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    labeledcode TEXT NOT NULL,
+    proxyind TEXT,
+    predictorcode TEXT,
+    hitdrugdesc TEXT NOT NULL,
+    PRIMARY KEY (gcnseqno, dxid)
+);
+CREATE TABLE galritix_drug_disease (
+    ddxcn INTEGER NOT NULL,
+    gcnseqno INTEGER NOT NULL REFERENCES galritix_dispensablegeneric (gcnseqno),
+    sequencenumber INTEGER NOT NULL,
+    dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    severitylevelcode TEXT NOT NULL,
+    hitdrugdesc TEXT NOT NULL,
+    PRIMARY KEY (gcnseqno, dxid)
+);
+CREATE TABLE galritix_side_effect (
+    sideid INTEGER NOT NULL,
+    gcnseqno INTEGER NOT NULL REFERENCES galritix_dispensablegeneric (gcnseqno),
+    sequencenumber INTEGER NOT NULL,
+    dxid INTEGER NOT NULL REFERENCES galritix_medcond (dxid),
+    frequencycode TEXT NOT NULL,
+    severitylevelcode TEXT NOT NULL,
+    visibilitycode TEXT,
+    labcode TEXT,
+    physiciancode TEXT,
+    hypersensind TEXT,
+    hitdrugdesc TEXT NOT NULL,
+    PRIMARY KEY (gcnseqno, dxid)
+);
+-- Customer indications of routed generics, by category (vocabtypeid '07' = DXID).
+CREATE TABLE galritix_custom_indication (
+    category TEXT NOT NULL,
+    rtgenid INTEGER NOT NULL REFERENCES galritix_routedgeneric (rtgenid),
+    vocabid TEXT NOT NULL,
+    vocabtypeid TEXT NOT NULL,
+    comments TEXT,
+    PRIMARY KEY (category, rtgenid, vocabid, vocabtypeid)
+);
+-- The clinical formulation of each drug concept that has one, by UnivID text.
+CREATE VIEW galritix_medcond_drug_v AS
+    SELECT 'GALRITIX.DISPDRUG+' || medid AS drugunivid, gcnseqno FROM galritix_dispensabledrug
+    UNION SELECT 'GALRITIX.RTDRUG+' || rmid, gcnseqno FROM galritix_dispensabledrug
+    UNION SELECT 'GALRITIX.RTDFDRUG+' || rdfmid, gcnseqno FROM galritix_dispensabledrug
+    UNION SELECT 'GALRITIX.DISPGEN+' || gcnseqno, gcnseqno FROM galritix_dispensablegeneric
+    UNION SELECT 'GALRITIX.RTGEN+' || rtgenid, gcnseqno FROM galritix_dispensablegeneric
+    UNION SELECT 'GALRITIX.RTDFGEN+' || rtdfgenid, gcnseqno FROM galritix_dispensablegeneric;

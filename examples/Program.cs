@@ -32,3 +32,10 @@ DispensableDrug loaded = DispensableDrug.GetInstanceX(found[0].ID.IDAsInt);
 Console.WriteLine($"Loaded {loaded.Description}: strength {loaded.MedStrength} {loaded.MedStrengthUnit}, {loaded.NameTypeCode}, {loaded.StatusCode}");
 foreach (ExtendedProperty property in loaded.GetExtendedProperties())
     Console.WriteLine($"  {property}");
+
+// Drug-drug screen of a two-drug profile: lisinopril on file, ibuprofen proposed.
+var profile = new BrimeDex.DIF4.Screening.GALRITIXProfile();
+profile.AddDrug(DispensableDrug.GetInstanceX(10001).ToScreenDrug());
+profile.AddDrug(DispensableDrug.GetInstanceX(10003).ToScreenDrug(true));
+foreach (var interaction in BrimeDex.DIF4.Screening.Screening.DrugDrugScreen(profile, false))
+    Console.WriteLine($"Interaction ({interaction.GetDrugDrugInteraction().SeverityLevelCode}): {interaction.ScreenMessage}");

@@ -359,7 +359,7 @@ namespace BrimeDex.DIF4.Core
                     int endIndex = (univID.ToString().IndexOf("-"));
 
                     string languageId = univID.ToString().Substring(startIndex, endIndex - startIndex);
-                    string lblwNum = univID.ToString().Substring(endIndex + 1);
+                    string lblwNum = univID.ID;
 
                     List<DataConnectionSQLParameter> parlist = new List<DataConnectionSQLParameter>();
                     parlist.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, lblwNum));

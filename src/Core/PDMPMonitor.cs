@@ -254,9 +254,7 @@ namespace BrimeDex.DIF4.Core
                     {
                         if (first)
                         {
-                            // This fragment has no leading space. It relies on the preceding
-                            // clause ending in a space or a closing parenthesis.
-                            rv.AppendFormat("and a.pdmplisttype_cd in ('{0}'", listTypeCode.CodeValue);
+                            rv.AppendFormat(" and a.pdmplisttype_cd in ('{0}'", listTypeCode.CodeValue);
                             first = false;
                         }
                         else

@@ -363,7 +363,7 @@ namespace BrimeDex.DIF4.Core
                     int endIndex = (univID.ToString().IndexOf("-"));
 
                     string languageId = univID.ToString().Substring(startIndex, endIndex - startIndex);
-                    string rid = univID.ToString().Substring(endIndex + 1);
+                    string rid = univID.ID;
 
 
                     List<DataConnectionSQLParameter> parlist = new List<DataConnectionSQLParameter>();

@@ -315,13 +315,11 @@ namespace BrimeDex.DIF4.Core
                 }
                 else if (StartDate != DateTime.MinValue)
                 {
-                    // This fragment has no leading space. It relies on the text before it ending
-                    // in a space or a closing parenthesis.
-                    sb.AppendFormat("and ('{0}' <= a.enddate or a.enddate is null)", StartDate.ToString("yyyyMMdd"));
+                    sb.AppendFormat(" and ('{0}' <= a.enddate or a.enddate is null)", StartDate.ToString("yyyyMMdd"));
                 }
                 else
                 {
-                    sb.AppendFormat("and (a.startdate <= '{0}')", EndDate.ToString("yyyyMMdd"));
+                    sb.AppendFormat(" and (a.startdate <= '{0}')", EndDate.ToString("yyyyMMdd"));
                 }
             }
             else // (dateSearchType == ScheduleOrMonitorDateSearchType.StartsWithin)
@@ -332,11 +330,11 @@ namespace BrimeDex.DIF4.Core
                 }
                 else if (StartDate != DateTime.MinValue)
                 {
-                    sb.AppendFormat("and ('{0}' <= a.startdate)", StartDate.ToString("yyyyMMdd"));
+                    sb.AppendFormat(" and ('{0}' <= a.startdate)", StartDate.ToString("yyyyMMdd"));
                 }
                 else
                 {
-                    sb.AppendFormat("and (a.startdate <= '{0}')", EndDate.ToString("yyyyMMdd"));
+                    sb.AppendFormat(" and (a.startdate <= '{0}')", EndDate.ToString("yyyyMMdd"));
                 }
             }
         }

@@ -104,22 +104,22 @@ namespace BrimeDex.APIShared
 
         public bool IsGreaterThan(MeasuredAmount other, int digits = GALRITIXConstants.CLINCALSIG)
         {
-            return compare(other, digits) > 0;
+            return IsComparable(other) && compare(other, digits) > 0;
         }
 
         public bool IsGreaterThanOrEqualTo(MeasuredAmount other, int digits = GALRITIXConstants.CLINCALSIG)
         {
-            return compare(other, digits) >= 0;
+            return IsComparable(other) && compare(other, digits) >= 0;
         }
 
         public bool IsLessThan(MeasuredAmount other, int digits = GALRITIXConstants.CLINCALSIG)
         {
-            return compare(other, digits) < 0;
+            return IsComparable(other) && compare(other, digits) < 0;
         }
 
         public bool IsLessThanOrEqualTo(MeasuredAmount other, int digits = GALRITIXConstants.CLINCALSIG)
         {
-            return compare(other, digits) <= 0;
+            return IsComparable(other) && compare(other, digits) <= 0;
         }
 
         /// <summary>
@@ -135,7 +135,10 @@ namespace BrimeDex.APIShared
             return Math.Abs(Math.Round(amount, digits) - Math.Round(other.amount * other.unit.ratioTo(unit), digits));
         }
 
-        /// <exception cref="ArgumentException">The amounts are of different kinds.</exception>
+        /// <summary>
+        /// The comparisons above are false for amounts of different kinds (dose screening tests a
+        /// daily rate and a daily total against one threshold and takes either).
+        /// </summary>
         private int compare(MeasuredAmount other, int digits)
         {
             if (!IsComparable(other))

@@ -8,7 +8,7 @@ namespace BrimeDex.APIShared
     /// <summary>
     /// Universal id of an object: domain, type and id, written "DOMAIN.TYPE+id"
     /// (e.g. "GALRITIX.DISPDRUG+123"). A string without a domain ("CMM+1-42") is in the GALRITIX
-    /// domain. The id is everything after the first '+', so it may itself hold '-' or '+'.
+    /// domain. The full id is everything after the first '+', so it may itself hold '-' or '+'.
     /// </summary>
     [Serializable]
     public class UnivID : IComparable
@@ -61,14 +61,17 @@ namespace BrimeDex.APIShared
             get { return univIDType; }
         }
 
+        /// <summary>
+        /// The id; for a qualified id "QUALIFIER-id" (e.g. a medical condition "07-4892") the part after the '-'.
+        /// </summary>
         public string ID
         {
-            get { return id; }
+            get { return id.IndexOf('-') > 0 ? id.Substring(id.IndexOf('-') + 1) : id; }
         }
 
         public int IDAsInt
         {
-            get { return int.Parse(id, NumberStyles.Integer, CultureInfo.InvariantCulture); }
+            get { return int.Parse(ID, NumberStyles.Integer, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
