@@ -1172,7 +1172,8 @@ INSERT INTO galritix_fda_app_relationship (appl_id_reference, appl_type_referenc
     ('BLA800001', '1', 'BLA800002', '2', '2', '20220101', NULL);
 -- Controlled substances. Oxyceta (10104, 00002000410) is a narcotic schedule 2 drug (9086 'Y'
 -- from the foundation; federal multi-source 9087 here); acetaminophen IV (10005) is made up as a
--- non-narcotic schedule 5, then 4 drug, and schedule 3 in New York.
+-- non-narcotic schedule 5, then 4 drug, and schedule 3 in New York; the external RxNorm drug
+-- 501-V2002 is made up as schedule 5, schedule 4 and monitored in Kentucky.
 INSERT INTO galritix_dispensable_value (medid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
     (10104, 9087, 1, '1', 0),
     (10005, 9086, 1, 'N', 0);
@@ -1180,18 +1181,21 @@ INSERT INTO galritix_fcs_federalschedule (drugunivid, federalschedule_cd, startd
     ('GALRITIX.DISPDRUG+10104', '2', '20200101', NULL),
     ('GALRITIX.PACKDRUG+00002000410', '2', '20200101', NULL),
     ('GALRITIX.DISPDRUG+10005', '5', '20180101', '20211231'),
-    ('GALRITIX.DISPDRUG+10005', '4', '20220101', NULL);
+    ('GALRITIX.DISPDRUG+10005', '4', '20220101', NULL),
+    ('GALRITIX.EXTVOCABFDB+501-V2002', '5', '20210101', NULL);
 INSERT INTO galritix_fcs_stateschedule (drugunivid, state_cd, stateschedule_cd, statefederaldiff_cd, startdate, enddate) VALUES
     ('GALRITIX.DISPDRUG+10104', 'CA', '2', '1', '20200101', NULL),
     ('GALRITIX.DISPDRUG+10104', 'TX', '2', '1', '20200101', NULL),
     ('GALRITIX.PACKDRUG+00002000410', 'CA', '2', '1', '20200101', NULL),
-    ('GALRITIX.DISPDRUG+10005', 'NY', '3', '2', '20220101', NULL);
+    ('GALRITIX.DISPDRUG+10005', 'NY', '3', '2', '20220101', NULL),
+    ('GALRITIX.EXTVOCABFDB+501-V2002', 'KY', '4', '2', '20210101', NULL);
 INSERT INTO galritix_fcs_statemulticode (drugunivid, state_cd, multitype_cd) VALUES
     ('GALRITIX.DISPDRUG+10104', 'CA', '1');
 INSERT INTO galritix_fcs_pdmpmonitor (drugunivid, state_cd, pdmplisttype_cd, pdmpsource_cd, startdate, enddate) VALUES
     ('GALRITIX.DISPDRUG+10104', 'CA', '1', '2', '20200101', NULL),
     ('GALRITIX.DISPDRUG+10104', 'NY', '2', '1', '20210101', '20221231'),
-    ('GALRITIX.DISPDRUG+10005', 'NY', '1', '2', '20220101', NULL);
+    ('GALRITIX.DISPDRUG+10005', 'NY', '1', '2', '20220101', NULL),
+    ('GALRITIX.EXTVOCABFDB+501-V2002', 'KY', '1', '1', '20210101', NULL);
 -- Script DEA codes: subset 1 has a code per schedule 2-5 and an unspecified code; subset 2 has
 -- schedule 2 and an obsolete unspecified code.
 INSERT INTO galritix_scriptdea (scriptdea_id, scriptdea_desc, scriptdea_cd, obsolete_date, dea_subset_id, schedule_cd) VALUES
@@ -1508,22 +1512,22 @@ INSERT INTO galritix_dose_drc (drugunivid, rtid, lowagedays, highagedays, dxid, 
         lowdoseperday_m, lowdoseperdayunitid_m, highdoseperday_m, highdoseperdayunitid_m, lowdoseperday_f, lowdoseperdayunitid_f, highdoseperday_f, highdoseperdayunitid_f,
         maxdoseperday_m, maxdoseperdayunitid_m, maxdoseperday_f, maxdoseperdayunitid_f, maxsingledose_m, maxsingledoseunitid_m, maxsingledose_f, maxsingledoseunitid_f,
         ntesingledose_m, ntesingledoseunitid_m, ntesingledose_f, ntesingledoseunitid_f, lowfrequency_m, highfrequency_m, lowfrequency_f, highfrequency_f,
-        lowdurationoftx, highdurationoftx, maxdurationoftx, hepaticimpairmentind, renalimpairmentind, creatinineclrthreshold, creatinineclrthresholdunitid, exclusionmessagetext) VALUES
+        lowdurationoftx, highdurationoftx, maxdurationoftx, hepaticimpairmentind, renalimpairmentind, creatinineclrthreshold, creatinineclrthresholdunitid, exclusionmessagetext, severitylevelcode) VALUES
     ('GALRITIX.DISPGEN+7005', 1, 0, 364, 4892, 1, 0, 0, 0, 0, '2', 'N', NULL,
         NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL,
         NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL,
         NULL, NULL, NULL, NULL, NULL, NULL, NULL, NULL,
-        NULL, NULL, NULL, 'N', 'N', NULL, NULL, 'Dosing of <DrugDescription> for infants under one year is not covered.'),
+        NULL, NULL, NULL, 'N', 'N', NULL, NULL, 'Dosing of <DrugDescription> for infants under one year is not covered.', NULL),
     ('GALRITIX.DISPGEN+7005', 1, 365, 6569, 4892, 1, 0, 0, 0, 0, NULL, 'Y', '2',
         40, 41, 60, 41, NULL, NULL, NULL, NULL,
         75, 41, NULL, NULL, 15, 40, NULL, NULL,
         1000, 1, NULL, NULL, 1, 5, NULL, NULL,
-        1, 5, 5, 'Y', 'N', NULL, NULL, NULL),
+        1, 5, 5, 'Y', 'N', NULL, NULL, NULL, 2),
     ('GALRITIX.DISPGEN+7005', 1, 6570, 40150, 4892, 1, 0, 0, 0, 0, NULL, 'N', '1',
         1300, 42, 3250, 42, 2, 53, 6.5, 53,
         4000, 42, 8, 53, 1000, 1, 2, 10,
         1000, 1, 2, 10, 1, 4, 1, 4,
-        1, 10, 10, 'Y', 'Y', 30, 1, NULL);
+        1, 10, 10, 'Y', 'Y', 30, 1, NULL, NULL);
 INSERT INTO galritix_dose_drc (drugunivid, rtid, lowagedays, highagedays, dxid, dosetypecode, exclusioncode, exclusionmessagetext) VALUES
     ('GALRITIX.DISPGEN+7008', NULL, 0, 40150, 4892, NULL, '3', '<DrugDescription> is not screened for dose range.');
 -- Renal adjustments of the adult acetaminophen record: a reduced range below 30 mL/minute and an
@@ -1790,3 +1794,59 @@ INSERT INTO galritix_codelongdesc (codetypeid, codevalue, linenumber, linetext) 
     (115, '1', 1, 'The drug is given almost only '),
     (115, '1', 2, 'for this condition.'),
     (115, '2', 1, 'The drug is often given for this condition.');
+
+-- == Jobs 30, 37: drug-allergy links, Medicare Part D dose strengths ==
+INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
+    (154, 'Drug-Allergy Active Product Existence', 'Y', 'N'),
+    (155, 'Drug-Allergy Ingredient Type Basis', 'Y', 'N');
+INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
+    (154, '1', 'Active products exist'),
+    (154, '2', 'No active products'),
+    (155, '0', 'Active ingredient'),
+    (155, '1', 'Inactive ingredient');
+-- Ibuprofen (7003, 7004) and aspirin (7008): the ingredient, the NSAIDs group (2) through the ingredient
+-- and as a group; ibuprofen also the NSAIDs-salicylates cross-sensitivity (1). Lisinopril 10 mg (7001):
+-- lisinopril and the inactive ingredient lactose. Oxyceta (7007): oxycodone and the opioid group (3).
+INSERT INTO galritix_dam_drug_link (drugunivid, hitunivid, relatedunivid, interactinghics, activeproductscode, ingredienttypebasiscode) VALUES
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.INGREDIENT+3002', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7003', 'GALRITIX.ALGNXSEN+1', 'GALRITIX.ALGNXSEN+1', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.INGREDIENT+3002', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7004', 'GALRITIX.ALGNXSEN+1', 'GALRITIX.ALGNXSEN+1', '3002', '1', '0'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.INGREDIENT+3006', 'GALRITIX.INGREDIENT+3006', '3006', '1', '0'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.INGREDIENT+3006', 'GALRITIX.ALGNGRP+2', '3006', '1', '0'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3006', '1', '0'),
+    ('GALRITIX.DISPGEN+7001', 'GALRITIX.INGREDIENT+3001', 'GALRITIX.INGREDIENT+3001', '3001', '1', '0'),
+    ('GALRITIX.DISPGEN+7001', 'GALRITIX.INGREDIENT+13001', 'GALRITIX.INGREDIENT+13001', '13001', '1', '1'),
+    ('GALRITIX.DISPGEN+7007', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.INGREDIENT+3005', '3004', '1', '0'),
+    ('GALRITIX.DISPGEN+7007', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.ALGNGRP+3', '3004', '1', '0');
+INSERT INTO galritix_dam_allergen_link (allergenunivid, hitunivid, relatedunivid, interactinghics, activeproductscode, ingredienttypebasiscode) VALUES
+    ('GALRITIX.INGREDIENT+3002', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.INGREDIENT+3002', '3002', '1', '0'),
+    ('GALRITIX.INGREDIENT+3002', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
+    ('GALRITIX.INGREDIENT+3006', 'GALRITIX.INGREDIENT+3006', 'GALRITIX.INGREDIENT+3006', '3006', '1', '0'),
+    ('GALRITIX.INGREDIENT+3006', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3006', '1', '0'),
+    ('GALRITIX.INGREDIENT+3005', 'GALRITIX.INGREDIENT+3005', 'GALRITIX.INGREDIENT+3005', '3005', '1', '0'),
+    ('GALRITIX.INGREDIENT+3005', 'GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', '3005', '1', '0'),
+    ('GALRITIX.INGREDIENT+3004', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.INGREDIENT+3005', '3004', '1', '0'),
+    ('GALRITIX.INGREDIENT+13001', 'GALRITIX.INGREDIENT+13001', 'GALRITIX.INGREDIENT+13001', '13001', '1', '1'),
+    ('GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', NULL, '1', '0'),
+    ('GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', NULL, '1', '0'),
+    ('GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', NULL, '1', '0'),
+    ('GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNXSEN+1', 'GALRITIX.ALGNXSEN+1', NULL, '1', '0');
+INSERT INTO galritix_mc_inclusion_reason (galritix_inclusion_reason_cd, galritix_inclusion_reason_desc, galritix_inclusion_reason_def) VALUES
+    (1, 'Single ingredient', 'Acetaminophen single-ingredient product'),
+    (2, 'Combination', 'Acetaminophen in a combination product'),
+    (3, 'Opioid', 'Opioid with a morphine milligram equivalent conversion factor');
+INSERT INTO galritix_mc_measure_timeframe (mc_measure_timeframe_id, mc_measure_timeframe_desc, mc_measure_timeframe_def) VALUES
+    (1, 'Daily', 'Cumulative amount per day'),
+    (2, 'Single dose', 'Amount per single dose');
+-- Acetaminophen mg per tablet or (IV solution) per mL; Oxyceta: 325 mg acetaminophen and 7.5 MME per tablet.
+INSERT INTO galritix_mc_dose_strength (pdid, mc_measure_code, galritix_inclusion_reason_cd, mc_measure_timeframe_id, strength, strength_uom_id) VALUES
+    ('00003000110', 1, 1, 1, 500, 1),
+    ('00002000320', 1, 1, 1, 500, 1),
+    ('00003000210', 1, 1, 1, 10, 1),
+    ('00002000410', 1, 2, 1, 325, 1),
+    ('00002000410', 2, 3, 1, 7.5, 1);

@@ -1461,3 +1461,50 @@ CREATE VIEW galritix_medcond_drug_v AS
     UNION SELECT 'GALRITIX.DISPGEN+' || gcnseqno, gcnseqno FROM galritix_dispensablegeneric
     UNION SELECT 'GALRITIX.RTGEN+' || rtgenid, gcnseqno FROM galritix_dispensablegeneric
     UNION SELECT 'GALRITIX.RTDFGEN+' || rtdfgenid, gcnseqno FROM galritix_dispensablegeneric;
+
+-- == Jobs 30, 37: drug-allergy links, Medicare Part D dose strengths ==
+-- Drug-allergy links of a drug (by UnivID text; packaged and dispensable drugs take the rows of their
+-- dispensable generic) and of an allergen (ingredient or allergen group). A drug and an allergen match
+-- where their relatedunivid is the same; hitunivid is the ingredient, allergen group or cross-sensitivity
+-- (GALRITIX.ALGNXSEN+id) the hit is reported as. interactinghics: ingredient ids separated by ';'.
+-- activeproductscode = code type 154, ingredienttypebasiscode = code type 155 ('1' inactive ingredient).
+CREATE TABLE galritix_dam_drug_link (
+    drugunivid TEXT NOT NULL,
+    hitunivid TEXT NOT NULL,
+    relatedunivid TEXT NOT NULL,
+    interactinghics TEXT,
+    activeproductscode TEXT NOT NULL,
+    ingredienttypebasiscode TEXT NOT NULL,
+    PRIMARY KEY (drugunivid, hitunivid, relatedunivid)
+);
+CREATE TABLE galritix_dam_allergen_link (
+    allergenunivid TEXT NOT NULL,
+    hitunivid TEXT NOT NULL,
+    relatedunivid TEXT NOT NULL,
+    interactinghics TEXT,
+    activeproductscode TEXT NOT NULL,
+    ingredienttypebasiscode TEXT NOT NULL,
+    PRIMARY KEY (allergenunivid, hitunivid, relatedunivid)
+);
+-- Medicare Part D: inclusion reasons, measure time frames, and per packaged drug and measure
+-- (mc_measure_code 1 acetaminophen, 2 morphine equivalent) the amount per unit of product
+-- (tablet, each or mL); strength_uom_id is a galritix_master_unit id.
+CREATE TABLE galritix_mc_inclusion_reason (
+    galritix_inclusion_reason_cd INTEGER NOT NULL PRIMARY KEY,
+    galritix_inclusion_reason_desc TEXT NOT NULL,
+    galritix_inclusion_reason_def TEXT NOT NULL
+);
+CREATE TABLE galritix_mc_measure_timeframe (
+    mc_measure_timeframe_id INTEGER NOT NULL PRIMARY KEY,
+    mc_measure_timeframe_desc TEXT NOT NULL,
+    mc_measure_timeframe_def TEXT NOT NULL
+);
+CREATE TABLE galritix_mc_dose_strength (
+    pdid TEXT NOT NULL REFERENCES galritix_packageddrug (pdid),
+    mc_measure_code INTEGER NOT NULL,
+    galritix_inclusion_reason_cd INTEGER NOT NULL REFERENCES galritix_mc_inclusion_reason (galritix_inclusion_reason_cd),
+    mc_measure_timeframe_id INTEGER NOT NULL REFERENCES galritix_mc_measure_timeframe (mc_measure_timeframe_id),
+    strength NUMERIC NOT NULL,
+    strength_uom_id INTEGER NOT NULL,
+    PRIMARY KEY (pdid, mc_measure_code)
+);

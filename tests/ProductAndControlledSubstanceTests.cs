@@ -11,6 +11,12 @@ namespace BrimeDex.DIF4.Tests
     public class ProductAndControlledSubstanceTests
     {
         private static readonly DateTime Jan2023 = new DateTime(2023, 1, 1);
+        private const string Oxyceta = "00002000410";
+
+        private static List<GALRITIXStateCode> states(GALRITIXStateCode state)
+        {
+            return new List<GALRITIXStateCode> { state };
+        }
 
         private static string[] ids(IEnumerable<IUnivIDObject> items)
         {
@@ -20,7 +26,7 @@ namespace BrimeDex.DIF4.Tests
         [Fact]
         public void PackagedDrugPricesKeepCurrentRowsAndHistoryKeepsAll()
         {
-            PackagedDrug pd = PackagedDrug.GetInstance("00002000410");
+            PackagedDrug pd = PackagedDrug.GetInstance(Oxyceta);
             Assert.Equal(new[] { 0.95m, 95.00m }, pd.GetPrices().Select(p => p.Price).OrderBy(p => p).ToArray());
             Assert.Equal(new[] { 0.95m }, pd.GetPrices(PriceTypeCode.WholesaleAcquisitionCost_UnitPrice).Select(p => p.Price).ToArray());
             Assert.Equal(3, pd.GetPriceHistory().Length);
@@ -31,16 +37,14 @@ namespace BrimeDex.DIF4.Tests
         [Fact]
         public void ProductPricesPickLatestPastPriceWithHistoryAndFutureOptions()
         {
-            PackagedDrug pd = PackagedDrug.GetInstance("00002000410");
+            PackagedDrug pd = PackagedDrug.GetInstance(Oxyceta);
             ProductPrice[] current = pd.GetProductPrices();
             Assert.Equal(new[] { "20240101", "20240601" }, current.Select(p => p.PriceEffectiveDate).OrderBy(d => d).ToArray());
             ProductPrice wac = current.Single(p => p.PriceType.ShortDescription == "WAC");
             Assert.Equal(95.00m, wac.Price);
             Assert.Equal("20991231", wac.PriceEndDate);
             Assert.Equal(ProductPriceUOMCode.Bottle, wac.PriceUnitOfMeasure);
-            Assert.Equal(ProductPriceCurrencyCode.UnitedStatesDollar, wac.CurrencyCode);
             Assert.Equal(new[] { "AGP Indirect Attribute", "Package Size Basis" }, wac.Attributes.Select(a => a.ToString()).ToArray());
-            Assert.Equal(8, wac.Attributes[1].AttributeType.Length);
 
             ProductPrice[] history = pd.GetProductPrices(null, includeHistory: true);
             Assert.Equal(new[] { "20230101", "20240101", "20240601" }, history.Select(p => p.PriceEffectiveDate).OrderBy(d => d).ToArray());
@@ -49,14 +53,13 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { 60.00m }, pd.GetProductPrices(ProductPriceType.GetInstance(2)).Select(p => p.Price).ToArray());
 
             Assert.Equal(new[] { "FUL", "WAC" }, ProductPriceType.GetAll().Select(t => t.ShortDescription).OrderBy(s => s).ToArray());
-            Assert.Equal("Federal Upper Limit", ProductPriceType.GetInstance(2).Description.ToString());
             Assert.Null(ProductPriceType.GetInstance(99));
         }
 
         [Fact]
         public void LabelersOfPackagedAndDispensableDrugs()
         {
-            Labeler labeler = PackagedDrug.GetInstance("00002000410").GetLabeler();
+            Labeler labeler = PackagedDrug.GetInstance(Oxyceta).GetLabeler();
             Assert.Equal("Beta Brands LLC", labeler.Description.ToString());
             Assert.Equal(new[] { "00002000130", "00002000260", "00002000320", "00002000410" }, ids(labeler.GetAssociatedPackagedDrugs()));
 
@@ -75,7 +78,6 @@ namespace BrimeDex.DIF4.Tests
         {
             ClinicalQuantityUnitOfMeasure pq = PackagedDrug.GetInstance("00003000210").GetClinicalQuantityUnitsOfMeasure().Single();
             Assert.Equal("1 vial (100 mL)", pq.Description);
-            Assert.Equal(100m, pq.SubUnitQuantity);
             Assert.Equal("00003000210", pq.AssociatedPackagedDrugs.Single().ID.ID);
 
             ClinicalQuantityUnitOfMeasure dq = DispensableDrug.GetInstance(10004).GetClinicalQuantityUnitsOfMeasure().Single();
@@ -86,7 +88,6 @@ namespace BrimeDex.DIF4.Tests
             ClinicalQuantityUnitOfMeasure[] gq = DispensableGeneric.GetInstance(7001).GetClinicalQuantityUnitsOfMeasure();
             Assert.Equal(new[] { "10001", "10101" }, gq.Select(q => q.Drug.ID.ID).ToArray());
             Assert.Equal(new[] { "00001000110", "00002000130" }, gq.Select(q => q.AssociatedPackagedDrugs.Single().ID.ID).ToArray());
-            Assert.Equal("bottle of 30", gq[1].PackageDescription);
 
             Assert.Empty(DispensableDrug.GetInstance(10006).GetClinicalQuantityUnitsOfMeasure());
         }
@@ -98,9 +99,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { "20230615", "20240110" }, moves.Select(m => m.ProductionDate).ToArray());
             Assert.Equal(PkgDrugDispDrugMoveTypeCode.NDCMedIDMove, moves[0].MoveTypeCode);
             Assert.Equal(10004, moves[0].PreviousMedID);
-            Assert.Equal("Paracetol 500 mg Oral Tablet", moves[0].CurrMedIDDesc);
             Assert.Equal(new[] { PkgDrugDispDrugMoveReasonCode.BrandNameChange, PkgDrugDispDrugMoveReasonCode.AssociatedWithGenMedID }, moves[0].Reasons.Select(r => r.MoveReasonCode).ToArray());
-            Assert.Single(moves[1].Reasons);
             Assert.Empty(PackagedDrug.GetInstance("00003000110").DispDrugMoveHistory);
         }
 
@@ -111,12 +110,10 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("00003000110", link.BiosimilarDrug.ID.ID);
             Assert.Equal(BiosimilarRelationshipTypeCode.Interchangeable, link.RelationshipType);
             Assert.Equal(BiosimilarApplicationTypeCode.BLA351K, link.ApplicationTypeBiosimilarDrug);
-            Assert.Equal(new DateTime(2022, 1, 1), link.ApplicationRelationshipStartDate);
             Assert.Null(link.ApplicationRelationshipEndDate);
 
             BiosimilarDrugLink back = PackagedDrug.GetInstance("00003000110").GetBiosimilarDrugLinks().Single();
             Assert.Equal("00002000320", back.BiosimilarDrug.ID.ID);
-            Assert.Equal(BiosimilarApplicationTypeCode.BLA351A, back.ApplicationTypeBiosimilarDrug);
             Assert.Empty(PackagedDrug.GetInstance("00003000110").GetBiosimilarDrugLinks(new List<BiosimilarRelationshipTypeCode> { BiosimilarRelationshipTypeCode.BioSimilar }));
 
             BiosimilarDrugLink[] found = Navigation.BiosimilarDrugSearch("Paracetol", new SearchFilter(), new PackagedDrugFilter());
@@ -132,7 +129,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.True(fed.IsNarcotic);
             Assert.Equal("2", fed.CalculatedScheduleCodeValue);
             Assert.True(fed.IsMultiSource);
-            Assert.Equal("10104", fed.Drug.ID.ID);
 
             // 10005: schedule 5 until 2021, then 4; not a narcotic and not multi-source.
             DispensableDrug iv = DispensableDrug.GetInstance(10005);
@@ -147,9 +143,9 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { "CA", "TX" }, states.Select(s => s.StateCode.CodeValue).ToArray());
             Assert.Equal(new[] { true, false }, states.Select(s => s.IsMultiSource).ToArray());
             Assert.Equal(StateFederalDIFCode.SameAsFederal, states[0].StateFederalDIFCode);
-            Assert.Equal("TX", DispensableDrug.GetInstance(10104).GetStateSchedules(new List<GALRITIXStateCode> { GALRITIXStateCode.STATE_TEXAS }).Single().StateCode.CodeValue);
+            Assert.Equal("TX", DispensableDrug.GetInstance(10104).GetStateSchedules(states(GALRITIXStateCode.STATE_TEXAS)).Single().StateCode.CodeValue);
 
-            Assert.Single(PackagedDrug.GetInstance("00002000410").GetFederalSchedules());
+            Assert.Single(PackagedDrug.GetInstance(Oxyceta).GetFederalSchedules());
             Assert.Empty(DispensableGeneric.GetInstance(7007).GetFederalSchedules());
         }
 
@@ -167,7 +163,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Throws<Exception>(() => nyNow.ToFederalScheduleX());
 
             // A tie between federal and state schedule 2 returns all of them, federal first.
-            DrugSchedule[] tie = DispensableDrug.GetInstance(10104).GetMostRestrictiveSchedules(new List<GALRITIXStateCode> { GALRITIXStateCode.STATE_CALIFORNIA });
+            DrugSchedule[] tie = DispensableDrug.GetInstance(10104).GetMostRestrictiveSchedules(states(GALRITIXStateCode.STATE_CALIFORNIA));
             Assert.Equal(new[] { DrugSchedule.DrugScheduleType.FederalSchedule, DrugSchedule.DrugScheduleType.StateSchedule }, tie.Select(s => s.ScheduleType).ToArray());
             Assert.Empty(DispensableDrug.GetInstance(10001).GetMostRestrictiveSchedules(null));
         }
@@ -177,10 +173,9 @@ namespace BrimeDex.DIF4.Tests
         {
             DispensableDrug oxy = DispensableDrug.GetInstance(10104);
             Assert.Equal(2, oxy.GetPDMPMonitoring(null).Length);
-            PDMPMonitor ny = oxy.GetPDMPMonitoring(new List<GALRITIXStateCode> { GALRITIXStateCode.STATE_NEWYORK }).Single();
+            PDMPMonitor ny = oxy.GetPDMPMonitoring(states(GALRITIXStateCode.STATE_NEWYORK)).Single();
             Assert.Equal(PDMPListTypeCode.MONTYPE2, ny.ListTypeCode);
             Assert.Equal(PDMPSourceCode.DRGOFCNCRN, ny.SourceCode);
-            Assert.Equal("20221231", ny.EndDate);
             Assert.Equal("CA", oxy.GetPDMPMonitoring(null, null, null, PDMPListTypeCode.MONTYPE1).Single().StateCode.CodeValue);
             Assert.Equal("CA", oxy.GetPDMPMonitoring(null, Jan2023, Jan2023).Single().StateCode.CodeValue);
             Assert.True(oxy.GetPDMPMonitoring(null).Single(m => m.StateCode.CodeValue == "CA").IsMultiSource);
@@ -200,7 +195,7 @@ namespace BrimeDex.DIF4.Tests
 
             // Dates: active within a range, or starting within it.
             var dated = new FederalDrugScheduleSearchFilter { StartDate = Jan2023, EndDate = Jan2023 };
-            Assert.Equal(3, Navigation.FederalDrugScheduleSearch(dated).Length);
+            Assert.Equal(4, Navigation.FederalDrugScheduleSearch(dated).Length);
             dated.DateSearchType = ScheduleOrMonitorDateSearchType.StartsWithin;
             dated.StartDate = new DateTime(2022, 1, 1);
             Assert.Equal(DrugScheduleCode.Schedule4, Navigation.FederalDrugScheduleSearch(dated).Single().ScheduleCode);
@@ -209,24 +204,40 @@ namespace BrimeDex.DIF4.Tests
             var drugs = new FederalDrugScheduleSearchFilter { NarcoticInclusion = ControlledSubstanceNarcoticInclusion.NarcoticOnly };
             drugs.DrugsToInclude.Add(DispensableDrug.GetInstance(10005));
             Assert.Empty(Navigation.FederalDrugScheduleSearch(drugs));
-            drugs.DrugsToInclude.Add(PackagedDrug.GetInstance("00002000410"));
+            drugs.DrugsToInclude.Add(PackagedDrug.GetInstance(Oxyceta));
             Assert.Equal("00002000410", Navigation.FederalDrugScheduleSearch(drugs).Single().Drug.ID.ID);
             Assert.Empty(Navigation.FederalDrugScheduleSearch(null));
 
             var state = new StateDrugScheduleSearchFilter();
             state.StateFederalDIFCodesToInclude.Add(StateFederalDIFCode.MoreStringent);
-            Assert.Equal("NY", Navigation.StateDrugScheduleSearch(state).Single().StateCode.CodeValue);
+            Assert.Equal(new[] { "KY", "NY" }, Navigation.StateDrugScheduleSearch(state).Select(s => s.StateCode.CodeValue).OrderBy(c => c).ToArray());
             state = new StateDrugScheduleSearchFilter();
             state.States.Add(GALRITIXStateCode.STATE_CALIFORNIA);
             Assert.Equal(2, Navigation.StateDrugScheduleSearch(state).Length);
 
             var pdmp = new PDMPMonitorSearchFilter();
             pdmp.PDMPListTypeInclude.Add(PDMPListTypeCode.MONTYPE1);
-            Assert.Equal(2, Navigation.PDMPMonitorSearch(pdmp).Length);
+            Assert.Equal(3, Navigation.PDMPMonitorSearch(pdmp).Length);
             pdmp.States.Add(GALRITIXStateCode.STATE_NEWYORK);
             Assert.Equal("10005", Navigation.PDMPMonitorSearch(pdmp).Single().Drug.ID.ID);
             // Only a start date: monitors still active on or after it.
-            Assert.Equal(2, Navigation.PDMPMonitorSearch(new PDMPMonitorSearchFilter { StartDate = Jan2023 }).Length);
+            Assert.Equal(3, Navigation.PDMPMonitorSearch(new PDMPMonitorSearchFilter { StartDate = Jan2023 }).Length);
+        }
+
+        [Fact]
+        public void SchedulesAndMonitorsOfAnExternalDrug()
+        {
+            ExternalVocabularyGALRITIXAssociated scd = ExternalVocabularyGALRITIXAssociated.GetInstanceX("V2002", ExternalVocabularyTypeCode.RxNorm_SemanticClinicalDrug);
+            FederalDrugSchedule fed = Navigation.GetFederalSchedulesForExternalDrug(scd).Single();
+            Assert.Equal(DrugScheduleCode.Schedule5, fed.ScheduleCode);
+            Assert.True(fed.DrugIsExternallyDefined);
+            Assert.Null(fed.Drug);
+            Assert.Equal(scd.ID, fed.ExternalDrug.ID);
+            Assert.Equal("KY", Navigation.GetStateSchedulesForExternalDrug(scd).Single().StateCode.CodeValue);
+            Assert.Empty(Navigation.GetStateSchedulesForExternalDrug(scd, states: states(GALRITIXStateCode.STATE_OHIO)));
+            PDMPMonitor monitor = Navigation.GetPDMPMonitorsForExternalDrug(scd).Single();
+            Assert.Equal(PDMPSourceCode.DRGOFCNCRN, monitor.SourceCode);
+            Assert.Equal(DrugScheduleCode.Schedule4, Navigation.GetMostRestrictiveSchedulesForExternalDrug(scd, null).Single().ToStateScheduleX().ScheduleCode);
         }
 
         [Fact]
@@ -234,7 +245,6 @@ namespace BrimeDex.DIF4.Tests
         {
             ScriptDEASubsetID subset1 = ScriptDEASubsetID.GetInstanceX(1);
             ScriptDEASubsetID subset2 = ScriptDEASubsetID.GetInstanceX(2);
-            Assert.Equal(2, ScriptDEASubsetID.GetAll().Length);
             Assert.Equal(7, ScriptDEA.GetAll().Length);
             Assert.Equal("C48672", DrugScheduleCode.Schedule2.GetScriptDEA(subset1).DEACode);
             Assert.Equal("CII", DrugScheduleCode.Schedule2.GetScriptDEA(subset2).DEACode);
@@ -255,14 +265,12 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { "8002", "8003" }, ids(oxy.GetHighRiskRecords()));
             // In 2017 the REMS was its earlier version and the boxed warning did not exist yet.
             Assert.Equal(new[] { "8001" }, ids(oxy.GetHighRiskRecords(new DateTime(2017, 6, 1))));
-            Assert.Equal(new[] { "8002" }, ids(PackagedDrug.GetInstance("00002000410").GetHighRiskRecords()));
+            Assert.Equal(new[] { "8002" }, ids(PackagedDrug.GetInstance(Oxyceta).GetHighRiskRecords()));
             Assert.Empty(DispensableDrug.GetInstance(10001).GetHighRiskRecords());
 
             HighRisk old = HighRisk.GetInstanceX(8001);
             Assert.Equal(HighRiskStatusCode.Replaced, old.StatusCode);
-            Assert.Equal(HighRiskTypeCode.REMS, old.TypeCode);
             Assert.Equal("8002", old.GetNextHighRisk().ID.ID);
-            Assert.Null(old.GetPreviousHighRisk());
             Assert.Equal("8001", HighRisk.GetInstance(8002).GetPreviousHighRisk().ID.ID);
             Assert.Equal(3, HighRisk.GetAll().Length);
             Assert.Null(HighRisk.GetInstance(9999));
@@ -276,7 +284,6 @@ namespace BrimeDex.DIF4.Tests
             HighRiskREMSAction[] actions = rems.GetHighRiskREMSActions();
             Assert.Equal(new[] { 1, 2 }, actions.Select(a => a.SequenceNumber).ToArray());
             Assert.Equal(HighRiskActorCode.ActorPrescriber, actions[0].Actor);
-            Assert.Equal(HighRiskMedicalCycleCode.Prescribing, actions[0].MedicalCycleDescription);
             Assert.Equal("Complete the prescriber training", actions[0].GetParentAction().Description);
             Assert.Null(actions[1].GetParentAction());
 

@@ -150,7 +150,10 @@ namespace BrimeDex.APIShared
                 for (int n = 1; table.Columns.Contains(name); n++)
                     name = reader.GetName(i) + n.ToString(CultureInfo.InvariantCulture);
 
-                table.Columns.Add(name, type ?? reader.GetFieldType(i));
+                // With no rows a computed column has no type from the provider (object); it is taken as text.
+                if (type == null)
+                    type = reader.GetFieldType(i) == typeof(object) ? typeof(string) : reader.GetFieldType(i);
+                table.Columns.Add(name, type);
             }
 
             foreach (object[] values in rows)
