@@ -1804,9 +1804,10 @@ INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
     (154, '2', 'No active products'),
     (155, '0', 'Active ingredient'),
     (155, '1', 'Inactive ingredient');
--- Ibuprofen (7003, 7004) and aspirin (7008): the ingredient, the NSAIDs group (2) through the ingredient
--- and as a group; ibuprofen also the NSAIDs-salicylates cross-sensitivity (1). Lisinopril 10 mg (7001):
+-- Ibuprofen (7003, 7004): the ingredient, the NSAIDs group (2) through the ingredient and as a group, the
+-- NSAIDs-salicylates cross-sensitivity (1). Aspirin (7008): the ingredient, the NSAIDs and salicylates groups. Lisinopril 10 mg (7001):
 -- lisinopril and the inactive ingredient lactose. Oxyceta (7007): oxycodone and the opioid group (3).
+-- Acetaminophen 500 mg (7005): acetaminophen, also the allergen link of the replaced name paracetamol (13010).
 INSERT INTO galritix_dam_drug_link (drugunivid, hitunivid, relatedunivid, interactinghics, activeproductscode, ingredienttypebasiscode) VALUES
     ('GALRITIX.DISPGEN+7003', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.INGREDIENT+3002', '3002', '1', '0'),
     ('GALRITIX.DISPGEN+7003', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
@@ -1817,12 +1818,13 @@ INSERT INTO galritix_dam_drug_link (drugunivid, hitunivid, relatedunivid, intera
     ('GALRITIX.DISPGEN+7004', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
     ('GALRITIX.DISPGEN+7004', 'GALRITIX.ALGNXSEN+1', 'GALRITIX.ALGNXSEN+1', '3002', '1', '0'),
     ('GALRITIX.DISPGEN+7008', 'GALRITIX.INGREDIENT+3006', 'GALRITIX.INGREDIENT+3006', '3006', '1', '0'),
-    ('GALRITIX.DISPGEN+7008', 'GALRITIX.INGREDIENT+3006', 'GALRITIX.ALGNGRP+2', '3006', '1', '0'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', '3006', '1', '0'),
     ('GALRITIX.DISPGEN+7008', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3006', '1', '0'),
     ('GALRITIX.DISPGEN+7001', 'GALRITIX.INGREDIENT+3001', 'GALRITIX.INGREDIENT+3001', '3001', '1', '0'),
     ('GALRITIX.DISPGEN+7001', 'GALRITIX.INGREDIENT+13001', 'GALRITIX.INGREDIENT+13001', '13001', '1', '1'),
     ('GALRITIX.DISPGEN+7007', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.INGREDIENT+3005', '3004', '1', '0'),
-    ('GALRITIX.DISPGEN+7007', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.ALGNGRP+3', '3004', '1', '0');
+    ('GALRITIX.DISPGEN+7007', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.ALGNGRP+3', '3004', '1', '0'),
+    ('GALRITIX.DISPGEN+7005', 'GALRITIX.INGREDIENT+3003', 'GALRITIX.INGREDIENT+3003', '3003', '1', '0');
 INSERT INTO galritix_dam_allergen_link (allergenunivid, hitunivid, relatedunivid, interactinghics, activeproductscode, ingredienttypebasiscode) VALUES
     ('GALRITIX.INGREDIENT+3002', 'GALRITIX.INGREDIENT+3002', 'GALRITIX.INGREDIENT+3002', '3002', '1', '0'),
     ('GALRITIX.INGREDIENT+3002', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3002', '1', '0'),
@@ -1832,6 +1834,8 @@ INSERT INTO galritix_dam_allergen_link (allergenunivid, hitunivid, relatedunivid
     ('GALRITIX.INGREDIENT+3005', 'GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', '3005', '1', '0'),
     ('GALRITIX.INGREDIENT+3004', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.INGREDIENT+3005', '3004', '1', '0'),
     ('GALRITIX.INGREDIENT+13001', 'GALRITIX.INGREDIENT+13001', 'GALRITIX.INGREDIENT+13001', '13001', '1', '1'),
+    ('GALRITIX.INGREDIENT+3003', 'GALRITIX.INGREDIENT+3003', 'GALRITIX.INGREDIENT+3003', '3003', '1', '0'),
+    ('GALRITIX.INGREDIENT+13010', 'GALRITIX.INGREDIENT+3003', 'GALRITIX.INGREDIENT+3003', '3003', '1', '0'),
     ('GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', NULL, '1', '0'),
     ('GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', NULL, '1', '0'),
     ('GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', NULL, '1', '0'),

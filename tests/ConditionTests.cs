@@ -134,7 +134,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { "10003|L", "10004|L", "10006|U", "10102|L", "10103|L", "10104|L" },
                 treatPain.Select(r => r.DrugId.ID + "|" + r.LabeledCode.CodeValue).ToArray());
             Assert.Equal(new[] { "10006" }, Dx(15004).GetDrugsToTreat(new List<IndicationLabeledCode> { IndicationLabeledCode.NonFDAApproved }).Select(r => r.DrugId.ID).ToArray());
-            Assert.Equal(new[] { "10003", "10004", "10102", "10103", "10104" }, Dx(15012).GetDrugsToTreat().Select(r => r.DrugId.ID).ToArray());
+            Assert.Equal(new[] { "10003", "10004", "10006", "10102", "10103", "10104" }, Dx(15012).GetDrugsToTreat().Select(r => r.DrugId.ID).ToArray());
             Assert.Equal(MedicalConditionNavigationCode.Broader, Dx(15012).GetDrugsToTreat()[0].HitConditionNavigationCode);
             Assert.Equal(new[] { "10001", "10002", "10101" }, MedicalCondition.GetInstance("I10", MedicalConditionIDType.ICD10CM).GetDrugsToTreat().Select(r => r.DrugId.ID).ToArray());
 
@@ -176,9 +176,9 @@ namespace BrimeDex.DIF4.Tests
             IndicationRecord proxy = lisinopril.GetIndications().Single();
             Assert.Equal(IndicationProxyPredictorCode.Certain, proxy.PredictorCode);
             Assert.Equal("The drug is given almost only for this condition.", proxy.PredictorCode.GetFullDescription().ToString());
-            Assert.Equal(new[] { "401.9|01", "I10|05" }, lisinopril.GetIndications(new List<MedicalConditionIDTypeReference> { MedicalConditionIDTypeReference.ICD10CM, MedicalConditionIDTypeReference.ICD9DISEASEINJURY })
+            Assert.Equal(new[] { "401.9|01", "I10|05", "I15|05" }, lisinopril.GetIndications(new List<MedicalConditionIDTypeReference> { MedicalConditionIDTypeReference.ICD10CM, MedicalConditionIDTypeReference.ICD9DISEASEINJURY })
                 .Select(r => r.ConditionId + "|" + r.ConditionType.CodeValue).OrderBy(s => s).ToArray());
-            Assert.Throws<NotSupportedException>(() => lisinopril.GetIndications(MedicalConditionIDTypeReference.GetInstance("08")));
+            Assert.Throws<NotSupportedException>(() => lisinopril.GetIndications(MedicalConditionIDTypeReference.GetInstanceX("08")));
 
             Assert.Equal(new[] { "15005|1", "15002|3" }, ibuprofen.GetDiseaseContraindications().Select(r => r.DXID + "|" + r.SeverityLevelCode.CodeValue).ToArray());
             Assert.Equal(new[] { 15005 }, ibuprofen.GetDiseaseContraindications(DrugDiseaseSeverityCode.SevereWarning).Select(r => r.DXID).ToArray());

@@ -43,7 +43,7 @@ namespace BrimeDex.DIF4.Tests
                 results[0].ScreenMessage.ToString());
             Assert.Equal("ibuprofen 200 mg oral tablet is contraindicated in patients with Gastric Ulcer (Retired Code) (Peptic Ulcer Disease).", results[1].ScreenMessage.ToString());
             Assert.Equal(15005, results[1].GetMedicalCondition().ID.IDAsInt);
-            Assert.False(results.Any(r => r.IsProxyBasedResult));
+            Assert.DoesNotContain(results, r => r.IsProxyBasedResult);
 
             Assert.Equal(new[] { "7003|15010" }, Screening.Screening.DrugDiseaseScreen(profile, false, DrugDiseaseSeverityCode.Contraindication)
                 .Select(r => r.GetDrugs()[0].ID.ID + "|" + r.ScreenCondition.ID.ID).ToArray());

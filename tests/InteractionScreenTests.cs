@@ -54,6 +54,9 @@ namespace BrimeDex.DIF4.Tests
             profile.AddDrug(concepts.Select(c => ((GALRITIXDrugConceptBase)c).ToScreenDrug()).ToArray());
             profile.AddDrug((ScreenDrug)null);
             Assert.Equal(7, profile.Drugs.Length);
+            profile.AddAllergen(ScreenAllergen.GetInstanceX(Ingredient.GetInstanceX(3006)));
+            profile.AddCondition(MedicalCondition.GetInstanceX("15002", MedicalConditionIDType.DXID).ToScreenCondition());
+            Assert.Equal(new[] { 1, 1 }, new[] { profile.Allergens.Length, profile.Conditions.Length });
 
             DrugFoodScreenResult food = Scr.DrugFoodScreen(profile, false).Single();
             Assert.Equal(2001, food.GetDrugFoodInteraction().ID.IDAsInt);

@@ -13,11 +13,6 @@ namespace BrimeDex.DIF4.Tests
         private static readonly DateTime Jan2023 = new DateTime(2023, 1, 1);
         private const string Oxyceta = "00002000410";
 
-        private static List<GALRITIXStateCode> states(GALRITIXStateCode state)
-        {
-            return new List<GALRITIXStateCode> { state };
-        }
-
         private static string[] ids(IEnumerable<IUnivIDObject> items)
         {
             return items.Select(i => i.ID.ID).OrderBy(s => s).ToArray();
@@ -143,7 +138,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { "CA", "TX" }, states.Select(s => s.StateCode.CodeValue).ToArray());
             Assert.Equal(new[] { true, false }, states.Select(s => s.IsMultiSource).ToArray());
             Assert.Equal(StateFederalDIFCode.SameAsFederal, states[0].StateFederalDIFCode);
-            Assert.Equal("TX", DispensableDrug.GetInstance(10104).GetStateSchedules(states(GALRITIXStateCode.STATE_TEXAS)).Single().StateCode.CodeValue);
+            Assert.Equal("TX", DispensableDrug.GetInstance(10104).GetStateSchedules(new List<GALRITIXStateCode> { GALRITIXStateCode.STATE_TEXAS }).Single().StateCode.CodeValue);
 
             Assert.Single(PackagedDrug.GetInstance(Oxyceta).GetFederalSchedules());
             Assert.Empty(DispensableGeneric.GetInstance(7007).GetFederalSchedules());
@@ -163,7 +158,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Throws<Exception>(() => nyNow.ToFederalScheduleX());
 
             // A tie between federal and state schedule 2 returns all of them, federal first.
-            DrugSchedule[] tie = DispensableDrug.GetInstance(10104).GetMostRestrictiveSchedules(states(GALRITIXStateCode.STATE_CALIFORNIA));
+            DrugSchedule[] tie = DispensableDrug.GetInstance(10104).GetMostRestrictiveSchedules(new List<GALRITIXStateCode> { GALRITIXStateCode.STATE_CALIFORNIA });
             Assert.Equal(new[] { DrugSchedule.DrugScheduleType.FederalSchedule, DrugSchedule.DrugScheduleType.StateSchedule }, tie.Select(s => s.ScheduleType).ToArray());
             Assert.Empty(DispensableDrug.GetInstance(10001).GetMostRestrictiveSchedules(null));
         }
@@ -173,7 +168,7 @@ namespace BrimeDex.DIF4.Tests
         {
             DispensableDrug oxy = DispensableDrug.GetInstance(10104);
             Assert.Equal(2, oxy.GetPDMPMonitoring(null).Length);
-            PDMPMonitor ny = oxy.GetPDMPMonitoring(states(GALRITIXStateCode.STATE_NEWYORK)).Single();
+            PDMPMonitor ny = oxy.GetPDMPMonitoring(new List<GALRITIXStateCode> { GALRITIXStateCode.STATE_NEWYORK }).Single();
             Assert.Equal(PDMPListTypeCode.MONTYPE2, ny.ListTypeCode);
             Assert.Equal(PDMPSourceCode.DRGOFCNCRN, ny.SourceCode);
             Assert.Equal("CA", oxy.GetPDMPMonitoring(null, null, null, PDMPListTypeCode.MONTYPE1).Single().StateCode.CodeValue);
@@ -234,7 +229,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Null(fed.Drug);
             Assert.Equal(scd.ID, fed.ExternalDrug.ID);
             Assert.Equal("KY", Navigation.GetStateSchedulesForExternalDrug(scd).Single().StateCode.CodeValue);
-            Assert.Empty(Navigation.GetStateSchedulesForExternalDrug(scd, states: states(GALRITIXStateCode.STATE_OHIO)));
+            Assert.Empty(Navigation.GetStateSchedulesForExternalDrug(scd, states: new List<GALRITIXStateCode> { GALRITIXStateCode.STATE_OHIO }));
             PDMPMonitor monitor = Navigation.GetPDMPMonitorsForExternalDrug(scd).Single();
             Assert.Equal(PDMPSourceCode.DRGOFCNCRN, monitor.SourceCode);
             Assert.Equal(DrugScheduleCode.Schedule4, Navigation.GetMostRestrictiveSchedulesForExternalDrug(scd, null).Single().ToStateScheduleX().ScheduleCode);

@@ -2078,9 +2078,9 @@ namespace BrimeDex.DIF4.Screening {
                 foreach (ScreenRunner sr in runnerQueue) {
                     if (sr.ErrorList.Count > 0) {
                         foreach (KeyValuePair<string, Exception> errorSet in sr.ErrorList) {
-                            // Dictionary.Add throws if two runners report the same key. The outer
-                            // catch then records that failure and stops collecting results.
-                            prescreenResult.ErrorList.Add(errorSet.Key, errorSet.Value);
+                            // The per-drug runners of one screen report under the same key; the
+                            // last one is kept, as in the runners.
+                            prescreenResult.ErrorList[errorSet.Key] = errorSet.Value;
                         }
                     }
 

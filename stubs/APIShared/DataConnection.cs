@@ -150,10 +150,8 @@ namespace BrimeDex.APIShared
                 for (int n = 1; table.Columns.Contains(name); n++)
                     name = reader.GetName(i) + n.ToString(CultureInfo.InvariantCulture);
 
-                // With no rows a computed column has no type from the provider (object); it is taken as text.
-                if (type == null)
-                    type = reader.GetFieldType(i) == typeof(object) ? typeof(string) : reader.GetFieldType(i);
-                table.Columns.Add(name, type);
+                // With no rows there is no value to type a column by; it is taken as text.
+                table.Columns.Add(name, type ?? typeof(string));
             }
 
             foreach (object[] values in rows)
