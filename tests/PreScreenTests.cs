@@ -31,7 +31,9 @@ namespace BrimeDex.DIF4.Tests
 
         private static PreScreenResult[] PreScreen(PatientAge age, params ScreenType[] types)
         {
+            // The patient is allergic to ibuprofen (ingredient 3002).
             PreScreenData data = new PreScreenData { Profile = Profile("P", age, Drug(10001)) };
+            data.Profile.AddAllergen(Ingredient.GetInstanceX(3002).ToScreenAllergen(false));
             data.AddDrugToPreScreen(new[] { Drug(10003), Drug(10101), Drug(10006) });
             PreScreenFilter filter = new PreScreenFilter();
             filter.AddRange(types);
@@ -47,7 +49,7 @@ namespace BrimeDex.DIF4.Tests
         public void PreScreenRunsEachScreenPerProposedDrugAndSplitsTheResults()
         {
             PreScreenResult[] results = PreScreen(new PatientAge(10, false),
-                ScreenType.DrugDrug, ScreenType.DrugFood, ScreenType.DuplicateTherapy, ScreenType.Pediatric, ScreenType.Pregnancy);
+                ScreenType.DrugDrug, ScreenType.DrugFood, ScreenType.DuplicateTherapy, ScreenType.Pediatric, ScreenType.Pregnancy, ScreenType.DrugAllergy);
 
             Assert.Equal(new[] { "Ibuprofen 200 mg Oral Tablet", "Zestrilo 10 mg Oral Tablet", "Aspirin 81 mg Oral Tablet" }, results.Select(r => r.ScreenDrug.ToString()).ToArray());
             Assert.All(results, r => Assert.True(r.ScreenDrug.Prospective));
@@ -56,16 +58,19 @@ namespace BrimeDex.DIF4.Tests
             {
                 "Lisinopril 10 mg Oral Tablet may interact with Ibuprofen 200 mg Oral Tablet: ACE Inhibitors and NSAIDs.",
                 "Ibuprofen 200 mg Oral Tablet may interact with food: Food slows absorption but reduces stomach upset.",
+                "Ibuprofen 200 mg Oral Tablet contains an ingredient that matches the patient's reported allergy to ibuprofen.",
                 "Pregnancy precaution for Ibuprofen 200 mg Oral Tablet: assess risk and benefit.",
             }, Messages(results[0].GetAllResults()));
             Assert.Equal(new[] { ScreenType.DuplicateTherapy, ScreenType.DrugFood, ScreenType.Pregnancy }, results[1].ModulesWithAlerts);
             Assert.Equal("Duplicate therapy: Lisinopril 10 mg Oral Tablet and Zestrilo 10 mg Oral Tablet are in the same therapeutic class: ACE Inhibitors.",
                 results[1].DuplicateTherapyScreenResults.Single().ToString());
             Assert.Null(results[1].DrugDrugScreenResults);
-            // Each proposed drug is screened on its own, so aspirin and ibuprofen are never paired.
+            // Drug interactions run per proposed drug, so aspirin and ibuprofen are never paired; the one
+            // allergy runner screens all proposed drugs and its results are split by drug.
             Assert.Equal(new[]
             {
                 "Lisinopril 10 mg Oral Tablet may interact with Aspirin 81 mg Oral Tablet: ACE Inhibitors and NSAIDs.",
+                "Aspirin 81 mg Oral Tablet contains NSAIDs, which belongs to the allergen group of the patient's reported allergy to ibuprofen.",
                 "Pediatric precaution for Aspirin 81 mg Oral Tablet in patients aged 0 months to less than 18 years: contraindicated.",
             }, Messages(results[2].GetAllResults()));
         }
@@ -122,8 +127,8 @@ namespace BrimeDex.DIF4.Tests
         public void AFailingScreenIsRecordedUnderItsKeyAndTheOtherScreensKeepTheirResults()
         {
             // Pediatric screening needs the age: all three per-drug runners fail under "PEDI".
-            PreScreenResult[] results = PreScreen(null, ScreenType.DrugDrug, ScreenType.Pediatric, ScreenType.DrugAllergy);
-            Assert.Equal(new[] { "NO_SCREEN_ALLERGENS_FOUND", "PEDI" }, results[0].ErrorList.Keys.OrderBy(k => k, StringComparer.Ordinal).ToArray());
+            PreScreenResult[] results = PreScreen(null, ScreenType.DrugDrug, ScreenType.Pediatric, ScreenType.DrugDisease);
+            Assert.Equal(new[] { "NO_SCREEN_CONDITIONS_FOUND", "PEDI" }, results[0].ErrorList.Keys.OrderBy(k => k, StringComparer.Ordinal).ToArray());
             Assert.Equal("Patient age is required to perform pediatric screening.", results[0].ErrorList["PEDI"].Message);
             Assert.Same(results[0].ErrorList, results[2].ErrorList);
             Assert.Equal(new[] { 1, 0, 1 }, results.Select(r => r.DrugDrugScreenResults?.Length ?? 0).ToArray());
