@@ -1854,3 +1854,7 @@ INSERT INTO galritix_mc_dose_strength (pdid, mc_measure_code, galritix_inclusion
     ('00003000210', 1, 1, 1, 10, 1),
     ('00002000410', 1, 2, 1, 325, 1),
     ('00002000410', 2, 3, 1, 7.5, 1);
+-- == Job 14: conditions that the interoperable conditions V7101, V7102 link to ==
+INSERT INTO galritix_medcond (dxid, descriptionshort, descriptionlong, statuscode, fdbdx, diseasedurationcode, haschildrenind, toplevelind, hasdrugsthatcauseind, hasdrugsthattreatind, hasdrugstoavoidind, descsearchshort, descsearchlong, altdescsearchshort, altdescsearchlong) VALUES
+    (17001, 'RASH', 'Rash', '0', 'F17001', '1', 'N', 'N', 'N', 'N', 'N', 'RASH', 'RASH', 'RX', 'RX'),
+    (17002, 'URTICARIA', 'Urticaria', '0', 'F17002', '1', 'N', 'N', 'N', 'N', 'N', 'URTICARIA', 'URTICARIA', 'URTKR', 'URTKR');

@@ -146,6 +146,7 @@ namespace BrimeDex.DIF4.Tests
 
             Assert.Equal(6, InteroperableAllergen.GetInstanceX("V7001", InteroperableTypeCode.SNOMED_CT).Classification.ID);
             Assert.Equal(InteroperableTypeClassification.SNOMED_Reaction, InteroperableCondition.GetInstanceX("V7101", InteroperableTypeCode.SNOMED_CT).Classification);
+            Assert.Equal("Urticaria", InteroperableCondition.GetInstanceX("V7102", InteroperableTypeCode.SNOMED_CT).GetPreferredMedicalCondition().Description.ToString());
 
             Assert.Equal("570", Assert.Single(Navigation.InteroperableTypeLookup("V7001")).CodeValue);
             Assert.IsType<InteroperableAllergen>(Assert.Single(Navigation.GetInteroperableConcepts("V1002")));
