@@ -47,6 +47,8 @@ namespace BrimeDex.DIF4.Tests
             // Exhaustive: every word somewhere in the text, in any order.
             Assert.Equal(new[] { "10004", "10103" }, ids(Navigation.DispensableDrugSearch("tablet 500", filter(SearchMethod.Exhaustive), new DispensableDrugFilter())));
             Assert.Equal(new[] { "00002000320", "00003000110" }, ids(Navigation.PackagedDrugSearch("tablet 500", filter(SearchMethod.Exhaustive), new PackagedDrugFilter())));
+            // A quote in the text stays out of the SQL.
+            Assert.Equal(new[] { "10004", "10103" }, ids(Navigation.DispensableDrugSearch("tab'let 500", filter(SearchMethod.Exhaustive), new DispensableDrugFilter())));
         }
 
         [Fact]
