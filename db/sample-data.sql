@@ -586,77 +586,77 @@ INSERT INTO galritix_fwstatus (versionkey, databaseversion, country, frequency, 
 
 -- == Drug concepts ==
 -- Routes (rtid): 1 oral, 2 intravenous. Dose forms (dfid): 1 tablet, 2 capsule, 3 solution.
-INSERT INTO galritix_drugname (mnid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, gen_mnid, descsearch, altdescsearch) VALUES
-    (2001, 'Lisinopril', NULL, '2', 'Y', 'N', '0', 'Y', 'Y', '2', NULL, NULL, 2001, 'LISINOPRIL', 'LSNPRL'),
-    (2002, 'Ibuprofen', NULL, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 2002, 'IBUPROFEN', 'IBPRFN'),
-    (2003, 'Acetaminophen', NULL, '2', 'Y', 'N', '0', 'Y', 'Y', '1', NULL, NULL, 2003, 'ACETAMINOPHEN', 'ASTMNFN'),
-    (2004, 'Oxycodone-Acetaminophen', 'OxyCODONE-Acetaminophen', '2', 'N', 'N', '0', 'Y', 'N', '2', NULL, '1', 2004, 'OXYCODONE-ACETAMINOPHEN', 'OKSKTNSTMNFN'),
-    (2005, 'Aspirin', NULL, '99', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 2005, 'ASPIRIN', 'ASPRN'),
-    (2101, 'Zestrilo', NULL, '1', 'Y', 'N', '0', 'Y', 'Y', '2', NULL, NULL, 2001, 'ZESTRILO', 'SSTRL'),
-    (2102, 'Ibuprex', NULL, '1', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 2002, 'IBUPREX', 'IBPRKS'),
-    (2103, 'Paracetol', NULL, '1', 'Y', 'N', '0', 'Y', 'Y', '1', NULL, NULL, 2003, 'PARACETOL', 'PRSTL'),
-    (2104, 'Oxyceta', NULL, '1', 'N', 'N', '0', 'Y', 'N', '2', NULL, NULL, 2004, 'OXYCETA', 'OKSST');
-INSERT INTO galritix_routeddrug (rmid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, rtid, mnid, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, descsearch, altdescsearch) VALUES
-    (4001, 'Lisinopril Oral', NULL, '2', 'Y', 'N', '0', 1, 2001, 'Y', 'N', '2', NULL, NULL, 'LISINOPRIL ORAL', 'LSNPRL ORL'),
-    (4002, 'Ibuprofen Oral', NULL, '2', 'Y', 'N', '0', 1, 2002, 'Y', 'N', '1', NULL, NULL, 'IBUPROFEN ORAL', 'IBPRFN ORL'),
-    (4003, 'Acetaminophen Oral', NULL, '2', 'Y', 'N', '0', 1, 2003, 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN ORAL', 'ASTMNFN ORL'),
-    (4004, 'Acetaminophen Intravenous', NULL, '2', 'Y', 'N', '0', 2, 2003, 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN INTRAVENOUS', 'ASTMNFN INTRFNS'),
-    (4005, 'Aspirin Oral', NULL, '99', 'Y', 'N', '0', 1, 2005, 'Y', 'N', '1', NULL, NULL, 'ASPIRIN ORAL', 'ASPRN ORL'),
-    (4101, 'Zestrilo Oral', NULL, '1', 'Y', 'N', '0', 1, 2101, 'Y', 'N', '2', NULL, NULL, 'ZESTRILO ORAL', 'SSTRL ORL'),
-    (4102, 'Ibuprex Oral', NULL, '1', 'Y', 'N', '0', 1, 2102, 'Y', 'N', '1', NULL, NULL, 'IBUPREX ORAL', 'IBPRKS ORL'),
-    (4103, 'Paracetol Oral', NULL, '1', 'Y', 'N', '0', 1, 2103, 'Y', 'N', '1', NULL, NULL, 'PARACETOL ORAL', 'PRSTL ORL'),
-    (4104, 'Oxyceta Oral', NULL, '1', 'N', 'N', '0', 1, 2104, 'Y', 'N', '2', NULL, NULL, 'OXYCETA ORAL', 'OKSST ORL');
-INSERT INTO galritix_routeddoseformdrug (rdfmid, description, descriptiontm, mnid, rtid, dfid, rmid, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, descsearch, altdescsearch) VALUES
-    (8001, 'Lisinopril Oral Tablet', NULL, 2001, 1, 1, 4001, '2', 'Y', 'N', '0', 'Y', 'N', '2', NULL, NULL, 'LISINOPRIL ORAL TABLET', 'LSNPRL ORL TBLT'),
-    (8002, 'Ibuprofen Oral Tablet', NULL, 2002, 1, 1, 4002, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'IBUPROFEN ORAL TABLET', 'IBPRFN ORL TBLT'),
-    (8003, 'Acetaminophen Oral Tablet', NULL, 2003, 1, 1, 4003, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN ORAL TABLET', 'ASTMNFN ORL TBLT'),
-    (8004, 'Acetaminophen Intravenous Solution', NULL, 2003, 2, 3, 4004, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN INTRAVENOUS SOLUTION', 'ASTMNFN INTRFNS SLXN'),
-    (8005, 'Aspirin Oral Tablet', NULL, 2005, 1, 1, 4005, '99', 'Y', 'N', '0', 'Y', 'N', '1', '20231231', NULL, 'ASPIRIN ORAL TABLET', 'ASPRN ORL TBLT'),
-    (8101, 'Zestrilo Oral Tablet', NULL, 2101, 1, 1, 4101, '1', 'Y', 'N', '0', 'Y', 'N', '2', NULL, NULL, 'ZESTRILO ORAL TABLET', 'SSTRL ORL TBLT'),
-    (8102, 'Ibuprex Oral Capsule', NULL, 2102, 1, 2, 4102, '1', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'IBUPREX ORAL CAPSULE', 'IBPRKS ORL KPSL'),
-    (8103, 'Paracetol Oral Tablet', NULL, 2103, 1, 1, 4103, '1', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'PARACETOL ORAL TABLET', 'PRSTL ORL TBLT'),
-    (8104, 'Oxyceta Oral Tablet', NULL, 2104, 1, 1, 4104, '1', 'N', 'N', '0', 'Y', 'N', '2', NULL, NULL, 'OXYCETA ORAL TABLET', 'OKSST ORL TBLT');
-INSERT INTO galritix_genericdrug (hiclseqno, description, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, consumeravailabilitycode, gen_mnid, descsearch, altdescsearch) VALUES
-    (1001, 'lisinopril', 'Y', 'N', '0', 'Y', '1', 2001, 'LISINOPRIL', 'LSNPRL'),
-    (1002, 'ibuprofen', 'Y', 'N', '0', 'Y', '2', 2002, 'IBUPROFEN', 'IBPRFN'),
-    (1003, 'acetaminophen', 'Y', 'N', '0', 'Y', '2', 2003, 'ACETAMINOPHEN', 'ASTMNFN'),
-    (1004, 'oxycodone-acetaminophen', 'N', 'N', '0', 'Y', '1', 2004, 'OXYCODONE-ACETAMINOPHEN', 'OKSKTNSTMNFN'),
-    (1005, 'aspirin', 'Y', 'N', '0', 'Y', '2', 2005, 'ASPIRIN', 'ASPRN');
-INSERT INTO galritix_routedgeneric (rtgenid, description, singleingredientind, medicaldeviceind, rtid, statuscode, hiclseqno, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch) VALUES
-    (5001, 'lisinopril oral', 'Y', 'N', 1, '0', 1001, 'Y', '1', 'LISINOPRIL ORAL', 'LSNPRL ORL'),
-    (5002, 'ibuprofen oral', 'Y', 'N', 1, '0', 1002, 'Y', '2', 'IBUPROFEN ORAL', 'IBPRFN ORL'),
-    (5003, 'acetaminophen oral', 'Y', 'N', 1, '0', 1003, 'Y', '2', 'ACETAMINOPHEN ORAL', 'ASTMNFN ORL'),
-    (5004, 'acetaminophen intravenous', 'Y', 'N', 2, '0', 1003, 'Y', '1', 'ACETAMINOPHEN INTRAVENOUS', 'ASTMNFN INTRFNS'),
-    (5005, 'oxycodone-acetaminophen oral', 'N', 'N', 1, '0', 1004, 'Y', '1', 'OXYCODONE-ACETAMINOPHEN ORAL', 'OKSKTNSTMNFN ORL'),
-    (5006, 'aspirin oral', 'Y', 'N', 1, '0', 1005, 'Y', '2', 'ASPIRIN ORAL', 'ASPRN ORL');
-INSERT INTO galritix_routeddoseformgeneric (rtdfgenid, description, rtid, dfid, rtgenid, hiclseqno, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch) VALUES
-    (6001, 'lisinopril oral tablet', 1, 1, 5001, 1001, 'Y', 'N', '0', 'Y', '1', 'LISINOPRIL ORAL TABLET', 'LSNPRL ORL TBLT'),
-    (6002, 'ibuprofen oral tablet', 1, 1, 5002, 1002, 'Y', 'N', '0', 'Y', '2', 'IBUPROFEN ORAL TABLET', 'IBPRFN ORL TBLT'),
-    (6003, 'ibuprofen oral capsule', 1, 2, 5002, 1002, 'Y', 'N', '0', 'Y', '2', 'IBUPROFEN ORAL CAPSULE', 'IBPRFN ORL KPSL'),
-    (6004, 'acetaminophen oral tablet', 1, 1, 5003, 1003, 'Y', 'N', '0', 'Y', '2', 'ACETAMINOPHEN ORAL TABLET', 'ASTMNFN ORL TBLT'),
-    (6005, 'acetaminophen intravenous solution', 2, 3, 5004, 1003, 'Y', 'N', '0', 'Y', '1', 'ACETAMINOPHEN INTRAVENOUS SOLUTION', 'ASTMNFN INTRFNS SLXN'),
-    (6006, 'oxycodone-acetaminophen oral tablet', 1, 1, 5005, 1004, 'N', 'N', '0', 'Y', '1', 'OXYCODONE-ACETAMINOPHEN ORAL TABLET', 'OKSKTNSTMNFN ORL TBLT'),
-    (6007, 'aspirin oral tablet', 1, 1, 5006, 1005, 'Y', 'N', '0', 'Y', '2', 'ASPIRIN ORAL TABLET', 'ASPRN ORL TBLT');
-INSERT INTO galritix_dispensablegeneric (gcnseqno, description, rtid, dfid, strengthdesc, strengthabbrev, rtdfgenid, rtgenid, hiclseqno, genspecdrugcode, genericmedid, singleingredientind, medicaldeviceind, piececount, piececountsourcecode, statuscode, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch) VALUES
-    (7001, 'lisinopril 10 mg oral tablet', 1, 1, '10 mg', '10MG', 6001, 5001, 1001, '0', 10001, 'Y', 'N', 0, NULL, '0', 'Y', '1', 'LISINOPRIL 10 MG ORAL TABLET', 'LSNPRL MK ORL TBLT'),
-    (7002, 'lisinopril 20 mg oral tablet', 1, 1, '20 mg', '20MG', 6001, 5001, 1001, '0', 10002, 'Y', 'N', 0, NULL, '0', 'Y', '1', 'LISINOPRIL 20 MG ORAL TABLET', 'LSNPRL MK ORL TBLT'),
-    (7003, 'ibuprofen 200 mg oral tablet', 1, 1, '200 mg', '200MG', 6002, 5002, 1002, '0', 10003, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'IBUPROFEN 200 MG ORAL TABLET', 'IBPRFN MK ORL TBLT'),
-    (7004, 'ibuprofen 400 mg oral capsule', 1, 2, '400 mg', '400MG', 6003, 5002, 1002, '0', NULL, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'IBUPROFEN 400 MG ORAL CAPSULE', 'IBPRFN MK ORL KPSL'),
-    (7005, 'acetaminophen 500 mg oral tablet', 1, 1, '500 mg', '500MG', 6004, 5003, 1003, '0', 10004, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'ACETAMINOPHEN 500 MG ORAL TABLET', 'ASTMNFN MK ORL TBLT'),
-    (7006, 'acetaminophen 1,000 mg/100 mL intravenous solution', 2, 3, '1,000 mg/100 mL', '1000MG/100ML', 6005, 5004, 1003, '0', 10005, 'Y', 'N', 0, NULL, '0', 'Y', '1', 'ACETAMINOPHEN 1,000 MG/100 ML INTRAVENOUS SOLUTION', 'ASTMNFN MK ML INTRFNS SLXN'),
-    (7007, 'oxycodone-acetaminophen 5 mg-325 mg oral tablet', 1, 1, '5 mg-325 mg', '5-325MG', 6006, 5005, 1004, '0', NULL, 'N', 'N', 0, NULL, '0', 'Y', '1', 'OXYCODONE-ACETAMINOPHEN 5 MG-325 MG ORAL TABLET', 'OKSKTNSTMNFN MK MK ORL TBLT'),
-    (7008, 'aspirin 81 mg oral tablet', 1, 1, '81 mg', '81MG', 6007, 5006, 1005, '0', 10006, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'ASPIRIN 81 MG ORAL TABLET', 'ASPRN MK ORL TBLT');
-INSERT INTO galritix_dispensabledrug (medid, description, descriptiontm, mnid, rtid, dfid, strength, strengthuom, rmid, rdfmid, gcnseqno, gcnseqnoassigncode, nametypecode, singleingredientind, medicaldeviceind, piececount, piececountsourcecode, statuscode, haspackageddrugsind, hasequivpackageddrugsind, namesourcecode, reffederaldeaclasscode, reffederallegendcode, refgenericdrugnamecode, refgenerictheraequivcode, hasimagesind, refinnovatorcode, refmultisourcecode, obsoletedate, refprivlabeledprodcode, refrepackagercode, tm_sourcecode, descsearch, altdescsearch) VALUES
-    (10001, 'Lisinopril 10 mg Oral Tablet', NULL, 2001, 1, 1, '10', 'mg', 4001, 8001, 7001, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '2', '1', '1', 'Y', '0', '2', NULL, '0', '0', NULL, 'LISINOPRIL 10 MG ORAL TABLET', 'LSNPRL MK ORL TBLT'),
-    (10002, 'Lisinopril 20 mg Oral Tablet', NULL, 2001, 1, 1, '20', 'mg', 4001, 8001, 7002, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '2', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'LISINOPRIL 20 MG ORAL TABLET', 'LSNPRL MK ORL TBLT'),
-    (10003, 'Ibuprofen 200 mg Oral Tablet', NULL, 2002, 1, 1, '200', 'mg', 4002, 8002, 7003, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'N', '1', '0', '1', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'IBUPROFEN 200 MG ORAL TABLET', 'IBPRFN MK ORL TBLT'),
-    (10004, 'Acetaminophen 500 mg Oral Tablet', NULL, 2003, 1, 1, '500', 'mg', 4003, 8003, 7005, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '1', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'ACETAMINOPHEN 500 MG ORAL TABLET', 'ASTMNFN MK ORL TBLT'),
-    (10005, 'Acetaminophen 1,000 mg/100 mL Intravenous Solution', NULL, 2003, 2, 3, '1,000', 'mg/100 mL', 4004, 8004, 7006, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '1', '1', '1', 'N', '0', '1', NULL, '0', '0', NULL, 'ACETAMINOPHEN 1,000 MG/100 ML INTRAVENOUS SOLUTION', 'ASTMNFN MK ML INTRFNS SLXN'),
-    (10006, 'Aspirin 81 mg Oral Tablet', NULL, 2005, 1, 1, '81', 'mg', 4005, 8005, 7008, '1', '99', 'Y', 'N', 0, NULL, '0', 'Y', 'N', '1', '0', '1', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'ASPIRIN 81 MG ORAL TABLET', 'ASPRN MK ORL TBLT'),
-    (10101, 'Zestrilo 10 mg Oral Tablet', NULL, 2101, 1, 1, '10', 'mg', 4101, 8101, 7001, '1', '1', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '2', '2', '1', 'Y', '1', '2', NULL, '0', '0', NULL, 'ZESTRILO 10 MG ORAL TABLET', 'SSTRL MK ORL TBLT'),
-    (10102, 'Ibuprex 400 mg Oral Capsule', NULL, 2102, 1, 2, '400', 'mg', 4102, 8102, 7004, '1', '1', 'Y', 'N', 0, NULL, '0', 'Y', 'N', '1', '0', '1', '2', '1', 'N', '1', '1', NULL, '0', '0', NULL, 'IBUPREX 400 MG ORAL CAPSULE', 'IBPRKS MK ORL KPSL'),
-    (10103, 'Paracetol 500 mg Oral Tablet', NULL, 2103, 1, 1, '500', 'mg', 4103, 8103, 7005, '1', '1', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '1', '2', '1', 'N', '1', '2', NULL, '0', '0', NULL, 'PARACETOL 500 MG ORAL TABLET', 'PRSTL MK ORL TBLT'),
-    (10104, 'Oxyceta 5-325 mg Oral Tablet', 'OxyCODONE-Acetaminophen 5-325 mg Oral Tablet', 2104, 1, 1, '5-325', 'mg', 4104, 8104, 7007, '1', '1', 'N', 'N', 0, NULL, '0', 'Y', 'N', '1', '2', '2', '2', '1', 'N', '1', '1', NULL, '0', '0', '1', 'OXYCETA 5-325 MG ORAL TABLET', 'OKSST MK ORL TBLT');
+INSERT INTO galritix_drugname (mnid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, gen_mnid, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (2001, 'Lisinopril', NULL, '2', 'Y', 'N', '0', 'Y', 'Y', '2', NULL, NULL, 2001, 'LISINOPRIL', 'LSNPRL', '1', 1),
+    (2002, 'Ibuprofen', NULL, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 2002, 'IBUPROFEN', 'IBPRFN', '1', 1),
+    (2003, 'Acetaminophen', NULL, '2', 'Y', 'N', '0', 'Y', 'Y', '1', NULL, NULL, 2003, 'ACETAMINOPHEN', 'ASTMNFN', '1', 1),
+    (2004, 'Oxycodone-Acetaminophen', 'OxyCODONE-Acetaminophen', '2', 'N', 'N', '0', 'Y', 'N', '2', NULL, '1', 2004, 'OXYCODONE-ACETAMINOPHEN', 'OKSKTNSTMNFN', '1', 1),
+    (2005, 'Aspirin', NULL, '99', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 2005, 'ASPIRIN', 'ASPRN', '1', 1),
+    (2101, 'Zestrilo', NULL, '1', 'Y', 'N', '0', 'Y', 'Y', '2', NULL, NULL, 2001, 'ZESTRILO', 'SSTRL', '1', 1),
+    (2102, 'Ibuprex', NULL, '1', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 2002, 'IBUPREX', 'IBPRKS', '1', 1),
+    (2103, 'Paracetol', NULL, '1', 'Y', 'N', '0', 'Y', 'Y', '1', NULL, NULL, 2003, 'PARACETOL', 'PRSTL', '1', 1),
+    (2104, 'Oxyceta', NULL, '1', 'N', 'N', '0', 'Y', 'N', '2', NULL, NULL, 2004, 'OXYCETA', 'OKSST', '1', 1);
+INSERT INTO galritix_routeddrug (rmid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, rtid, mnid, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (4001, 'Lisinopril Oral', NULL, '2', 'Y', 'N', '0', 1, 2001, 'Y', 'N', '2', NULL, NULL, 'LISINOPRIL ORAL', 'LSNPRL ORL', '1', 1),
+    (4002, 'Ibuprofen Oral', NULL, '2', 'Y', 'N', '0', 1, 2002, 'Y', 'N', '1', NULL, NULL, 'IBUPROFEN ORAL', 'IBPRFN ORL', '1', 1),
+    (4003, 'Acetaminophen Oral', NULL, '2', 'Y', 'N', '0', 1, 2003, 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN ORAL', 'ASTMNFN ORL', '1', 1),
+    (4004, 'Acetaminophen Intravenous', NULL, '2', 'Y', 'N', '0', 2, 2003, 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN INTRAVENOUS', 'ASTMNFN INTRFNS', '1', 1),
+    (4005, 'Aspirin Oral', NULL, '99', 'Y', 'N', '0', 1, 2005, 'Y', 'N', '1', NULL, NULL, 'ASPIRIN ORAL', 'ASPRN ORL', '1', 1),
+    (4101, 'Zestrilo Oral', NULL, '1', 'Y', 'N', '0', 1, 2101, 'Y', 'N', '2', NULL, NULL, 'ZESTRILO ORAL', 'SSTRL ORL', '1', 1),
+    (4102, 'Ibuprex Oral', NULL, '1', 'Y', 'N', '0', 1, 2102, 'Y', 'N', '1', NULL, NULL, 'IBUPREX ORAL', 'IBPRKS ORL', '1', 1),
+    (4103, 'Paracetol Oral', NULL, '1', 'Y', 'N', '0', 1, 2103, 'Y', 'N', '1', NULL, NULL, 'PARACETOL ORAL', 'PRSTL ORL', '1', 1),
+    (4104, 'Oxyceta Oral', NULL, '1', 'N', 'N', '0', 1, 2104, 'Y', 'N', '2', NULL, NULL, 'OXYCETA ORAL', 'OKSST ORL', '1', 1);
+INSERT INTO galritix_routeddoseformdrug (rdfmid, description, descriptiontm, mnid, rtid, dfid, rmid, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (8001, 'Lisinopril Oral Tablet', NULL, 2001, 1, 1, 4001, '2', 'Y', 'N', '0', 'Y', 'N', '2', NULL, NULL, 'LISINOPRIL ORAL TABLET', 'LSNPRL ORL TBLT', '1', 1),
+    (8002, 'Ibuprofen Oral Tablet', NULL, 2002, 1, 1, 4002, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'IBUPROFEN ORAL TABLET', 'IBPRFN ORL TBLT', '1', 1),
+    (8003, 'Acetaminophen Oral Tablet', NULL, 2003, 1, 1, 4003, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN ORAL TABLET', 'ASTMNFN ORL TBLT', '1', 1),
+    (8004, 'Acetaminophen Intravenous Solution', NULL, 2003, 2, 3, 4004, '2', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'ACETAMINOPHEN INTRAVENOUS SOLUTION', 'ASTMNFN INTRFNS SLXN', '1', 1),
+    (8005, 'Aspirin Oral Tablet', NULL, 2005, 1, 1, 4005, '99', 'Y', 'N', '0', 'Y', 'N', '1', '20231231', NULL, 'ASPIRIN ORAL TABLET', 'ASPRN ORL TBLT', '1', 1),
+    (8101, 'Zestrilo Oral Tablet', NULL, 2101, 1, 1, 4101, '1', 'Y', 'N', '0', 'Y', 'N', '2', NULL, NULL, 'ZESTRILO ORAL TABLET', 'SSTRL ORL TBLT', '1', 1),
+    (8102, 'Ibuprex Oral Capsule', NULL, 2102, 1, 2, 4102, '1', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'IBUPREX ORAL CAPSULE', 'IBPRKS ORL KPSL', '1', 1),
+    (8103, 'Paracetol Oral Tablet', NULL, 2103, 1, 1, 4103, '1', 'Y', 'N', '0', 'Y', 'N', '1', NULL, NULL, 'PARACETOL ORAL TABLET', 'PRSTL ORL TBLT', '1', 1),
+    (8104, 'Oxyceta Oral Tablet', NULL, 2104, 1, 1, 4104, '1', 'N', 'N', '0', 'Y', 'N', '2', NULL, NULL, 'OXYCETA ORAL TABLET', 'OKSST ORL TBLT', '1', 1);
+INSERT INTO galritix_genericdrug (hiclseqno, description, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, consumeravailabilitycode, gen_mnid, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (1001, 'lisinopril', 'Y', 'N', '0', 'Y', '1', 2001, 'LISINOPRIL', 'LSNPRL', '1', 1),
+    (1002, 'ibuprofen', 'Y', 'N', '0', 'Y', '2', 2002, 'IBUPROFEN', 'IBPRFN', '1', 1),
+    (1003, 'acetaminophen', 'Y', 'N', '0', 'Y', '2', 2003, 'ACETAMINOPHEN', 'ASTMNFN', '1', 1),
+    (1004, 'oxycodone-acetaminophen', 'N', 'N', '0', 'Y', '1', 2004, 'OXYCODONE-ACETAMINOPHEN', 'OKSKTNSTMNFN', '1', 1),
+    (1005, 'aspirin', 'Y', 'N', '0', 'Y', '2', 2005, 'ASPIRIN', 'ASPRN', '1', 1);
+INSERT INTO galritix_routedgeneric (rtgenid, description, singleingredientind, medicaldeviceind, rtid, statuscode, hiclseqno, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (5001, 'lisinopril oral', 'Y', 'N', 1, '0', 1001, 'Y', '1', 'LISINOPRIL ORAL', 'LSNPRL ORL', '1', 1),
+    (5002, 'ibuprofen oral', 'Y', 'N', 1, '0', 1002, 'Y', '2', 'IBUPROFEN ORAL', 'IBPRFN ORL', '1', 1),
+    (5003, 'acetaminophen oral', 'Y', 'N', 1, '0', 1003, 'Y', '2', 'ACETAMINOPHEN ORAL', 'ASTMNFN ORL', '1', 1),
+    (5004, 'acetaminophen intravenous', 'Y', 'N', 2, '0', 1003, 'Y', '1', 'ACETAMINOPHEN INTRAVENOUS', 'ASTMNFN INTRFNS', '1', 1),
+    (5005, 'oxycodone-acetaminophen oral', 'N', 'N', 1, '0', 1004, 'Y', '1', 'OXYCODONE-ACETAMINOPHEN ORAL', 'OKSKTNSTMNFN ORL', '1', 1),
+    (5006, 'aspirin oral', 'Y', 'N', 1, '0', 1005, 'Y', '2', 'ASPIRIN ORAL', 'ASPRN ORL', '1', 1);
+INSERT INTO galritix_routeddoseformgeneric (rtdfgenid, description, rtid, dfid, rtgenid, hiclseqno, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (6001, 'lisinopril oral tablet', 1, 1, 5001, 1001, 'Y', 'N', '0', 'Y', '1', 'LISINOPRIL ORAL TABLET', 'LSNPRL ORL TBLT', '1', 1),
+    (6002, 'ibuprofen oral tablet', 1, 1, 5002, 1002, 'Y', 'N', '0', 'Y', '2', 'IBUPROFEN ORAL TABLET', 'IBPRFN ORL TBLT', '1', 1),
+    (6003, 'ibuprofen oral capsule', 1, 2, 5002, 1002, 'Y', 'N', '0', 'Y', '2', 'IBUPROFEN ORAL CAPSULE', 'IBPRFN ORL KPSL', '1', 1),
+    (6004, 'acetaminophen oral tablet', 1, 1, 5003, 1003, 'Y', 'N', '0', 'Y', '2', 'ACETAMINOPHEN ORAL TABLET', 'ASTMNFN ORL TBLT', '1', 1),
+    (6005, 'acetaminophen intravenous solution', 2, 3, 5004, 1003, 'Y', 'N', '0', 'Y', '1', 'ACETAMINOPHEN INTRAVENOUS SOLUTION', 'ASTMNFN INTRFNS SLXN', '1', 1),
+    (6006, 'oxycodone-acetaminophen oral tablet', 1, 1, 5005, 1004, 'N', 'N', '0', 'Y', '1', 'OXYCODONE-ACETAMINOPHEN ORAL TABLET', 'OKSKTNSTMNFN ORL TBLT', '1', 1),
+    (6007, 'aspirin oral tablet', 1, 1, 5006, 1005, 'Y', 'N', '0', 'Y', '2', 'ASPIRIN ORAL TABLET', 'ASPRN ORL TBLT', '1', 1);
+INSERT INTO galritix_dispensablegeneric (gcnseqno, description, rtid, dfid, strengthdesc, strengthabbrev, rtdfgenid, rtgenid, hiclseqno, genspecdrugcode, genericmedid, singleingredientind, medicaldeviceind, piececount, piececountsourcecode, statuscode, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (7001, 'lisinopril 10 mg oral tablet', 1, 1, '10 mg', '10MG', 6001, 5001, 1001, '0', 10001, 'Y', 'N', 0, NULL, '0', 'Y', '1', 'LISINOPRIL 10 MG ORAL TABLET', 'LSNPRL MK ORL TBLT', '1', 1),
+    (7002, 'lisinopril 20 mg oral tablet', 1, 1, '20 mg', '20MG', 6001, 5001, 1001, '0', 10002, 'Y', 'N', 0, NULL, '0', 'Y', '1', 'LISINOPRIL 20 MG ORAL TABLET', 'LSNPRL MK ORL TBLT', '1', 1),
+    (7003, 'ibuprofen 200 mg oral tablet', 1, 1, '200 mg', '200MG', 6002, 5002, 1002, '0', 10003, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'IBUPROFEN 200 MG ORAL TABLET', 'IBPRFN MK ORL TBLT', '1', 1),
+    (7004, 'ibuprofen 400 mg oral capsule', 1, 2, '400 mg', '400MG', 6003, 5002, 1002, '0', NULL, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'IBUPROFEN 400 MG ORAL CAPSULE', 'IBPRFN MK ORL KPSL', '1', 1),
+    (7005, 'acetaminophen 500 mg oral tablet', 1, 1, '500 mg', '500MG', 6004, 5003, 1003, '0', 10004, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'ACETAMINOPHEN 500 MG ORAL TABLET', 'ASTMNFN MK ORL TBLT', '1', 1),
+    (7006, 'acetaminophen 1,000 mg/100 mL intravenous solution', 2, 3, '1,000 mg/100 mL', '1000MG/100ML', 6005, 5004, 1003, '0', 10005, 'Y', 'N', 0, NULL, '0', 'Y', '1', 'ACETAMINOPHEN 1,000 MG/100 ML INTRAVENOUS SOLUTION', 'ASTMNFN MK ML INTRFNS SLXN', '1', 1),
+    (7007, 'oxycodone-acetaminophen 5 mg-325 mg oral tablet', 1, 1, '5 mg-325 mg', '5-325MG', 6006, 5005, 1004, '0', NULL, 'N', 'N', 0, NULL, '0', 'Y', '1', 'OXYCODONE-ACETAMINOPHEN 5 MG-325 MG ORAL TABLET', 'OKSKTNSTMNFN MK MK ORL TBLT', '1', 1),
+    (7008, 'aspirin 81 mg oral tablet', 1, 1, '81 mg', '81MG', 6007, 5006, 1005, '0', 10006, 'Y', 'N', 0, NULL, '0', 'Y', '2', 'ASPIRIN 81 MG ORAL TABLET', 'ASPRN MK ORL TBLT', '1', 1);
+INSERT INTO galritix_dispensabledrug (medid, description, descriptiontm, mnid, rtid, dfid, strength, strengthuom, rmid, rdfmid, gcnseqno, gcnseqnoassigncode, nametypecode, singleingredientind, medicaldeviceind, piececount, piececountsourcecode, statuscode, haspackageddrugsind, hasequivpackageddrugsind, namesourcecode, reffederaldeaclasscode, reffederallegendcode, refgenericdrugnamecode, refgenerictheraequivcode, hasimagesind, refinnovatorcode, refmultisourcecode, obsoletedate, refprivlabeledprodcode, refrepackagercode, tm_sourcecode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (10001, 'Lisinopril 10 mg Oral Tablet', NULL, 2001, 1, 1, '10', 'mg', 4001, 8001, 7001, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '2', '1', '1', 'Y', '0', '2', NULL, '0', '0', NULL, 'LISINOPRIL 10 MG ORAL TABLET', 'LSNPRL MK ORL TBLT', '1', 1),
+    (10002, 'Lisinopril 20 mg Oral Tablet', NULL, 2001, 1, 1, '20', 'mg', 4001, 8001, 7002, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '2', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'LISINOPRIL 20 MG ORAL TABLET', 'LSNPRL MK ORL TBLT', '1', 1),
+    (10003, 'Ibuprofen 200 mg Oral Tablet', NULL, 2002, 1, 1, '200', 'mg', 4002, 8002, 7003, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'N', '1', '0', '1', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'IBUPROFEN 200 MG ORAL TABLET', 'IBPRFN MK ORL TBLT', '1', 1),
+    (10004, 'Acetaminophen 500 mg Oral Tablet', NULL, 2003, 1, 1, '500', 'mg', 4003, 8003, 7005, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '1', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'ACETAMINOPHEN 500 MG ORAL TABLET', 'ASTMNFN MK ORL TBLT', '1', 1),
+    (10005, 'Acetaminophen 1,000 mg/100 mL Intravenous Solution', NULL, 2003, 2, 3, '1,000', 'mg/100 mL', 4004, 8004, 7006, '1', '2', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '1', '1', '1', 'N', '0', '1', NULL, '0', '0', NULL, 'ACETAMINOPHEN 1,000 MG/100 ML INTRAVENOUS SOLUTION', 'ASTMNFN MK ML INTRFNS SLXN', '1', 1),
+    (10006, 'Aspirin 81 mg Oral Tablet', NULL, 2005, 1, 1, '81', 'mg', 4005, 8005, 7008, '1', '99', 'Y', 'N', 0, NULL, '0', 'Y', 'N', '1', '0', '1', '1', '1', 'N', '0', '2', NULL, '0', '0', NULL, 'ASPIRIN 81 MG ORAL TABLET', 'ASPRN MK ORL TBLT', '1', 1),
+    (10101, 'Zestrilo 10 mg Oral Tablet', NULL, 2101, 1, 1, '10', 'mg', 4101, 8101, 7001, '1', '1', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '2', '2', '1', 'Y', '1', '2', NULL, '0', '0', NULL, 'ZESTRILO 10 MG ORAL TABLET', 'SSTRL MK ORL TBLT', '1', 1),
+    (10102, 'Ibuprex 400 mg Oral Capsule', NULL, 2102, 1, 2, '400', 'mg', 4102, 8102, 7004, '1', '1', 'Y', 'N', 0, NULL, '0', 'Y', 'N', '1', '0', '1', '2', '1', 'N', '1', '1', NULL, '0', '0', NULL, 'IBUPREX 400 MG ORAL CAPSULE', 'IBPRKS MK ORL KPSL', '1', 2),
+    (10103, 'Paracetol 500 mg Oral Tablet', NULL, 2103, 1, 1, '500', 'mg', 4103, 8103, 7005, '1', '1', 'Y', 'N', 0, NULL, '0', 'Y', 'Y', '1', '0', '1', '2', '1', 'N', '1', '2', NULL, '0', '0', NULL, 'PARACETOL 500 MG ORAL TABLET', 'PRSTL MK ORL TBLT', '1', 1),
+    (10104, 'Oxyceta 5-325 mg Oral Tablet', 'OxyCODONE-Acetaminophen 5-325 mg Oral Tablet', 2104, 1, 1, '5-325', 'mg', 4104, 8104, 7007, '1', '1', 'N', 'N', 0, NULL, '0', 'Y', 'N', '1', '2', '2', '2', '1', 'N', '1', '1', NULL, '0', '0', '1', 'OXYCETA 5-325 MG ORAL TABLET', 'OKSST MK ORL TBLT', '1', 1);
 INSERT INTO galritix_labeler (labelerid, labeler_name) VALUES
     ('00001', 'Alpha Generics Inc'),
     ('00002', 'Beta Brands LLC'),
@@ -1069,8 +1069,8 @@ INSERT INTO galritix_cqm VALUES
 -- == Jobs 4-6: hierarchy, ingredients and strengths, ingredient search ==
 -- A retired brand name (replaced by Zestrilo), a retired ingredient name (replaced by acetaminophen)
 -- and three inactive ingredients.
-INSERT INTO galritix_drugname (mnid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, gen_mnid, descsearch, altdescsearch) VALUES
-    (13001, 'Prinolix', NULL, '1', 'Y', 'N', '1', 'N', 'N', '2', '20220630', NULL, 2001, 'PRINOLIX', 'PRNLKS');
+INSERT INTO galritix_drugname (mnid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, gen_mnid, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (13001, 'Prinolix', NULL, '1', 'Y', 'N', '1', 'N', 'N', '2', '20220630', NULL, 2001, 'PRINOLIX', 'PRNLKS', '1', 1);
 INSERT INTO galritix_ingredient (hicseqno, description, baseingredid, statuscode, potentiallyinactivecode, descsearch, altdescsearch) VALUES
     (13001, 'lactose monohydrate', 13001, '0', NULL, 'LACTOSE MONOHYDRATE', 'LKTS MNTRT'),
     (13002, 'magnesium stearate', 13002, '0', NULL, 'MAGNESIUM STEARATE', 'MKNSM STRT'),
@@ -1630,7 +1630,7 @@ INSERT INTO galritix_interop_link (conceptkind, code, extvocabtypecode, univid, 
     ('D', 'V1001', '500', 'GALRITIX.DISPGEN+7002', 0, 0, 1, 0, 1, 'V1001', 20200101, NULL, 0),
     ('D', 'V2001', '501', 'GALRITIX.DISPDRUG+10001', 1, 0, 0, 0, 0, 'V2001', 20200101, NULL, 0),
     ('D', 'V2001', '501', 'GALRITIX.DISPGEN+7001', 1, 0, 0, 0, 0, 'V2001', 20200101, NULL, 0),
-    ('D', 'V2001', '501', 'GALRITIX.DISPDRUG+10101', 0, 0, 0, 0, 0, 'V2001', 20200101, 20220101, 0),
+    ('D', 'V2001', '501', 'GALRITIX.DISPDRUG+10101', 0, 0, 0, 0, 1, 'V2001', 20200101, 20220101, 0),
     ('D', 'V2002', '501', 'GALRITIX.DISPGEN+7003', 1, 0, 0, 0, 0, 'V2002', 20200101, NULL, 0),
     ('A', 'V1002', '500', 'GALRITIX.INGREDIENT+3002', 1, 1, 0, 0, 0, 'V1002', 20200101, NULL, 0),
     ('A', 'V1002', '500', 'GALRITIX.ALGNGRP+2', 0, 1, 0, 1, 0, 'V1002', 20200101, 20210101, 0),
@@ -1858,3 +1858,84 @@ INSERT INTO galritix_mc_dose_strength (pdid, mc_measure_code, galritix_inclusion
 INSERT INTO galritix_medcond (dxid, descriptionshort, descriptionlong, statuscode, fdbdx, diseasedurationcode, haschildrenind, toplevelind, hasdrugsthatcauseind, hasdrugsthattreatind, hasdrugstoavoidind, descsearchshort, descsearchlong, altdescsearchshort, altdescsearchlong) VALUES
     (17001, 'RASH', 'Rash', '0', 'F17001', '1', 'N', 'N', 'N', 'N', 'N', 'RASH', 'RASH', 'RX', 'RX'),
     (17002, 'URTICARIA', 'Urticaria', '0', 'F17002', '1', 'N', 'N', 'N', 'N', 'N', 'URTICARIA', 'URTICARIA', 'URTKR', 'URTKR');
+
+-- == h22: dosing sample 22001, two adult DRC records with hepatic warnings (the older one from 50 kg) and a renal record spanning both ==
+INSERT INTO galritix_dispensablegeneric (gcnseqno, description, rtid, dfid, strengthdesc, strengthabbrev, rtdfgenid, rtgenid, hiclseqno, genspecdrugcode, genericmedid, singleingredientind, medicaldeviceind, piececount, piececountsourcecode, statuscode, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (22001, 'acetaminophen 650 mg oral tablet', 1, 1, '650 mg', '650MG', 6004, 5003, 1003, '0', NULL, 'Y', 'N', 0, NULL, '0', 'N', '2', 'ACETAMINOPHEN 650 MG ORAL TABLET', 'ASTMNFN MK ORL TBLT', '1', 1);
+INSERT INTO galritix_dose_drc (drugunivid, rtid, lowagedays, highagedays, dxid, dosetypecode, lowgestbirthageweeks, highgestbirthageweeks, lowcurrentweightgrams, highcurrentweightgrams, exclusioncode, patientparamreqind, dosingagesourcecode,
+        lowdoseperday_m, lowdoseperdayunitid_m, highdoseperday_m, highdoseperdayunitid_m, maxdoseperday_m, maxdoseperdayunitid_m, maxsingledose_m, maxsingledoseunitid_m,
+        ntesingledose_m, ntesingledoseunitid_m, lowfrequency_m, highfrequency_m, lowdurationoftx, highdurationoftx, maxdurationoftx, hepaticimpairmentind, renalimpairmentind) VALUES
+    ('GALRITIX.DISPGEN+22001', 1, 6570, 23724, 4892, 1, 0, 0, 0, 0, NULL, 'N', '1', 1300, 42, 3250, 42, 4000, 42, 1000, 1, 1000, 1, 1, 4, 1, 10, 10, 'Y', 'N'),
+    ('GALRITIX.DISPGEN+22001', 1, 23725, 40150, 4892, 1, 0, 0, 50000, 0, NULL, 'Y', '1', 1300, 42, 3250, 42, 4000, 42, 1000, 1, 1000, 1, 1, 4, 1, 10, 10, 'Y', 'N');
+INSERT INTO galritix_dose_drc_renal (drugunivid, rtid, lowagedays, highagedays, dxid, dosetypecode, lowcreatinineclr, highcreatinineclr, sortorder, dosingadjustmenttypecode, patientparamreqind,
+        lowdoseperday_m, lowdoseperdayunitid_m, highdoseperday_m, highdoseperdayunitid_m, maxdoseperday_m, maxdoseperdayunitid_m,
+        maxsingledose_m, maxsingledoseunitid_m, ntesingledose_m, ntesingledoseunitid_m, lowfrequency_m, highfrequency_m, footnote, monographid) VALUES
+    ('GALRITIX.DISPGEN+22001', 1, 6570, 40150, 4892, 1, 10, 29.99, 1, '10', 'N', 1300, 42, 2600, 42, 3000, 42, 1000, 1, 1000, 1, 1, 3, NULL, 0);
+-- == Monographs: 124001 shares the general statement 7003 with 7002; the XML file of 124002 is missing ==
+INSERT INTO galritix_ahfs_mono (ahfs_mono_id, xml_file, title, searchtitle, phonetictitle, gen_stmt_ind, gen_stmt_id) VALUES
+    (124001, 'a124001.xml', 'Naproxen', 'NAPROXEN', 'NPRKSN', 0, 7003),
+    (124002, 'a124002.xml', 'Naproxen Sodium', 'NAPROXEN SODIUM', 'NPRKSN STM', 0, NULL);
+INSERT INTO galritix_ahfs_mono_drug (ahfs_mono_id, drugunivid) VALUES
+    (124001, 'GALRITIX.DISPGEN+7004');
+INSERT INTO galritix_ahfs_mono_class (ahfs_mono_id, class_id) VALUES
+    (7002, '28080000'),
+    (124001, '28080000');
+-- == h23b: two multi-line extended properties around a one-line one (9100, 9101, 23500) on dispensable drug 23500, generic drug 23500 and UNII V23500 ==
+INSERT INTO galritix_extprop_name (propertyid, description, groupcode, codedefinitiontype) VALUES
+    (23500, 'Storage Note', 0, 0);
+INSERT INTO galritix_dispensablegeneric (gcnseqno, description, rtid, dfid, strengthdesc, strengthabbrev, rtdfgenid, rtgenid, hiclseqno, genspecdrugcode, genericmedid, singleingredientind, medicaldeviceind, piececount, piececountsourcecode, statuscode, haspackageddrugsind, consumeravailabilitycode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (23500, 'quovexal 81 mg chewable', 1, 1, '81 mg', '81MG', 6007, 5006, 1005, '0', NULL, 'Y', 'N', 0, NULL, '0', 'N', '2', 'QUOVEXAL 81 MG CHEWABLE', 'KFKSL MK XBL', '1', 1);
+INSERT INTO galritix_dispensabledrug (medid, description, descriptiontm, mnid, rtid, dfid, strength, strengthuom, rmid, rdfmid, gcnseqno, gcnseqnoassigncode, nametypecode, singleingredientind, medicaldeviceind, piececount, piececountsourcecode, statuscode, haspackageddrugsind, hasequivpackageddrugsind, namesourcecode, reffederaldeaclasscode, reffederallegendcode, refgenericdrugnamecode, refgenerictheraequivcode, hasimagesind, refinnovatorcode, refmultisourcecode, obsoletedate, refprivlabeledprodcode, refrepackagercode, tm_sourcecode, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (23500, 'Quovexal 81 mg Chewable', NULL, 2005, 1, 1, '81', 'mg', 4005, 8005, 23500, '1', '1', 'Y', 'N', 0, NULL, '0', 'N', 'N', '1', '0', '1', '2', '1', 'N', '1', '1', NULL, '0', '0', NULL, 'QUOVEXAL 81 MG CHEWABLE', 'KFKSL MK XBL', '1', 1);
+INSERT INTO galritix_genericdrug (hiclseqno, description, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, consumeravailabilitycode, gen_mnid, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
+    (23500, 'quovexal', 'Y', 'N', '0', 'N', '2', NULL, 'QUOVEXAL', 'KFKSL', '1', 1);
+INSERT INTO galritix_dispensable_value (medid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    (23500, 9100, 1, 'Chew well', 1),
+    (23500, 9100, 2, 'before swallowing.', 1),
+    (23500, 9101, 1, 'SN-23500', 0),
+    (23500, 23500, 1, 'Keep below', 1),
+    (23500, 23500, 2, '25 degrees.', 1);
+INSERT INTO galritix_genericdrug_value (hiclseqno, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    (23500, 9100, 1, 'Chew well', 1),
+    (23500, 9100, 2, 'before swallowing.', 1),
+    (23500, 9101, 1, 'SN-23500', 0),
+    (23500, 23500, 1, 'Keep below', 1),
+    (23500, 23500, 2, '25 degrees.', 1);
+INSERT INTO galritix_ext_vocab (extvocabtypecode, extvocabid, description, desc_search, alt_desc_search) VALUES
+    ('550', 'V23500', 'quovexal UNII', 'QUOVEXAL UNII', 'KFKSL UN');
+INSERT INTO galritix_ext_vocab_value (extvocabtypecode, extvocabid, propertyid, sequencenumber, propertyvalue, longtextind) VALUES
+    ('550', 'V23500', 17001, 1, 'Quovexal,', 1),
+    ('550', 'V23500', 17001, 2, 'made-up', 1),
+    ('550', 'V23500', 17002, 1, 'IN', 0),
+    ('550', 'V23500', 17003, 1, 'Note in', 1),
+    ('550', 'V23500', 17003, 2, 'two lines.', 1);
+
+-- == h23a: acetaminophen IV (10005) is on the New York PDMP multi-source list (type 2) and has a PDMP row with no start date ==
+INSERT INTO galritix_fcs_statemulticode (drugunivid, state_cd, multitype_cd) VALUES
+    ('GALRITIX.DISPDRUG+10005', 'NY', '2');
+INSERT INTO galritix_fcs_pdmpmonitor (drugunivid, state_cd, pdmplisttype_cd, pdmpsource_cd, startdate, enddate) VALUES
+    ('GALRITIX.DISPDRUG+10005', 'NY', '2', '1', '', '20191231');
+-- == h21: condition 21001 replaced by 21002 and by 21003, itself replaced by 21004; ibuprofen 400 mg (7004) has a contraindication and a side effect on 21002 ==
+INSERT INTO galritix_medcond (dxid, descriptionshort, descriptionlong, statuscode, fdbdx, diseasedurationcode, haschildrenind, toplevelind, hasdrugsthatcauseind, hasdrugsthattreatind, hasdrugstoavoidind, descsearchshort, descsearchlong, altdescsearchshort, altdescsearchlong) VALUES
+    (21001, 'GASTRITIS OLD', 'Gastritis (Retired Code)', '1', 'F21001', '3', 'N', 'Y', 'N', 'N', 'N', 'GASTRITIS OLD', 'GASTRITIS (RETIRED CODE)', 'KSTRTS OLT', 'KSTRTS RTRT KT'),
+    (21002, 'GASTRITIS', 'Gastritis', '0', 'F21002', '3', 'N', 'Y', 'N', 'N', 'Y', 'GASTRITIS', 'GASTRITIS', 'KSTRTS', 'KSTRTS'),
+    (21003, 'DUODENITIS OLD', 'Duodenitis (Retired Code)', '1', 'F21003', '3', 'N', 'Y', 'N', 'N', 'N', 'DUODENITIS OLD', 'DUODENITIS (RETIRED CODE)', 'TTNTS OLT', 'TTNTS RTRT KT'),
+    (21004, 'DUODENITIS', 'Duodenitis', '0', 'F21004', '3', 'N', 'Y', 'N', 'N', 'N', 'DUODENITIS', 'DUODENITIS', 'TTNTS', 'TTNTS');
+INSERT INTO galritix_medcond_replacement (dxid, replacement_dxid) VALUES
+    (21001, 21002),
+    (21001, 21003),
+    (21003, 21004);
+INSERT INTO galritix_medcond_nav (dxid, hit_dxid, navcode) VALUES
+    (21001, 21001, '01'),
+    (21002, 21002, '01'),
+    (21003, 21003, '01'),
+    (21004, 21004, '01');
+INSERT INTO galritix_drug_disease (ddxcn, gcnseqno, sequencenumber, dxid, severitylevelcode, hitdrugdesc) VALUES
+    (21001, 7004, 1, 21002, '2', 'Ibuprofen');
+INSERT INTO galritix_side_effect (sideid, gcnseqno, sequencenumber, dxid, frequencycode, severitylevelcode, visibilitycode, labcode, physiciancode, hypersensind, hitdrugdesc) VALUES
+    (21001, 7004, 1, 21002, '1', '1', '0', '1', '1', NULL, 'Ibuprofen');
+-- == h21: one-way interaction 10999 (its reverse id 21001 has no record) linked by acetaminophen IV (10005) ==
+INSERT INTO galritix_ddim (interaction_id, description, severity_code, monograph_id, edi_page_ref, doc_manuf, doc_human_trial, doc_animal_study, doc_meeting_abstract, doc_review_article, doc_case_report, clin_effect1, clin_effect2) VALUES
+    (10999, 'Acetaminophen/One-way sample', '3', 0, NULL, 'N', 'N', 'N', 'N', 'N', 'Y', '2', NULL);
+INSERT INTO galritix_ddim_drug_link (drugunivid, interaction_id, complement_id, hicseqno) VALUES
+    ('GALRITIX.DISPDRUG+10005', 10999, 21001, NULL);

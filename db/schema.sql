@@ -280,7 +280,9 @@ CREATE TABLE galritix_drugname (
     tm_sourcecode TEXT,
     gen_mnid INTEGER,
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 CREATE TABLE galritix_routeddrug (
     rmid INTEGER NOT NULL PRIMARY KEY,
@@ -298,7 +300,9 @@ CREATE TABLE galritix_routeddrug (
     obsoletedate TEXT,
     tm_sourcecode TEXT,
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 CREATE TABLE galritix_routeddoseformdrug (
     rdfmid INTEGER NOT NULL PRIMARY KEY,
@@ -318,7 +322,9 @@ CREATE TABLE galritix_routeddoseformdrug (
     obsoletedate TEXT,
     tm_sourcecode TEXT,
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 CREATE TABLE galritix_genericdrug (
     hiclseqno INTEGER NOT NULL PRIMARY KEY,
@@ -330,7 +336,9 @@ CREATE TABLE galritix_genericdrug (
     consumeravailabilitycode TEXT,
     gen_mnid INTEGER REFERENCES galritix_drugname (mnid),
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 CREATE TABLE galritix_routedgeneric (
     rtgenid INTEGER NOT NULL PRIMARY KEY,
@@ -343,7 +351,9 @@ CREATE TABLE galritix_routedgeneric (
     haspackageddrugsind TEXT NOT NULL DEFAULT 'Y',
     consumeravailabilitycode TEXT,
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 CREATE TABLE galritix_routeddoseformgeneric (
     rtdfgenid INTEGER NOT NULL PRIMARY KEY,
@@ -358,7 +368,9 @@ CREATE TABLE galritix_routeddoseformgeneric (
     haspackageddrugsind TEXT NOT NULL DEFAULT 'Y',
     consumeravailabilitycode TEXT,
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 -- genericmedid: the dispensable drug (medid) named by the generic name.
 CREATE TABLE galritix_dispensablegeneric (
@@ -381,7 +393,9 @@ CREATE TABLE galritix_dispensablegeneric (
     haspackageddrugsind TEXT NOT NULL DEFAULT 'Y',
     consumeravailabilitycode TEXT,
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 CREATE TABLE galritix_dispensabledrug (
     medid INTEGER NOT NULL PRIMARY KEY,
@@ -417,7 +431,9 @@ CREATE TABLE galritix_dispensabledrug (
     refrepackagercode TEXT,
     tm_sourcecode TEXT,
     descsearch TEXT NOT NULL,
-    altdescsearch TEXT NOT NULL
+    altdescsearch TEXT NOT NULL,
+    regioncode TEXT NOT NULL,
+    sequencenumber INTEGER NOT NULL
 );
 -- pdid is the 11-digit NDC; labelerid is in galritix_labeler (section "Jobs 22-25").
 CREATE TABLE galritix_packageddrug (

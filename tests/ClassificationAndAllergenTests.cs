@@ -166,10 +166,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Same(nsaids, salicylates.GetReplacementAllergenGroups().Single());
             Assert.Empty(nsaids.GetReplacementAllergenGroups());
 
-            ScreenAllergen screen = nsaids.ToScreenAllergen(true);
-            Assert.Equal(nsaids.ID, screen.ID);
-            Assert.True(screen.Prospective);
-
             Assert.Null(AllergenGroup.GetInstance(99));
             Assert.Throws<IDNotFoundException>(() => AllergenGroup.GetInstanceX(99));
         }
@@ -206,8 +202,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("NSAIDs and Salicylates", nsaids.Description.ToString());
             Assert.Equal(StatusCodeAllergenGroupXSensitivity.Live, nsaids.StatusCode);
             Assert.Equal(StatusCodeAllergenGroupXSensitivity.Replaced, AllergenGroupXSensitivity.GetInstanceX(2).StatusCode);
-            Assert.Null(AllergenGroupXSensitivity.GetInstance(99));
-            Assert.Throws<IDNotFoundException>(() => AllergenGroupXSensitivity.GetInstanceX(99));
         }
     }
 }

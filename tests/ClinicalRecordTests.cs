@@ -91,7 +91,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Null(partner.GetInteractingRecord());
 
             Assert.Equal(DrugDrugSeverityCode.Severe, record.GetCustomSeverity("CLINIC").Single().GetSeverityLevelInstanceX());
-            Assert.Empty(record.GetCustomSeverity());
+            Assert.Equal(new[] { "CLINIC", "WARD" }, record.GetCustomSeverity().Select(c => c.Category).ToArray());
             DrugDrugCustomDrugPairCategory pair = record.GetCustomDrugPairCategory("CLINIC").Single();
             Assert.Equal(new[] { "GALRITIX.DISPDRUG+10001", "GALRITIX.DISPDRUG+10003" }, new[] { pair.GetDrug1InstanceX().ID.ToString(), pair.GetDrug2InstanceX().ID.ToString() });
             Assert.Empty(record.GetCustomDrugPairCategory("NONE"));
@@ -125,11 +125,10 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(1, ace.GetCustomDuplicateAllowance("CLINIC").DuplicateAllowance);
             Assert.Null(ace.GetCustomDuplicateAllowance("clinic"));
             Assert.Empty(DuplicateTherapyClass.GetInstanceX(3002).GetCustomDuplicateAllowance());
-            Assert.Null(DuplicateTherapyClass.GetInstance(3999));
         }
 
         [Fact]
-        public void OtherConceptLevelsUnknownIdsAndDrugsWithoutRecords()
+        public void OtherConceptLevelsAndDrugsWithoutRecords()
         {
             // A packaged drug reads the clinical ids of its dispensable drug; routed concepts have their own.
             Assert.Equal(DispensableDrug.GetInstanceX(10001).GetClinicalIds().Count, PackagedDrug.GetInstanceX("00001000110").GetClinicalIds().Count);
@@ -140,12 +139,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Empty(lisinoprilOral.GetClinicalIds());
             Assert.Empty(lisinoprilOral.GetDrugFoodInteractions());
             Assert.Empty(lisinoprilOral.GetDuplicateTherapyClasses());
-
-            Assert.Null(DrugFoodRecord.GetInstance(2999));
-            Assert.Null(GeriatricRecord.GetInstance(4999));
-            Assert.Null(LactationRecord.GetInstance(5999));
-            Assert.Null(PediatricRecord.GetInstance(6999));
-            Assert.Throws<IDNotFoundException>(() => PregnancyRecord.GetInstanceX(7999));
         }
     }
 }

@@ -128,6 +128,24 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
+        public void SynonymFilterBestFitAndEmptyPredictorAnswerEachCallOnItsOwn()
+        {
+            // The type filter applies on every call, whichever call filled the list.
+            MedicalCondition htn = Dx(15002);
+            MedicalConditionSynonymType[] layman = { MedicalConditionSynonymType.Layman };
+            Assert.Equal(new[] { "High Blood Pressure" }, htn.GetSynonyms(layman).Select(x => x.Description.ToString()).ToArray());
+            Assert.Equal(3, htn.GetSynonyms().Length);
+            Assert.Equal(new[] { "High Blood Pressure" }, htn.GetSynonyms(layman).Select(x => x.Description.ToString()).ToArray());
+
+            // An FDBDX lookup of another condition leaves this DXID condition's best fit alone.
+            MedicalCondition.GetInstance("F15003", MedicalConditionIDType.FDBDX);
+            Assert.Equal(new[] { "I10" }, htn.GetBestFitExtMedicalCondition().Select(b => b.BestFitExternalMedicalCondition.ID.ID).ToArray());
+
+            // An indication with no proxy predictor has no predictor code.
+            Assert.Null(DispensableDrug.GetInstance(10003).GetIndications()[0].PredictorCode);
+        }
+
+        [Fact]
         public void DrugsForConditionTreatAvoidCauseAndCustomIndications()
         {
             IndicationRecord[] treatPain = Dx(15004).GetDrugsToTreat();

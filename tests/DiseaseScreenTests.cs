@@ -87,5 +87,26 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(3, Screening.Screening.SideEffectScreen(profile, false, null, SideEffectFrequencyCode.LessFrequent).Length);
             Assert.Empty(Screening.Screening.SideEffectScreen(Profile(new[] { 7005 }, Dx("15008")), false));
         }
+
+        [Fact]
+        public void HitsOnReplacementsOfSeveralConditionsAndIcd10ConditionsKeepTheProfileCondition()
+        {
+            // 21001 is replaced by 21002 and by 21003 (itself replaced by 21004); 15010 by 15005.
+            ScreenDrug ibuprex = PackagedDrug.GetInstanceX("00002000260").ToScreenDrug();
+            GALRITIXProfile profile = Profile(new[] { 7001 }, Dx("21001"), Dx("15010"), MedicalCondition.GetInstanceX("K92.2", MedicalConditionIDType.ICD10CM));
+            profile.AddDrug(ibuprex);
+
+            // Packaged Ibuprex has direct hits, so it gets no proxy alert for lisinopril's hypertension.
+            DrugDiseaseScreenResult[] results = Screening.Screening.DrugDiseaseScreen(profile, false, null, IndicationProxyPredictorCode.Certain);
+            Assert.Equal(new[] { "00002000260|15010|Peptic Ulcer Disease", "00002000260|21001|Gastritis" },
+                results.Select(r => r.GetDrugs()[0].ID.ID + "|" + r.ScreenCondition.ID.ID + "|" + r.GetMedicalCondition().Description).ToArray());
+            GALRITIXProfile external = Profile(new[] { 7001 }, MedicalCondition.GetInstanceX("K25", MedicalConditionIDType.ICD10CM));
+            external.AddDrug(ibuprex);
+            Assert.Equal("K25", Screening.Screening.DrugDiseaseScreen(external, false, null, IndicationProxyPredictorCode.Certain).Single().ScreenCondition.ID.ID);
+
+            SideEffectScreenResult[] sideEffects = Screening.Screening.SideEffectScreen(profile, false);
+            Assert.Equal(new[] { "21002", "K92.2" }, sideEffects.Select(r => r.GetSideEffectRecord().ConditionId).ToArray());
+            Assert.Same(profile.Conditions[0], sideEffects[0].ScreenCondition);
+        }
     }
 }

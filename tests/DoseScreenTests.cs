@@ -159,6 +159,16 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
+        public void RenalRecordKeepsEveryParentsMessagesAndWeightRangeRequiresWeight()
+        {
+            // 22001: two adult records with hepatic warnings, the older from 50 kg; one renal record spans both
+            DoseRecords drc = DispensableGeneric.GetInstanceX(22001).GetDosing(DoseModule.DRC);
+            Assert.Equal(new[] { PatientParameterUnit.WeightRequired }, drc.GetRequiredPatientParameters());
+            DoseRecord renal = Assert.Single(drc.Cast<DoseRecord>(), r => r.RenalAdjustmentCode != null);
+            Assert.Equal(2, renal.Messages.FilterInclude(DosingMessageType.WarningMessage_HepaticWarningMessage).Count);
+        }
+
+        [Fact]
         public void FrequencyIntervalsParseSigCodes()
         {
             DosingFrequencyInterval qid = DosingFrequencyInterval.GetInstanceX("qid");

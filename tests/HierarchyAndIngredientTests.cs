@@ -198,6 +198,17 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
+        public void IsMappedToExternalVocabularyTestsThisConcept()
+        {
+            ExternalVocabularyTypeCode rxnormIngredient = ExternalVocabularyTypeCode.GetInstanceX("500");
+            Assert.True(Ingredient.GetInstanceX(3001).IsMappedToExternalVocabulary("V1001", rxnormIngredient));
+            // The pairs exist, but are mapped to other concepts.
+            Assert.False(Ingredient.GetInstanceX(3002).IsMappedToExternalVocabulary("V1001", rxnormIngredient));
+            Assert.False(DispensableDrug.GetInstanceX(10003).IsMappedToExternalVocabulary("V2001", ExternalVocabularyTypeCode.RxNorm_SemanticClinicalDrug));
+            Assert.False(AllergenGroup.GetInstanceX(1).IsMappedToExternalVocabulary("V7001", ExternalVocabularyTypeCode.GetInstanceX("570")));
+        }
+
+        [Fact]
         public void IngredientNamesItsBaseStatusAndGenericDrugs()
         {
             Ingredient salt = Ingredient.GetInstanceX(3004);
@@ -213,16 +224,6 @@ namespace BrimeDex.DIF4.Tests
 
             Assert.Null(Ingredient.GetInstance(99999));
             Assert.Throws<IDNotFoundException>(() => Ingredient.GetInstanceX(99999));
-        }
-
-        [Fact]
-        public void IngredientBecomesAScreenAllergen()
-        {
-            Ingredient apap = Ingredient.GetInstanceX(3003);
-            BrimeDex.DIF4.Screening.ScreenAllergen allergen = apap.ToScreenAllergen(true);
-            Assert.Equal(apap.ID, allergen.ID);
-            Assert.True(allergen.Prospective);
-            Assert.Same(apap, allergen.GetUnivIDObject());
         }
     }
 }

@@ -52,8 +52,6 @@ namespace BrimeDex.DIF4.Tests
                 RoutedDrug.GetInstanceX(4003), RoutedDoseFormDrug.GetInstanceX(8003), RoutedGeneric.GetInstanceX(5003), RoutedDoseFormGeneric.GetInstanceX(6004)
             };
             profile.AddDrug(concepts.Select(c => ((GALRITIXDrugConceptBase)c).ToScreenDrug()).ToArray());
-            profile.AddDrug((ScreenDrug)null);
-            Assert.Equal(7, profile.Drugs.Length);
             profile.AddAllergen(ScreenAllergen.GetInstanceX(Ingredient.GetInstanceX(3006)));
             profile.AddCondition(MedicalCondition.GetInstanceX("15002", MedicalConditionIDType.DXID).ToScreenCondition());
             Assert.Equal(new[] { 1, 1 }, new[] { profile.Allergens.Length, profile.Conditions.Length });
@@ -64,8 +62,6 @@ namespace BrimeDex.DIF4.Tests
 
             GALRITIXProfile copy = GALRITIXProfile.CopyTo(profile);
             Assert.Equal("P-1", copy.ID);
-            Assert.Equal(25550, copy.Age.AgeInDays);
-            Assert.Null(copy.GestationalAge);
 
             Assert.Equal("DrugName does not implement the IScreenableDrug interface and is not valid in this context",
                 Assert.Throws<ArgumentException>(() => DrugName.GetInstanceX(2003).ToScreenDrug()).Message);

@@ -36,6 +36,8 @@ namespace BrimeDex.DIF4.Tests
             SearchFilter exhaustive = new SearchFilter { SearchMethod = SearchMethod.Exhaustive };
             Assert.Equal(new[] { 7003 }, Ids(Navigation.AHFSMonographSearchByTitle("statement general", exhaustive)));
             Assert.Empty(Navigation.AHFSMonographSearchByTitle("statement general", exhaustive, new AHFSMonographFilter { ExcludeGeneralStatements = true }));
+            // The XML file of 124002 is missing: the row is skipped.
+            Assert.Equal(new[] { 124001 }, Ids(Navigation.AHFSMonographSearchByTitle("naproxen", exhaustive)));
 
             AHFSMonographFilter onlyIbuprofen = new AHFSMonographFilter { AHFSMonographsToFilter = new[] { AHFSMonograph.GetInstance(7002) } };
             Assert.Empty(Navigation.AHFSMonographSearchByTitle("Lisino", null, onlyIbuprofen));
@@ -56,14 +58,14 @@ namespace BrimeDex.DIF4.Tests
             AHFSMonograph ibuprofen = AHFSMonograph.GetInstance(7002);
             AHFSMonograph statement = ibuprofen.GetGeneralStatement();
             Assert.Equal(7003, statement.ID.IDAsInt);
-            Assert.Equal(new[] { 7002 }, Ids(statement.GetAHFSMonographs()));
+            Assert.Equal(new[] { 7002, 124001 }, Ids(statement.GetAHFSMonographs()));
             Assert.Empty(ibuprofen.GetAHFSMonographs());
 
             Assert.Null(AHFSMonograph.GetInstance(7999));
             Assert.Throws<IDNotFoundException>(() => AHFSMonograph.GetInstanceX(7999));
 
-            Assert.Equal(new[] { "Ibuprofen", "Lisinopril" }, AHFSMonograph.GetAHFSMonographList(AHFSMonographListType.ExcludeGeneralStatements).Select(i => i.Title).ToArray());
-            Assert.Equal(3, AHFSMonograph.GetAHFSMonographList(AHFSMonographListType.IncludeGeneralStatements).Length);
+            Assert.Equal(new[] { "Ibuprofen", "Lisinopril", "Naproxen", "Naproxen Sodium" }, AHFSMonograph.GetAHFSMonographList(AHFSMonographListType.ExcludeGeneralStatements).Select(i => i.Title).ToArray());
+            Assert.Equal(5, AHFSMonograph.GetAHFSMonographList(AHFSMonographListType.IncludeGeneralStatements).Length);
             Assert.Equal(new[] { "7003" }, AHFSMonograph.GetAHFSMonographList(AHFSMonographListType.OnlyGeneralStatements).Select(i => i.ID).ToArray());
         }
 
@@ -86,6 +88,11 @@ namespace BrimeDex.DIF4.Tests
             Assert.DoesNotContain("Doe A.", bare);
             Assert.DoesNotContain("Disclaimer:", bare);
             Assert.Contains("Dry cough occurs in some patients.", bare);
+
+            // Both cells of the table row wrap; each keeps its wrapped text.
+            string table = AHFSMonograph.GetInstance(124001).GetPlainText(false, false, false, 30);
+            Assert.Contains("moderate", table);
+            Assert.Contains("needed", table);
 
             string html = mono.GetHTML();
             Assert.Contains("<h1 class='ahfsTitle'>Lisinopril</h1>", html);
@@ -136,6 +143,9 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("Patients with stomach ulcers should not take ibuprofen.", Assert.Single(startsWith.SearchResultItems).ResultString);
             Assert.Equal(new[] { 7002 }, Found(Navigation.AHFSMonographTextSearch("Patients", AHFSMonographSearchType.Contains, null, true, true)));
             Assert.Empty(Navigation.AHFSMonographTextSearch("insulin", AHFSMonographSearchType.Contains));
+
+            Config.SetSetting("AHFSXMLRootDirectory", AhfsRoot + Path.DirectorySeparatorChar);
+            Assert.Equal(new[] { 124001 }, Found(Navigation.AHFSMonographTextSearch("with food", AHFSMonographSearchType.Contains)));
         }
 
         [Fact]
@@ -146,7 +156,10 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { 7001 }, Ids(DrugName.GetInstance(2001).GetAHFSMonographs()));
             Assert.Equal(new[] { 7002 }, Ids(PackagedDrug.GetInstance("00001000350").GetAHFSMonographs()));
             Assert.Empty(DispensableGeneric.GetInstance(7005).GetAHFSMonographs());
-            Assert.Equal(new[] { 7002, 7003 }, Ids(Classification.GetInstance("28080400", ClassificationTypeCode.AHFS).GetAHFSMonographs()));
+            // 7002 and 124001 share the general statement 7003: it is listed once.
+            Assert.Equal(new[] { 7002, 7003, 124001 }, Ids(DispensableGeneric.GetInstance(7004).GetAHFSMonographs()));
+            Assert.Equal(new[] { 7002, 7003, 124001 }, Ids(DrugName.GetInstance(2102).GetAHFSMonographs()));
+            Assert.Equal(new[] { 7002, 7003, 124001 }, Ids(Classification.GetInstance("28080000", ClassificationTypeCode.AHFS).GetAHFSMonographs()));
         }
 
         [Fact]

@@ -23,6 +23,13 @@ namespace BrimeDex.DIF4.Tests
             return DispensableDrug.GetInstanceX(medid).ToScreenDrug(prospective);
         }
 
+        private static ScreenDrug Dosed(string ndc, decimal amount, int unitId, string sig, int route)
+        {
+            ScreenDrug drug = PackagedDrug.GetInstanceX(ndc).ToScreenDrug();
+            drug.Dosing = new DrugDose(new DoseAmount(amount, UnitOfMeasure.GetInstanceX(unitId)), DoseType.Maintenance, ClinicalRoute.GetInstanceX(route), DosingFrequencyInterval.GetInstanceX(sig));
+            return drug;
+        }
+
         private static GALRITIXProfile Profile(string id, PatientAge age, params ScreenDrug[] drugs)
         {
             GALRITIXProfile profile = new GALRITIXProfile(id) { Age = age };
@@ -53,7 +60,6 @@ namespace BrimeDex.DIF4.Tests
                 ScreenType.DrugDrug, ScreenType.DrugFood, ScreenType.DuplicateTherapy, ScreenType.Pediatric, ScreenType.Pregnancy, ScreenType.DrugAllergy);
 
             Assert.Equal(new[] { "Ibuprofen 200 mg Oral Tablet", "Zestrilo 10 mg Oral Tablet", "Aspirin 81 mg Oral Tablet" }, results.Select(r => r.ScreenDrug.ToString()).ToArray());
-            Assert.All(results, r => Assert.True(r.ScreenDrug.Prospective));
             Assert.All(results, r => Assert.False(r.HasErrors));
             Assert.Equal(new[]
             {
@@ -74,6 +80,27 @@ namespace BrimeDex.DIF4.Tests
                 "Aspirin 81 mg Oral Tablet contains NSAIDs, which belongs to the allergen group of the patient's reported allergy to ibuprofen.",
                 "Pediatric precaution for Aspirin 81 mg Oral Tablet in patients aged 0 months to less than 18 years: contraindicated.",
             }, Messages(results[2].GetAllResults()));
+        }
+
+        [Fact]
+        public void PreScreenTotalsTheProposedDosesAndLeavesTheCallersDrugsAsTheyWere()
+        {
+            // 1300 mg four times a day on the profile; 30 mL of the 10 mg/mL solution every 6 hours proposed.
+            GALRITIXProfile profile = Profile("P", null, Dosed("00003000110", 1300, 1, "QID", 1));
+            profile.GestationalAge = new PatientGestationalAge(30);
+            ScreenDrug iv = Dosed("00003000210", 30, 6, "Q6H", 2);
+            PreScreenFilter filter = new PreScreenFilter { ScreenType.AcetaminophenDailyMax };
+            PreScreenData data = new PreScreenData { Profile = profile, AcetaminophenDailyAccumulationThreshold = new MeasuredAmount(6000, UnitOfMeasure.Milligram) };
+            data.AddDrugToPreScreen(iv);
+            Assert.Equal("The total daily acetaminophen dose of 6400 mg exceeds the threshold of 6000 mg.", Scr.PreScreen(data, filter).Single().AcetaminophenDailyMaxResult.ToString());
+            Assert.False(iv.Prospective);
+
+            // The accepted drug goes on the profile; the next proposal is totalled with both.
+            profile.AddDrug(iv);
+            PreScreenData next = new PreScreenData { Profile = profile };
+            next.AddDrugToPreScreen(Dosed("00003000110", 500, 1, "QID", 1));
+            Assert.Equal(8400m, Scr.PreScreen(next, filter).Single().AcetaminophenDailyMaxResult.CalculatedDailyAmount.Amount);
+            Assert.Same(profile.GestationalAge, GALRITIXProfile.CopyTo(profile).GestationalAge);
         }
 
         [Fact]

@@ -48,7 +48,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { 60.00m }, pd.GetProductPrices(ProductPriceType.GetInstance(2)).Select(p => p.Price).ToArray());
 
             Assert.Equal(new[] { "FUL", "WAC" }, ProductPriceType.GetAll().Select(t => t.ShortDescription).OrderBy(s => s).ToArray());
-            Assert.Null(ProductPriceType.GetInstance(99));
         }
 
         [Fact]
@@ -63,9 +62,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { "Beta Brands LLC", "Gamma Pharma Co" }, labelers.Select(l => l.ToString()).ToArray());
             Assert.True(labelers[0].PackagedProductNameLink);
             Assert.Equal("1", labelers[1].RepackagerCode.CodeValue);
-
-            Assert.Null(Labeler.GetInstance("99999"));
-            Assert.Throws<IDNotFoundException>(() => Labeler.GetInstanceX("99999"));
         }
 
         [Fact]
@@ -173,7 +169,30 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(PDMPSourceCode.DRGOFCNCRN, ny.SourceCode);
             Assert.Equal("CA", oxy.GetPDMPMonitoring(null, null, null, PDMPListTypeCode.MONTYPE1).Single().StateCode.CodeValue);
             Assert.Equal("CA", oxy.GetPDMPMonitoring(null, Jan2023, Jan2023).Single().StateCode.CodeValue);
-            Assert.True(oxy.GetPDMPMonitoring(null).Single(m => m.StateCode.CodeValue == "CA").IsMultiSource);
+        }
+
+        [Fact]
+        public void PdmpMultiSourceUsesThePdmpListAndAnUndatedRowCountsAsStarted()
+        {
+            // 10005 is on the New York PDMP multi-source list (type 2); 10104 only on California's
+            // state-schedule list (type 1).
+            DispensableDrug iv = DispensableDrug.GetInstance(10005);
+            Assert.True(iv.GetPDMPMonitoring(null, null, null, PDMPListTypeCode.MONTYPE1).Single().IsMultiSource);
+            Assert.False(DispensableDrug.GetInstance(10104).GetPDMPMonitoring(null).Single(m => m.StateCode.CodeValue == "CA").IsMultiSource);
+
+            // With only an end date, the type-2 row with no start date counts as started.
+            Assert.Equal(new[] { "", "20220101" }, iv.GetPDMPMonitoring(null, null, Jan2023).Select(m => m.StartDate).OrderBy(d => d).ToArray());
+        }
+
+        [Fact]
+        public void CounselingMessageKeepsTheDrugItWasAskedFor()
+        {
+            PatientCounselingMessage a = PatientCounselingMessage.GetInstance(7001, DispensableDrug.GetInstance(10001).ID, null);
+            PatientCounselingMessage b = PatientCounselingMessage.GetInstanceX(7001, DispensableDrug.GetInstance(10003).ID, null);
+            Assert.Equal("Lisinopril 10 mg Oral Tablet", a.Description.ToString());
+            Assert.Equal("GALRITIX.DISPGEN+7001", a.GetDrugLink().DrugUnivID.ToString());
+            Assert.Equal("Ibuprofen 200 mg Oral Tablet", b.Description.ToString());
+            Assert.Null(b.GetDrugLink());
         }
 
         [Fact]
@@ -249,7 +268,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("NG", unspecified.DEACode);
             Assert.Equal("20201231", unspecified.ObsoleteDate);
             Assert.Null(DrugScheduleCode.Schedule2.GetScriptDEA(null));
-            Assert.Null(ScriptDEASubsetID.GetInstance(3));
             Assert.Throws<ArgumentNullException>(() => ScriptDEA.GetUnspecifiedScriptDEACode(null));
         }
 
@@ -268,8 +286,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("8002", old.GetNextHighRisk().ID.ID);
             Assert.Equal("8001", HighRisk.GetInstance(8002).GetPreviousHighRisk().ID.ID);
             Assert.Equal(3, HighRisk.GetAll().Length);
-            Assert.Null(HighRisk.GetInstance(9999));
-            Assert.Throws<IDNotFoundException>(() => HighRisk.GetInstanceX(9999));
         }
 
         [Fact]

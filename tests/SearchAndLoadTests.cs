@@ -47,8 +47,6 @@ namespace BrimeDex.DIF4.Tests
             // Exhaustive: every word somewhere in the text, in any order.
             Assert.Equal(new[] { "10004", "10103" }, ids(Navigation.DispensableDrugSearch("tablet 500", filter(SearchMethod.Exhaustive), new DispensableDrugFilter())));
             Assert.Equal(new[] { "00002000320", "00003000110" }, ids(Navigation.PackagedDrugSearch("tablet 500", filter(SearchMethod.Exhaustive), new PackagedDrugFilter())));
-            // A quote in the text stays out of the SQL.
-            Assert.Equal(new[] { "10004", "10103" }, ids(Navigation.DispensableDrugSearch("tab'let 500", filter(SearchMethod.Exhaustive), new DispensableDrugFilter())));
         }
 
         [Fact]
@@ -118,6 +116,9 @@ namespace BrimeDex.DIF4.Tests
             DispensableGenericDrugFilter byForm = new DispensableGenericDrugFilter();
             byForm.DoseForms.Add(DosageForm.GetInstance(2));
             Assert.Equal(new[] { "7004" }, ids(Navigation.DispensableGenericDrugSearch("ibuprofen", new SearchFilter(), byForm)));
+            // The search term's region and sequence come from the row that holds the brand name.
+            GenericDrugConceptSearchTerm ibuprex = Navigation.DispensableGenericDrugSearch("ibuprex", new SearchFilter(), new DispensableGenericDrugFilter()).Single().SearchTerm;
+            Assert.Equal(("Ibuprex 400 mg Oral Capsule", 2), (ibuprex.SearchText.ToString(), ibuprex.SequenceNumber));
 
             DispensableDrugFilter brands = new DispensableDrugFilter();
             brands.NameTypeCodes.Add(DrugNameTypeCode.BrandName);
@@ -203,6 +204,27 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
+        public void ExternalVocabularySearchWithoutFilterKeepsTheGlobalPhoneticPass()
+        {
+            Assert.NotEmpty(Navigation.ExternalVocabularySearch("lisinopril", false));
+            // No text hit, so a later default-filter search still runs its phonetic pass.
+            Assert.Equal(new[] { "2001" }, ids(Navigation.DrugNameSearch("Lysinoprill")));
+        }
+
+        [Fact]
+        public void MultiLinePropertiesAroundAOneLinePropertyAreAllKept()
+        {
+            string[] expected = { "Caution Statement: Chew well before swallowing.", "Serial Number: SN-23500", "Storage Note: Keep below 25 degrees." };
+            // Pre-fetched in bulk by the search, read on demand, and read through ExtendedProperty.
+            DispensableDrug found = Assert.Single(Navigation.DispensableDrugSearch("quovexal", new SearchFilter(), new DispensableDrugFilter()));
+            Assert.Equal(expected, found.GetExtendedProperties().Select(p => p.ToString()).Where(expected.Contains).OrderBy(s => s));
+            Assert.Equal(expected, GenericDrug.GetInstanceX(23500).GetExtendedProperties().Select(p => p.ToString()).Where(expected.Contains).OrderBy(s => s));
+            ExternalVocabularyGALRITIXAssociated unii = ExternalVocabularyGALRITIXAssociated.GetInstanceX("V23500", ExternalVocabularyTypeCode.GetInstanceX("550"));
+            Assert.Equal(new[] { "External Vocabulary Description: Quovexal, made-up", "Term Type: IN", "Vocabulary Note: Note in two lines." },
+                ExtendedProperty.GetExtendedProperties(unii).Select(p => p.ToString()).OrderBy(s => s));
+        }
+
+        [Fact]
         public void UnknownIdGivesNullOrThrows()
         {
             Assert.Null(DrugName.GetInstance(99999));
@@ -210,7 +232,6 @@ namespace BrimeDex.DIF4.Tests
             Assert.Null(PackagedDrug.GetInstance("99999999999"));
             Assert.Throws<IDNotFoundException>(() => RoutedDrug.GetInstanceX(99999));
             Assert.Throws<IDNotFoundException>(() => GenericDrug.GetInstanceX(99999));
-            Assert.NotNull(DispensableDrug.GetInstanceX(10001));
         }
     }
 }

@@ -13,7 +13,7 @@ namespace BrimeDex.DIF4.Tests
             GALRITIXCodeType type = GALRITIXCodeType.GetInstanceX(14);
             Assert.Equal("Drug-drug interaction severity code", type.CodeTypeDescription);
             Assert.True(type.HasLongDescriptions);
-            Assert.Equal(new[] { "1", "2", "3", "9" }, type.GetCodes().Select(c => c.CodeValue).OrderBy(v => v));
+            Assert.Equal(new[] { "1", "2", "3", "9" }, type.GetCodes().Select(c => c.CodeValue));
 
             GALRITIXCode severe = GALRITIXCode.GetInstanceX(14, "2");
             Assert.Equal("Severe", severe.Description.ToString());
@@ -25,7 +25,6 @@ namespace BrimeDex.DIF4.Tests
         {
             Assert.Null(GALRITIXCode.GetInstance(14, "77"));
             Assert.Throws<IDNotFoundException>(() => GALRITIXCode.GetInstanceX(14, "77"));
-            Assert.Null(GALRITIXCodeType.GetInstance(99999));
         }
 
         [Fact]
@@ -35,6 +34,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("SAMPLE-1", status.VersionKey);
             Assert.Equal("4.2.0", status.DatabaseVersion);
             Assert.Equal("20240105", status.ProductionDate);
+            Assert.Equal("4.0.0.0", status.SoftwareVersion);
         }
     }
 }

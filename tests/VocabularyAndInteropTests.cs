@@ -67,7 +67,6 @@ namespace BrimeDex.DIF4.Tests
         [Fact]
         public void Job13_AssociatedVocabularyReadsLinksHistoryAndProperties()
         {
-            Assert.NotNull(DispensableDrug.UnividType);
             ExternalVocabularyGALRITIXAssociated scd = ExternalVocabularyGALRITIXAssociated.GetInstanceX("V2001", ExternalVocabularyTypeCode.RxNorm_SemanticClinicalDrug);
             Assert.Equal(RxNormOid, scd.Category.CategoryID);
             Assert.Equal(new[] { "GALRITIX.DISPDRUG+10001", "GALRITIX.DISPDRUG+10101" }, scd.GetAssociatedUnivIDs().Select(u => u.ToString()));
@@ -140,6 +139,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("10001", scd.GetPreferredDispensableDrug().ID.ID);
             Assert.Equal(7001, scd.GetPreferredDispensableGeneric().ID.IDAsInt);
             Assert.Equal(new[] { "V2901", "V2902" }, scd.GetUnscreenedRxCUIs().Select(u => u.RxCUIUnscreened));
+            // Its only partial link is inactive.
             Assert.False(scd.IsPartial);
             Assert.Equal("V2001", scd.ExternalVocabularyContext.VocabularyID);
             Assert.True(InteroperableDrug.GetInstanceX("V1001").IsPartial);

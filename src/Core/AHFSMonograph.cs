@@ -1248,9 +1248,13 @@ namespace BrimeDex.DIF4.Core
                             mx.XmlResolver = null;
                             mx.PreserveWhitespace = true;
                             ahfsXmlRootPath = Config.GetSetting("AHFSXMLRootDirectory");
-                            // Unlike the other search path, this path does not check that the file
-                            // exists. A missing file throws from Load and stops the whole search.
-                            mx.Load(Path.Combine(ahfsXmlRootPath, Utils.GetString(row, 1)));
+                            // As on the other search path, a row whose XML file is missing is skipped.
+                            string sfilepath = Path.Combine(ahfsXmlRootPath, Utils.GetString(row, 1));
+                            if (!File.Exists(sfilepath))
+                            {
+                                continue;
+                            }
+                            mx.Load(sfilepath);
                             mono = new AHFSMonograph(Utils.GetInt32(row, 0), mx,
                                 Utils.GetString(row, 2), isGS);
                             if (mono != null)

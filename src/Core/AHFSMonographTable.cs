@@ -433,9 +433,6 @@ namespace BrimeDex.DIF4.Core
                             // we may need to flush out the remainder.
                             if (cellTextRemaining.Length > 0)
                             {
-                                // Only one spanning remainder is kept at a time. Clearing first
-                                // drops any leftovers stored by earlier cells in the same row.
-                                this.colLeftovers.Clear();
                                 this.colLeftovers.Add(key: cell.cellID, value: cellTextRemaining);
                             }
                             stringPadded = true;
@@ -451,8 +448,6 @@ namespace BrimeDex.DIF4.Core
                             // reset all the stuff
                             isPadded = false;
                             stringPadded = true;
-
-                            this.colLeftovers.Clear();
                             break;
                         }
                     }

@@ -231,7 +231,8 @@ namespace BrimeDex.DIF4.Core {
         /// <returns>Boolean indication if this allergen group is mapped to the external vocab passed in.</returns>
         public Boolean IsMappedToExternalVocabulary(String vocabID, ExternalVocabularyTypeCode vocabType)
         {
-            if (ExternalVocabularyGALRITIXAssociated.GetInstance(vocabID, vocabType) != null)
+            ExternalVocabularyGALRITIXAssociated v = ExternalVocabularyGALRITIXAssociated.GetInstance(vocabID, vocabType);
+            if (v != null && Array.IndexOf(v.GetAssociatedUnivIDs(), ID) >= 0)
             {
                 return true;
             }

@@ -604,9 +604,9 @@ namespace BrimeDex.DIF4.Core
                         var genMon = mon.GetGeneralStatement();
                         if (genMon != null)
                         {
-                            // Skips a general statement that is already among the direct results.
-                            // The check is made against the direct list only.
-                            if (!monographs.Contains(genMon))
+                            // Skips a general statement that is already among the direct results
+                            // or already gathered.
+                            if (!monographs.Contains(genMon) && !genMons.Contains(genMon))
                             {
                                 genMons.Add(genMon);
                             }

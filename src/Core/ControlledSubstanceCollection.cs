@@ -110,10 +110,8 @@ namespace BrimeDex.DIF4.Core
                else if (userstart.Value <= recordend.Value) { return true; }
            }
            else
-           {//user wants start of the record and user date 2.
-               // Reached only when userstart is null; recordstart.Value throws if the record start
-               // is null.
-               if (recordstart.Value <= userend) { return true; }
+           {//user wants start of the record and user date 2; a record with no start counts as started.
+               if (isNull(recordstart) || recordstart.Value <= userend) { return true; }
            }
 
                 return false;

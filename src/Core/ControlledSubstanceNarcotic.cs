@@ -25,9 +25,8 @@ namespace BrimeDex.DIF4.Core
         private static bool dispdrugloaded = false;
         private static bool packagedrugloaded = false;
 
-        private static volatile object externalDrugLock = new object();
-        private static volatile object packagedrugDrugLock = new object();
-        private static volatile object dispDrugLock = new object();
+        // One lock for every family, since all of them write to the same dictionary.
+        private static volatile object narcoticsLock = new object();
 
         private const int FLD_EXTERNAL_UNIVIDTYPE = 0;
         private const int FLD_EXTERNAL_CODE = 1;
@@ -72,7 +71,7 @@ namespace BrimeDex.DIF4.Core
             // a family runs the query.
             if (id.Contains("GALRITIX.PACKDRUG+") && !packagedrugloaded)
             {
-                lock (packagedrugDrugLock)
+                lock (narcoticsLock)
                 {
                     if (!packagedrugloaded)
                     {
@@ -81,8 +80,6 @@ namespace BrimeDex.DIF4.Core
                             foreach (DataRow row in t.Rows)
                             {
                                 string keyvalue = Utils.GetString(row, FLD_UNIVIDTYPE)+ Utils.GetString(row, FLD_ID);
-                                // Each family has its own lock, so two families can load at once
-                                // and both write to the shared dictionary.
                                 narcoticslibrary.Add(keyvalue, keyvalue);
                             }
                         }
@@ -95,7 +92,7 @@ namespace BrimeDex.DIF4.Core
             }
             else if (id.Contains("GALRITIX.DISPDRUG+") && !dispdrugloaded)
             {
-                lock (dispDrugLock)
+                lock (narcoticsLock)
                 {
                     if (!dispdrugloaded)
                     {
@@ -113,7 +110,7 @@ namespace BrimeDex.DIF4.Core
             }
             else if (id.Contains("GALRITIX.EXTVOCABFDB+") && !externalvocabloaded)
             {
-                lock (externalDrugLock)
+                lock (narcoticsLock)
                 {
                     if (!externalvocabloaded)
                     {

@@ -671,9 +671,8 @@ namespace BrimeDex.DIF4.Core
             foreach (AHFSMonograph ahfsMonog in ahfsMonographs)
             {
               AHFSMonograph monogGen = ahfsMonog.GetGeneralStatement();
-              // Two monographs can share one general statement, and fullList itself is not checked
-              // for repeats.
-              if (monogGen != null && !ahfsMonographs.Contains(monogGen)) fullList.Add(monogGen);
+              // Two monographs can share one general statement: it is gathered once.
+              if (monogGen != null && !ahfsMonographs.Contains(monogGen) && !fullList.Contains(monogGen)) fullList.Add(monogGen);
             }
             if (fullList.Count > 0) ahfsMonographs.AddRange(fullList.OrderBy(x => x.ID).ToList());
           }

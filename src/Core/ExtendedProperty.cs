@@ -292,10 +292,10 @@ namespace BrimeDex.DIF4.Core
                                 thisPropNum = prevPropNum;
                                 prevPropNum = Utils.GetInt32(row, 0);
                             }
-                            // When the property ID changes, the text gathered so far is emitted
-                            // under the ID and sequence saved from its first piece. The text
-                            // itself is reset only when the next row with sequence 1 arrives.
-                            if (thisPropNum != prevPropNum)
+                            // When the property ID changes and a joined text is pending, it is
+                            // emitted under the ID and sequence saved from its first piece. The
+                            // text itself is reset when the next row with sequence 1 arrives.
+                            if (thisPropNum != prevPropNum && dr != null)
                             {
                                 ExtendedProperty x = new ExtendedProperty(item.ID, lastPropNum, lastSequence, new Multistring(propertyText));
                                 if (!retval.Contains(x))

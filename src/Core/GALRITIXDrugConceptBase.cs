@@ -533,8 +533,8 @@ namespace BrimeDex.DIF4.Core
                     }
 
                     // This runs even when the cache was reused, but a general statement already in
-                    // the list is skipped by the Contains check, so a statement is never added
-                    // twice.
+                    // the list, or already gathered in this pass, is skipped, so a statement is never
+                    // added twice.
                     if (includeGeneralStatements)
                     {
                         // Now go through to see which Monographs have
@@ -543,7 +543,7 @@ namespace BrimeDex.DIF4.Core
                         foreach (AHFSMonograph mono in this.ahfsMonographs)
                         {
                             AHFSMonograph genStatement = mono.GetGeneralStatement();
-                            if (genStatement != null && !this.ahfsMonographs.Contains(genStatement))
+                            if (genStatement != null && !this.ahfsMonographs.Contains(genStatement) && !genStatements.Contains(genStatement))
                             {
                                 genStatements.Add(genStatement);
                             }
@@ -751,13 +751,14 @@ namespace BrimeDex.DIF4.Core
             {
                 foreach (DataRow row in rows)
                 {
-                    // This is the same long-string layout that GetExtendedProperties reads, but
-                    // only one long text is built: a second run of line 1 replaces the text
-                    // gathered so far, so only the last long property in rows is kept.
+                    // This is the same long-string layout that GetExtendedProperties reads: a
+                    // second run of line 1 first stores the long text gathered so far.
                     if (Utils.GetInt32(row, 4) > 0) // Is a long string record
                     {
                         if (Utils.GetInt32(row, 1) == 1) // First Line
                         {
+                            if (longText.Length > 0)
+                                this.ExtendedProperties.Add(new ExtendedProperty(this.ID, peid, prline, new Multistring(longText)));
                             longText = Utils.GetString(row, 2);
                             peid = Utils.GetInt32(row, 0);
                             prline = Utils.GetInt32(row, 1);
@@ -914,10 +915,10 @@ namespace BrimeDex.DIF4.Core
                                     }
 
                                     // When the property id changes between two consecutive
-                                    // long-string rows, the text built for the earlier id is
-                                    // stored before the new one starts. This relies on the rows of
-                                    // one property arriving together, ordered by line.
-                                    if(lastPeid != curPeid)
+                                    // long-string rows, the text built for the earlier id, if still
+                                    // pending, is stored before the new one starts. This relies on
+                                    // the rows of one property arriving together, ordered by line.
+                                    if(lastPeid != curPeid && tempLong != null)
                                     {
                                         ExtendedProperty ep2 = new ExtendedProperty(this.ID, peid, prline, new Multistring(longText));
 
@@ -1254,10 +1255,8 @@ namespace BrimeDex.DIF4.Core
 
         public bool IsMappedToExternalVocabulary(string vocabID, ExternalVocabularyTypeCode vocabType)
         {
-            // The result shows only that the id and type pair exists; this drug is not passed in,
-            // so the pair is not checked against it.
             ExternalVocabularyGALRITIXAssociated v = ExternalVocabularyGALRITIXAssociated.GetInstance(vocabID, vocabType);
-            if (v != null)
+            if (v != null && Array.IndexOf(v.GetAssociatedUnivIDs(), this.ID) >= 0)
                 return true;
 
             return false;

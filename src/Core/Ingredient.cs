@@ -345,7 +345,8 @@ namespace BrimeDex.DIF4.Core
         /// this ingredient and the provided ID and type.
         public bool IsMappedToExternalVocabulary(string vocabID, ExternalVocabularyTypeCode vocabType)
         {
-            if (ExternalVocabularyGALRITIXAssociated.GetInstance(vocabID, vocabType) != null)
+            ExternalVocabularyGALRITIXAssociated v = ExternalVocabularyGALRITIXAssociated.GetInstance(vocabID, vocabType);
+            if (v != null && Array.IndexOf(v.GetAssociatedUnivIDs(), ID) >= 0)
             {
                 return true;
             }

@@ -73,7 +73,7 @@ namespace BrimeDex.DIF4.Core
 		private const int MEDICAL_CONDITION_ID_TYPE = 500; // constant value as determined by BrimeDex
 		// A value of true means the dx id is derived from the FDBDX code. If false, then the value was directly supplied
 		// by the caller.
-		private static bool isFDBDXDerived = false;
+		private bool isFDBDXDerived = false;
 
 		#endregion
 
@@ -261,7 +261,6 @@ namespace BrimeDex.DIF4.Core
 		///<returns></returns>
 		public static MedicalCondition GetInstance(string medicalConditionId, MedicalConditionIDType medicalConditionIDType)
 		{
-			isFDBDXDerived = (medicalConditionIDType == MedicalConditionIDType.FDBDX);
 			return (MedicalCondition)buildUnivID(medicalConditionIDType.CodeValue.ToString(), medicalConditionId).GetInstance();
 		}
 
@@ -274,7 +273,6 @@ namespace BrimeDex.DIF4.Core
 		/// <exception cref="IDNotFoundException">Extends without conversion.</exception>
 		public static MedicalCondition GetInstanceX(string medicalConditionId, MedicalConditionIDType medicalConditionIDType)
 		{
-			isFDBDXDerived = (medicalConditionIDType == MedicalConditionIDType.FDBDX);
 			return (MedicalCondition)buildUnivID(medicalConditionIDType.CodeValue.ToString(), medicalConditionId).GetInstanceX();
 		}
 
@@ -288,8 +286,6 @@ namespace BrimeDex.DIF4.Core
 			MedicalCondition obj = null;
 			try
 			{
-				if ((univID.ToString()).Contains("MEDCOND+FDBDX"))
-					isFDBDXDerived = true;
 				obj = (MedicalCondition)univID.GetInstanceX();
 
 			}
@@ -309,8 +305,6 @@ namespace BrimeDex.DIF4.Core
 			MedicalCondition obj = null;
 			try
 			{
-				if (univID.ToString().Contains("+08-"))
-					isFDBDXDerived = true;
 				obj = (MedicalCondition)univID.GetInstanceX();
 			}
 			catch (IDNotFoundException)
@@ -761,18 +755,14 @@ namespace BrimeDex.DIF4.Core
 							{
 								foreach (DataRow row in dataTable.Rows)
 								{
-									MedicalConditionSynonym mcs = MedicalConditionSynonym.GetInstance(Utils.GetInt32(row, 0));
-									if (null == synonyms || synonyms.Contains(mcs.MedicalConditionSynonymType))
-									{
-										medicalConditionSynonyms.Add(mcs);
-									}
+									medicalConditionSynonyms.Add(MedicalConditionSynonym.GetInstance(Utils.GetInt32(row, 0)));
 								}
 							}
 						}
 					}
 				}
 			}
-			return medicalConditionSynonyms.ToArray();
+			return medicalConditionSynonyms.Where(mcs => null == synonyms || synonyms.Contains(mcs.MedicalConditionSynonymType)).ToArray();
 		}
 
 		/// <summary>
@@ -1370,24 +1360,14 @@ namespace BrimeDex.DIF4.Core
 							if ((mc.ID.ID.ToUpper().Equals(medicalConditionIDAsString.ToUpper()) || !(medicalConditionIDType.Equals(MedicalConditionIDTypeReference.ICD10CM)
 								|| medicalConditionIDType.Equals(MedicalConditionIDTypeReference.ICD10PCS))))
 							{
-								getCache().Put(obj = new MedicalCondition(dt.Rows[0]));
+								// A condition looked up by its FDBDX code is kept out of the cache, which is keyed by its DXID.
+								obj = new MedicalCondition(dt.Rows[0]);
+								obj.isFDBDXDerived = medicalConditionIDType.CodeValue == MedicalConditionIDType.FDBDX.CodeValue;
+								if (!obj.isFDBDXDerived)
+									getCache().Put(obj);
 							}
 						}
 
-					}
-				}
-				if (null != obj)
-				{
-					// This is to handle a case that arises where we can get into a situation where
-					// we set isFDBDXDerived = true, but readily accept an ID of 4892 - which is a DX ID.
-					// In those cases, we need to return the instance, but we want to reset the fdbdxderived flag.
-					if (((object)univID).ToString().StartsWith("GALRITIX.MEDCON+08"))
-					{
-						isFDBDXDerived = true;
-					}
-					else
-					{
-						isFDBDXDerived = false;
 					}
 				}
 				return obj;

@@ -288,11 +288,8 @@ namespace BrimeDex.DIF4.Core
                var str = File.ReadAllText(filename);
                if (rx.IsMatch(str))
                {
-                  // The monograph ID is cut from the file name. For a name of the form "a" plus
-                  // six characters plus ".xml" under basePath, the start skips basePath, the
-                  // separator and the leading "a", and the length drops those plus ".xml". This
-                  // only holds if basePath has no trailing separator.
-                  AHFSMonograph ahfs = AHFSMonograph.GetInstance(Convert.ToInt32(filename.Substring(basePath.Length + 2, filename.Length - basePath.Length - 6)));
+                  // The monograph ID is the file name, "a" plus six digits, without the "a" and ".xml".
+                  AHFSMonograph ahfs = AHFSMonograph.GetInstance(Convert.ToInt32(Path.GetFileNameWithoutExtension(filename).Substring(1)));
                   if (ahfs != null)
                   {
                      // List<T> is not thread-safe, so every add from the parallel body must hold
@@ -1171,10 +1168,8 @@ namespace BrimeDex.DIF4.Core
          if (searchFilter == null)
          {
             // Phonetics don't work on external vocab search
-            filter = SearchFilter.GlobalSearchFilter;
-            // This sets PhoneticSearch on the shared global filter, so NoPhonetic stays in effect
-            // for every later caller of GlobalSearchFilter. A caller-supplied filter is used as
-            // is.
+            filter = new SearchFilter();
+            filter.SearchMethod = SearchFilter.GlobalSearchFilter.SearchMethod;
             filter.PhoneticSearch = PhoneticSearch.NoPhonetic;
          }
          else

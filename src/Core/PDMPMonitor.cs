@@ -171,7 +171,7 @@ namespace BrimeDex.DIF4.Core
                 {
                     lock (lockit)
                     {
-                        isMultisource = ControlledSubstanceMultiSourceCode.IsMultiCode(univID, StateCode, ControlledSubstanceMultiSourceCode.StateSchedule);
+                        isMultisource = ControlledSubstanceMultiSourceCode.IsMultiCode(univID, StateCode, ControlledSubstanceMultiSourceCode.PDMPListType);
                         isMultiSourceLoaded = true;
                     }
                 }

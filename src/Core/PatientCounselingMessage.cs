@@ -202,12 +202,11 @@ namespace BrimeDex.DIF4.Core
             // Factory's parsing and cache keys to agree.
             UnivID univID = new UnivID("CMM+" + languagePreference.CodeValue + "-" + id.ToString());
 
-            // The cached instance is shared, so setting drugID and description here changes them
-            // for every holder of that message; the last caller's drug wins.
+            // The cached instance is shared, so each call sets its drug on its own copy.
             item = (PatientCounselingMessage)univID.GetInstance();
             if (item != null)
             {
-
+                item = (PatientCounselingMessage)item.MemberwiseClone();
                 item.drugID = drugid;
                 // Throws if drugid is null even though a missing message yields null.
                 item.description = CodeDescription.GetInstanceX(drugid.UnivIDType, drugid.ID).Description;
@@ -229,7 +228,7 @@ namespace BrimeDex.DIF4.Core
             try
             {
                 // A missing message throws IDNotFoundException before any field is set.
-                item = (PatientCounselingMessage)univID.GetInstanceX();
+                item = (PatientCounselingMessage)((PatientCounselingMessage)univID.GetInstanceX()).MemberwiseClone();
                 item.drugID = drugid;
                 item.description = CodeDescription.GetInstanceX(drugid.UnivIDType, drugid.ID).Description;
 

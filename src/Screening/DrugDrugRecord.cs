@@ -406,9 +406,8 @@ namespace BrimeDex.DIF4.Screening
             if (this.interactionID < 16001)
             {
                 int newid = 32000 - this.interactionID;
-                // GetInstanceX throws IDNotFoundException when the mirrored id is absent, instead
-                // of returning null.
-                this._interactingRecord = DrugDrugRecord.GetInstanceX(newid);
+                // Null when the mirrored id is absent (a one-way record).
+                this._interactingRecord = DrugDrugRecord.GetInstance(newid);
                 return this._interactingRecord;
             }
             return null;
@@ -453,14 +452,13 @@ namespace BrimeDex.DIF4.Screening
                 List<DrugDrugCustomDrugPairCategory> catList = new List<DrugDrugCustomDrugPairCategory>();
                 foreach (DataRow row in dt.Rows)
                 {
-                    // A null category matches no row, so calling with no argument always returns
-                    // an empty array.
-                    if (category != null && Utils.GetString(row, 0) == category)
+                    // A null category matches every row.
+                    if (category == null || Utils.GetString(row, 0) == category)
                     {
                         // Row columns: 0 is the category, 1 and 2 are the drug ids, and 3 is the
                         // interaction id.
                         DrugDrugCustomDrugPairCategory newCat = 
-                            new DrugDrugCustomDrugPairCategory(category,
+                            new DrugDrugCustomDrugPairCategory(Utils.GetString(row, 0),
                                                                Utils.GetInt32(row, 3), 
                                                                Utils.GetString(row, 1),
                                                                Utils.GetString(row, 2));
@@ -486,12 +484,11 @@ namespace BrimeDex.DIF4.Screening
                 List<DrugDrugCustomSeverityCode> catList = new List<DrugDrugCustomSeverityCode>();
                 foreach (DataRow row in dt.Rows)
                 {
-                    // As with custom pairs, a null category yields an empty array rather than
-                    // every row.
-                    if (category != null && Utils.GetString(row, 0) == category)
+                    // As with custom pairs, a null category matches every row.
+                    if (category == null || Utils.GetString(row, 0) == category)
                     {
                         DrugDrugCustomSeverityCode newCat =
-                            new DrugDrugCustomSeverityCode(Utils.GetString(row, 2), category);
+                            new DrugDrugCustomSeverityCode(Utils.GetString(row, 2), Utils.GetString(row, 0));
                         catList.Add(newCat);
                     }
                 }

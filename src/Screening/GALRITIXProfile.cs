@@ -280,10 +280,10 @@ namespace BrimeDex.DIF4.Screening
             // replaces it, unless the source ID is null or whitespace.
             GALRITIXProfile cp = new GALRITIXProfile();
 
-            // Age, BSA, Weight and the levels are shared references, not copies. GestationalAge is
-            // not copied.
+            // Age, BSA, Weight, GestationalAge and the levels are shared references, not copies.
             cp.ID = profile.ID != null ? profile.ID : null;
             cp.Age = profile.Age == null ? null : profile.Age;
+            cp.GestationalAge = profile.GestationalAge;
             cp.BSA = profile.BSA == null ? null : profile.BSA; 
             cp.Weight = profile.Weight == null ? null : profile.Weight;
             cp.CreatinineLevel = profile.CreatinineLevel != null ? profile.CreatinineLevel : null;

@@ -80,7 +80,7 @@ namespace BrimeDex.DIF4.Screening
 
 		public IndicationProxyPredictorCode PredictorCode
 		{
-			get { return IndicationProxyPredictorCode.GetInstance(this.predictorLevelCode.ToString()); }
+			get { return IndicationProxyPredictorCode.GetInstance(this.predictorLevelCode); }
 		}
 
 		internal Boolean ProxyIndicator

@@ -126,9 +126,8 @@ namespace BrimeDex.DIF4.Screening {
                 cnt = dictHits.Count - z;
                 z += cnt;
                 if (cnt > 0) {
-                    // Each drug ID can be added only once. This is a Dictionary.Add, so a repeated
-                    // drug ID on the profile would throw here.
-                    itemsToNotProcess.Add(drug.ID.ToString(), cnt);
+                    // Set through the indexer, as a drug ID may be on the profile more than once.
+                    itemsToNotProcess[drug.ID.ToString()] = cnt;
                 }
             }
 
@@ -391,9 +390,10 @@ namespace BrimeDex.DIF4.Screening {
                 if (tempCond.IsReplaced) {
                     foreach (MedicalCondition replacement in tempCond.GetReplacementMedicalConditions()) {
                         if (replacement.IsReplaced) {
-                            // The recursive call rebuilds the out values from scratch. Whatever
-                            // this level gathered for earlier replacements is discarded, and later
-                            // siblings add to what the recursive call returned.
+                            // What the recursive call returns is merged into what this level
+                            // gathered for earlier replacements.
+                            Dictionary<string, string> descriptionsReturn, replacementsReturn;
+                            string listReturn, extListReturn;
                             retValue = getConditionReplacements(
                                 profileCond, 
                                 replacement, 
@@ -402,10 +402,16 @@ namespace BrimeDex.DIF4.Screening {
                                 condsList, 
                                 condsExtList,
                                 customConditionDescriptions,
-                                out customConditionDescriptionsReturn,
-                                out replacedConditionsReturn,
-                                out condsListReturn,
-                                out condsExtListReturn);
+                                out descriptionsReturn,
+                                out replacementsReturn,
+                                out listReturn,
+                                out extListReturn);
+                            foreach (KeyValuePair<string, string> pair in descriptionsReturn)
+                                customConditionDescriptionsReturn[pair.Key] = pair.Value;
+                            foreach (KeyValuePair<string, string> pair in replacementsReturn)
+                                replacedConditionsReturn[pair.Key] = pair.Value;
+                            condsListReturn += listReturn;
+                            condsExtListReturn += extListReturn;
                         }
                         else {
                             if (customCondDescription != null && customCondDescription != string.Empty) {
@@ -543,7 +549,7 @@ namespace BrimeDex.DIF4.Screening {
                 for (int i = 0; i <= profile.Conditions.Length - 1; i++) {
                     // A DXID condition whose ID is 8269 is left out of side effect screening.
                     // Conditions of other ID types with that number are still screened.
-                    if (profile.Conditions[i].ID.IDAsInt != 8269 || !profile.Conditions[i].ConditionType.Equals(MedicalConditionIDType.DXID)) {
+                    if (!profile.Conditions[i].ConditionType.Equals(MedicalConditionIDType.DXID) || profile.Conditions[i].ID.IDAsInt != 8269) {
                         if (!conditionsHash.ContainsKey(profile.Conditions[i].ID.ToString())) {
                             conditionsHash.Add(profile.Conditions[i].ID.ToString(), profile.Conditions[i]);
                         }
@@ -571,11 +577,11 @@ namespace BrimeDex.DIF4.Screening {
                         conditionsList += tempCondsList;
                         conditionsExtList += tempCondsExtList;
 
-                        // Overwritten with the last condition's output rather than merged, so only
-                        // the final condition's replacement and description entries remain for the
-                        // lookups below.
-                        replacedConditionsReturn = tempCondReplacementsReturn;
-                        customIndividualConditionDescriptions = tempCustomIndividualConditionDescriptionsReturn;
+                        // Merged, so the entries of every condition remain for the lookups below.
+                        foreach (KeyValuePair<string, string> pair in tempCondReplacementsReturn)
+                            replacedConditionsReturn[pair.Key] = pair.Value;
+                        foreach (KeyValuePair<string, string> pair in tempCustomIndividualConditionDescriptionsReturn)
+                            customIndividualConditionDescriptions[pair.Key] = pair.Value;
                     }
                 }
                 if (conditionsList.EndsWith(",")) {
@@ -606,7 +612,6 @@ namespace BrimeDex.DIF4.Screening {
             if (drugsList.Length > 0) {
                 if (conditionsList.Length > 0) {
                     ScreenDrug drug = null;
-                    ScreenCondition cond = null;
                     SideEffectRecord sefr = null;
                     MedicalConditionNavigationCode mcnc = null;
 
@@ -634,6 +639,7 @@ namespace BrimeDex.DIF4.Screening {
                         resultSet.Columns[screenResultDrugDescRowIndex].MaxLength = 150;
 
                         foreach (System.Data.DataRow row in resultSet.Rows) {
+                            ScreenCondition cond = null;
                             string customDescription = string.Empty;
                             string conditionTheraupeticClass = Utils.GetString(row, screenResultDrugRowIndex);
 
@@ -665,8 +671,6 @@ namespace BrimeDex.DIF4.Screening {
                                     }
                                 }
 
-                                // cond is declared outside the row loop, so a value from an
-                                // earlier row is kept when neither lookup above sets it.
                                 if (cond == null)
                                     cond = ScreenCondition.GetInstanceX((IScreenableCondition)tempUnivID.GetInstance());
                             }
@@ -952,7 +956,7 @@ namespace BrimeDex.DIF4.Screening {
             if (profile.Conditions.Length != 0) {
                 for (int i = 0; i <= profile.Conditions.Length - 1; i++) {
                     // The same 8269 DXID exclusion as the side effect screen.
-                    if (profile.Conditions[i].ID.IDAsInt != 8269 || !profile.Conditions[i].ConditionType.Equals(MedicalConditionIDType.DXID)) {
+                    if (!profile.Conditions[i].ConditionType.Equals(MedicalConditionIDType.DXID) || profile.Conditions[i].ID.IDAsInt != 8269) {
                         MedicalCondition tempCond = MedicalCondition.GetInstance(profile.Conditions[i].ID);
                         string customCondDescription = profile.Conditions[i].CustomDescription;
 
@@ -977,8 +981,10 @@ namespace BrimeDex.DIF4.Screening {
                         conditionsList += condsListReturn;
                         conditionsExtList += condsExtListReturn;
 
-                        replacedConditionsReturn = replacedConditionsReturn2;
-                        customIndividualConditionDescriptions = customIndividualConditionDescriptionsReturn2;
+                        foreach (KeyValuePair<string, string> pair in replacedConditionsReturn2)
+                            replacedConditionsReturn[pair.Key] = pair.Value;
+                        foreach (KeyValuePair<string, string> pair in customIndividualConditionDescriptionsReturn2)
+                            customIndividualConditionDescriptions[pair.Key] = pair.Value;
                     }
                 }
                 if (conditionsList.EndsWith(",")) { conditionsList = conditionsList.TrimEnd(','); }
@@ -1011,7 +1017,6 @@ namespace BrimeDex.DIF4.Screening {
 
                     using (System.Data.DataTable resultSet = DataConnectionDIF4.GetInstance().ExecuteSQL("GetDrugDiseaseScreenResults", sqlCode)) {
                         ScreenDrug drug = null;
-                        ScreenCondition cond = null;
                         resultSet.Columns[screenResultDDXTRowIndex].ReadOnly = false;
                         resultSet.Columns[screenResultDDXTRowIndex].MaxLength = 25;
                         resultSet.Columns[screenResultConditionExtIDRowIndex].ReadOnly = false;
@@ -1027,6 +1032,7 @@ namespace BrimeDex.DIF4.Screening {
                         }
 
                         foreach (System.Data.DataRow row in resultSet.Rows) {
+                            ScreenCondition cond = null;
                             string conditionTheraupeticClass = Utils.GetString(row, screenResultConditionTherapeuticExtRowIndex);
                             string conditionTypeID = MedicalConditionIDType.DXID.CodeValue; //Map all results to DXID.
                             string drugUnivID = Utils.GetString(row, screenResultConditionExtIDRowIndex);
@@ -1152,9 +1158,7 @@ namespace BrimeDex.DIF4.Screening {
 
                             // Any drug that returned a row, reported or not, is removed from the
                             // proxy candidates.
-                            if (originalDrugList.Contains(drug) == true) {
-                                originalDrugList.Remove(drug);
-                            }
+                            originalDrugList.RemoveAll(x => x.ID.Equals(screenableDrug.ID));
                         }
                     }
                 }
@@ -1285,11 +1289,9 @@ namespace BrimeDex.DIF4.Screening {
                                 }
                             }
 
-                            // The check uses the generic object while the removal uses the mapped
-                            // drug, so the two can refer to different objects for packaged drugs.
-                            if (originalDrugList.Contains(originalDrug) == true) {
-                                originalDrugList.Remove(drug);
-                            }
+                            // Removed by the ID of the screened drug (the generic of a packaged
+                            // drug), the ID the proxy candidates hold.
+                            originalDrugList.RemoveAll(x => x.ID.Equals(originalDrug.ID));
                         }
                     }
                 }
@@ -1458,8 +1460,8 @@ namespace BrimeDex.DIF4.Screening {
                                             // checked for interactions.
                                             if (ddLinks1DrugDrugLinkItem.InteractionRecord.ID.IDAsInt < 16001) {
                                                 // A hit needs the first link's interacting record to
-                                                // be the second link's record.
-                                                if (ddLinks1DrugDrugLinkItem.InteractionRecord.GetInteractingRecord().ID.Equals(ddLinks2DrugDrugLinkItem.InteractionRecord.ID)) {
+                                                // be the second link's record; a one-way record has none.
+                                                if (ddLinks1DrugDrugLinkItem.InteractionRecord.GetInteractingRecord() != null && ddLinks1DrugDrugLinkItem.InteractionRecord.GetInteractingRecord().ID.Equals(ddLinks2DrugDrugLinkItem.InteractionRecord.ID)) {
                                                     if (!retValDict.ContainsKey(firstDrug.ID.ToString() + secondDrug.ID.ToString() + ddLinks1DrugDrugLinkItem.InteractionRecord.ID.ToString())) {
                                                         // If filtering by a severity, check
                                                         if (severityFilter == null ||
@@ -1557,8 +1559,8 @@ namespace BrimeDex.DIF4.Screening {
                     if (significanceFilter == null || significanceCodes.Contains(drfr.SignificanceCode)) {
                         DrugFoodScreenResult dfScreenResult = new DrugFoodScreenResult(interactingDrugs[univID], drfr);
 
-                        // Drugs with duplicate entries have those entries gathered into dupDrugs.
-                        // When there are any, they replace the result's drug list.
+                        // The entries of every drug are gathered into dupDrugs, which replaces the
+                        // result's drug list when a drug is on it more than once.
                         List<ScreenDrug> profiledDrugs = interactingDrugs[univID].GroupBy(x => x.ID).Select(grp => grp.First()).ToList();
 
                         if (profiledDrugs.Count > 0) {
@@ -1576,10 +1578,13 @@ namespace BrimeDex.DIF4.Screening {
 
                                     dupDrugs.AddRange(lstProspDrugs);
                                 }
+                                else {
+                                    dupDrugs.Add(sd);
+                                }
                             }
 
-                            if (dupDrugs.Count > 0) {
-                                dfScreenResult.ContainsDuplicateDrugs = dupDrugs.Count > 1;
+                            if (dupDrugs.Count > profiledDrugs.Count) {
+                                dfScreenResult.ContainsDuplicateDrugs = true;
                                 dfScreenResult.SetScreenDrugs(dupDrugs);
                             }
                         }
@@ -1626,8 +1631,8 @@ namespace BrimeDex.DIF4.Screening {
 
             foreach (UnivID univID in interactingDrugs.Keys) {
                 GeriatricRecord ir = (GeriatricRecord)univID.GetInstance();
-                // Only the first linked drug is reported, even when several profile drugs share
-                // the record.
+                // The first linked drug is the result's profile drug; the result's list holds
+                // every linked drug.
                 ScreenDrug workingDrug = interactingDrugs[univID][0];
 
                 if (replacementDrugs.ContainsKey(workingDrug.ID.ToString())) {
@@ -1641,10 +1646,10 @@ namespace BrimeDex.DIF4.Screening {
                 if (clinicalModTosExclude.Contains(ir.ID) == false) {
                     if (severityFilter == null || severityNames.Contains(ir.SeverityLevelCode)) {
                         GeriatricScreenResult geriatScreenResult = new GeriatricScreenResult(scrnDrg, interactingDrugs[univID], ir);
-                        ScreenDrug prospDrg = scrnDrg != null ? scrnDrg : workingDrug;
+                        List<ScreenDrug> profiledDrugs = new List<ScreenDrug>(interactingDrugs[univID].Count);
 
                         // set flag if drug being interacted with has duplicates (dupplicated NDCs)
-                        if (drugHash[prospDrg.ID].Count > 1) {
+                        foreach (ScreenDrug prospDrg in interactingDrugs[univID].GroupBy(x => x.ID).Select(grp => grp.First())) {
                             List<ScreenDrug> lstProspDrugs = drugHash[prospDrg.ID];
 
                             // code to support filtering prospective products on a profile
@@ -1655,8 +1660,12 @@ namespace BrimeDex.DIF4.Screening {
                                 }
                             }
 
-                            geriatScreenResult.ContainsDuplicateDrugs = lstProspDrugs.Count > 1;
-                            geriatScreenResult.SetScreenDrugs(lstProspDrugs);
+                            profiledDrugs.AddRange(lstProspDrugs);
+                        }
+
+                        if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                            geriatScreenResult.ContainsDuplicateDrugs = true;
+                            geriatScreenResult.SetScreenDrugs(profiledDrugs);
                         }
 
                         geriatScreenResults.Add(geriatScreenResult);
@@ -1698,8 +1707,9 @@ namespace BrimeDex.DIF4.Screening {
                     if (severityFilter == null || severityNames.Contains(ir.SeverityLevelCode)) {
                         LactationScreenResult lactScreenResult = new LactationScreenResult(interactingDrugs[univID], ir);
 
-                        // Each drug with duplicates replaces the result's drug list, so the last
-                        // such drug decides the list that is set.
+                        // The entries of every drug are gathered, and replace the result's drug list
+                        // when a drug is on it more than once.
+                        List<ScreenDrug> profiledDrugs = new List<ScreenDrug>(interactingDrugs[univID].Count);
                         foreach (ScreenDrug screenDrug in interactingDrugs[univID].GroupBy(x => x.ID).Select(grp => grp.First())) {
                             // set flag if drug being interacted with has duplicates (dupplicated NDCs)
                             if (drugHash[screenDrug.ID].Count > 1) {
@@ -1713,9 +1723,16 @@ namespace BrimeDex.DIF4.Screening {
                                     }
                                 }
 
-                                lactScreenResult.ContainsDuplicateDrugs = lstProspDrugs.Count > 1;
-                                lactScreenResult.SetScreenDrugs(lstProspDrugs);
+                                profiledDrugs.AddRange(lstProspDrugs);
                             }
+                            else {
+                                profiledDrugs.Add(screenDrug);
+                            }
+                        }
+
+                        if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                            lactScreenResult.ContainsDuplicateDrugs = true;
+                            lactScreenResult.SetScreenDrugs(profiledDrugs);
                         }
 
                         lactScreenResults.Add(lactScreenResult);
@@ -1754,8 +1771,7 @@ namespace BrimeDex.DIF4.Screening {
                 if (clinicalModTosExclude.Contains(ir.ID) == false) {
                     if (severityFilter == null || severityNames.Contains(ir.SeverityLevelCode)) {
                         PregnancyScreenResult pregScreenResult = new PregnancyScreenResult(interactingDrugs[univID], ir);
-                        // The capacity is only a size hint. The list gets entries only from drugs
-                        // that have duplicates.
+                        // The capacity is only a size hint. The list gets the entries of every drug.
                         List<ScreenDrug> profiledDrugs = new List<ScreenDrug>(interactingDrugs[univID].Count);
                         foreach (ScreenDrug screenDrug in interactingDrugs[univID].GroupBy(x => x.ID).Select(grp => grp.First())) {
                             // set flag if drug being interacted with has duplicates (dupplicated NDCs)
@@ -1772,10 +1788,13 @@ namespace BrimeDex.DIF4.Screening {
 								
                                 profiledDrugs.AddRange(lstProspDrugs);
                             }
+                            else {
+                                profiledDrugs.Add(screenDrug);
+                            }
                         }
 
-                        if (profiledDrugs.Count > 0) {
-                            pregScreenResult.ContainsDuplicateDrugs = profiledDrugs.Count > 1;
+                        if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                            pregScreenResult.ContainsDuplicateDrugs = true;
                             pregScreenResult.SetScreenDrugs(profiledDrugs);
                         }
 
@@ -1839,10 +1858,13 @@ namespace BrimeDex.DIF4.Screening {
 
                                     profiledDrugs.AddRange(lstProspDrugs);
                                 }
+                                else {
+                                    profiledDrugs.Add(screenDrug);
+                                }
                             }
 
-                            if (profiledDrugs.Count > 0) {
-                                pedScreenResult.ContainsDuplicateDrugs = profiledDrugs.Count > 1;
+                            if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                                pedScreenResult.ContainsDuplicateDrugs = true;
                                 pedScreenResult.SetScreenDrugs(profiledDrugs);
                             }
 
@@ -1915,9 +1937,10 @@ namespace BrimeDex.DIF4.Screening {
             // it, and results are matched back to each drug afterwards.
             GALRITIXProfile prescreeningProfile = GALRITIXProfile.CopyTo(originalProfile);
 
+            // The caller's drugs are marked prospective for the screens only; each gets its own
+            // value back before this method returns.
+            bool[] wasProspective = preScreenData.DrugsToPreScreen.Select(d => d.Prospective).ToArray();
             foreach (ScreenDrug newProspectiveDrug in preScreenData.DrugsToPreScreen) {
-                // Sets Prospective on the caller's own drug objects, which stays set after this
-                // method returns.
                 newProspectiveDrug.Prospective = true;
                 prescreeningProfile.AddDrug(newProspectiveDrug);
             }
@@ -2046,12 +2069,11 @@ namespace BrimeDex.DIF4.Screening {
                     }
                 }
                 else if (screenFilter.Equals(ScreenType.AcetaminophenDailyMax)) {
-                    // Dose total screens use the original profile only, without the proposed
-                    // drugs.
-                    runnerQueue.Add(new AcetaminophenDailyMaxScreenRunner(GALRITIXProfile.CopyTo(originalProfile), preScreenData.AcetaminophenDailyAccumulationThreshold));
+                    // Dose total screens total the profile with every proposed drug.
+                    runnerQueue.Add(new AcetaminophenDailyMaxScreenRunner(prescreeningProfile, preScreenData.AcetaminophenDailyAccumulationThreshold));
                 }
                 else if (screenFilter.Equals(ScreenType.MorphineEquivalentDose)) {
-                    runnerQueue.Add(new MorphineEquivalentDoseScreenRunner(GALRITIXProfile.CopyTo(originalProfile), preScreenData.MorphineEquivalentDailyAccumulationThreshold));
+                    runnerQueue.Add(new MorphineEquivalentDoseScreenRunner(prescreeningProfile, preScreenData.MorphineEquivalentDailyAccumulationThreshold));
                 }
             }
 
@@ -2401,6 +2423,9 @@ namespace BrimeDex.DIF4.Screening {
                 }
             }
 
+            int k = 0;
+            foreach (ScreenDrug proposedDrug in preScreenData.DrugsToPreScreen)
+                proposedDrug.Prospective = wasProspective[k++];
             return results.ToArray();
         }
 
@@ -2608,7 +2633,7 @@ namespace BrimeDex.DIF4.Screening {
         /// <summary>
         /// Builds a map from each clinical record ID of the given module type to the profile drugs
         /// that link to it. Any key whose list holds two or more drugs is a candidate interaction
-        /// or duplicate. Custom inclusion records add extra clinical IDs to every drug, and custom
+        /// or duplicate. Custom inclusion records add a clinical ID to a specific drug, and custom
         /// exclusion records remove a specific drug and clinical pair.
         /// </summary>
         private static Dictionary<UnivID, List<ScreenDrug>> getInteractionScreenDrugsMap(ScreenDrug[] profileDrugs, UnivIDType univIDType, CustomExclusionInclusionCategories customExclusionInclusion) {
@@ -2680,13 +2705,13 @@ namespace BrimeDex.DIF4.Screening {
         }
 
         /// <summary>
-        /// Extends the drug's clinical set with every included module, skipping any module already
-        /// present so the set gains no repeats.
+        /// Extends the drug's clinical set with every module included for this drug, skipping any
+        /// module already present so the set gains no repeats.
         /// </summary>
         private static UnivIDSet getDrugClinicals(ScreenDrug drug, UnivIDType univIDType, List<CustomClinicalDrugRecord> includedDrugs) {
             UnivIDSet clinicals = drug.GetClinicalIds(univIDType);
             foreach (CustomClinicalDrugRecord ccdr in includedDrugs) {
-                if (clinicals.Contains(ccdr.ClinicalModule) == false) {
+                if (ccdr.Drug.Equals(drug.ID) && clinicals.Contains(ccdr.ClinicalModule) == false) {
                     clinicals.Add(ccdr.ClinicalModule);
                 }
             }

@@ -694,13 +694,10 @@ namespace BrimeDex.DIF4.Screening
 
                 foreach (DataRow row in dt.Rows)
                 {
-                    // With no category given, no rows are kept, so an empty array is returned.
-                    if (category != null)
-                    {
-                        if (Utils.GetString(row, 0) == category)
-                        {     // Custom Drug Pair Category                            
-                            list.Add(new DrugDrugCustomDrugPairCategory(Utils.GetString(row, 0), Utils.GetInt32(row, 3), Utils.GetString(row, 1), Utils.GetString(row, 2)));
-                        }
+                    // With no category given, every row is kept.
+                    if (category == null || Utils.GetString(row, 0) == category)
+                    {     // Custom Drug Pair Category                            
+                        list.Add(new DrugDrugCustomDrugPairCategory(Utils.GetString(row, 0), Utils.GetInt32(row, 3), Utils.GetString(row, 1), Utils.GetString(row, 2)));
                     }
                 }
                 return list.ToArray();
@@ -719,14 +716,11 @@ namespace BrimeDex.DIF4.Screening
                 List<DrugDrugCustomSeverityCode> list = new List<DrugDrugCustomSeverityCode>();
                 foreach (DataRow row in dt.Rows)
                 {
-                    if (category != null)
+                    if (category == null || Utils.GetString(row, 0) == category)
                     {
-                        if (Utils.GetString(row,0) == category)
-                        {
-                            // Column 2 holds the severity value; the requested category name is
-                            // stored with it.
-                            list.Add(new DrugDrugCustomSeverityCode(Utils.GetString(row, 2), category));
-                        }
+                        // Column 2 holds the severity value; the row's category name is
+                        // stored with it.
+                        list.Add(new DrugDrugCustomSeverityCode(Utils.GetString(row, 2), Utils.GetString(row, 0)));
                     }
                 }
                 return list.ToArray();

@@ -1,6 +1,6 @@
 // Stands in for the missing BrimeDex.APIShared library; written from this project's calls.
 
-using System.Collections;
+using System.Collections.Specialized;
 using System.Data;
 
 namespace BrimeDex.APIShared
@@ -37,7 +37,8 @@ namespace BrimeDex.APIShared
                     cache.Loading = true;
                     try
                     {
-                        Hashtable items = new Hashtable();
+                        // Ordered, so the cache keeps the SQL's row order.
+                        OrderedDictionary items = new OrderedDictionary();
                         using (DataTable table = GetDataConnection().ExecuteSQL(GetLoadAllSQL()))
                         {
                             foreach (DataRow row in table.Rows)

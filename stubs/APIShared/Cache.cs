@@ -118,9 +118,10 @@ namespace BrimeDex.APIShared
         }
 
         /// <summary>
-        /// Fills an all-or-none cache with every object of its kind and marks it loaded.
+        /// Fills an all-or-none cache with every object of its kind, in the given order, and marks
+        /// it loaded.
         /// </summary>
-        public void PutAllOrNone(Hashtable allItems)
+        public void PutAllOrNone(IDictionary allItems)
         {
             lock (items)
             {

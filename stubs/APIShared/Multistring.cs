@@ -6,12 +6,12 @@ using System.Globalization;
 namespace BrimeDex.APIShared
 {
     /// <summary>
-    /// A text held as entries per locale, type and standard. The first entry is the default one:
-    /// ToString gives it, and equality, hash and order go by it.
+    /// A text held as one or more entries. The first entry is the default one: ToString gives it,
+    /// and equality, hash and order go by it.
     /// </summary>
     public class Multistring : IComparable
     {
-        private readonly List<Entry> entries = new List<Entry>();
+        private readonly List<string> entries = new List<string>();
 
         /// <summary>
         /// Creates the text with its default entry. The callers pass false as flag and null for
@@ -30,7 +30,7 @@ namespace BrimeDex.APIShared
         public void AddEntry(string text, CultureInfo culture, bool flag, MultistringType type,
             MultistringStandard? standard = null, object extra1 = null, object extra2 = null)
         {
-            entries.Add(new Entry(text, culture, type, standard));
+            entries.Add(text);
         }
 
         public int CompareTo(object obj)
@@ -55,23 +55,7 @@ namespace BrimeDex.APIShared
 
         public override string ToString()
         {
-            return entries[0].Text ?? string.Empty;
-        }
-
-        private sealed class Entry
-        {
-            internal readonly string Text;
-            internal readonly CultureInfo Culture;
-            internal readonly MultistringType Type;
-            internal readonly MultistringStandard? Standard;
-
-            internal Entry(string text, CultureInfo culture, MultistringType type, MultistringStandard? standard)
-            {
-                Text = text;
-                Culture = culture;
-                Type = type;
-                Standard = standard;
-            }
+            return entries[0] ?? string.Empty;
         }
     }
 }

@@ -99,7 +99,7 @@ namespace BrimeDex.APIShared
                 {
                     sb.Append(" AND ");
                 }
-                sb.Append(columnName).Append(" LIKE '").Append(wildcard).Append(word.Replace("'", "''")).Append(wildcard).Append('\'');
+                sb.Append(columnName).Append(" LIKE '").Append(wildcard).Append(word).Append(wildcard).Append('\'');
             }
             return sb.Append(')').ToString();
         }

@@ -19,32 +19,18 @@ namespace BrimeDex.APIShared
         private static bool classesInitialised;
 
         private readonly string name;
-        private readonly string displayLabel;
-        private readonly bool tableBased;
         [NonSerialized]
         private readonly UnivIDObjectFactory factory;
 
         protected UnivIDType(string id, string displayLabel, UnivIDObjectFactory factory, bool tableBased)
         {
             this.name = id;
-            this.displayLabel = displayLabel;
             this.factory = factory;
-            this.tableBased = tableBased;
         }
 
         public string Name
         {
             get { return name; }
-        }
-
-        public string DisplayLabel
-        {
-            get { return displayLabel; }
-        }
-
-        public bool TableBased
-        {
-            get { return tableBased; }
         }
 
         internal UnivIDObjectFactory Factory

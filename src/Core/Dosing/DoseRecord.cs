@@ -1573,9 +1573,6 @@ namespace BrimeDex.DIF4.Core.Dosing
 																true);
 					}
 
-					// setPatientParameters runs before the gestational age and weight ranges are
-					// assigned, so this record's weight range adds no required parameter.
-					record.setPatientParameters();
 					record.patientGestationalAgeRange = new PatientGestationalAgeRange(
 						new PatientGestationalAge(Utils.GetInt32(row,
 																fld_lowgestbirthageweeks)),
@@ -1592,6 +1589,7 @@ namespace BrimeDex.DIF4.Core.Dosing
 																	UnitOfMeasure.Gram),
 												String.Empty,
 												source == DataSourceCode.GALRITIXOnly);
+					record.setPatientParameters();
 
 					// The chemotherapy notice needs a maintenance dose on a non-continuous route,
 					// an antineoplastic flag, a single-day duration and a once-daily frequency.
@@ -2172,15 +2170,14 @@ namespace BrimeDex.DIF4.Core.Dosing
 										new MaxLifeTimeDoses(record.MaxLifetimeDoses.Metric,
 																record.MaxLifetimeDoses.Form);
 								}
+							}
 
-								// Messages are gathered only from the second and later parents.
-								// The first parent's messages are not added in this loop.
-								foreach (DosingMessage message in record.Messages.FilterExclude(
-																								DosingMessageType.
-																									WarningMessage_RenalWarningMessage))
-								{
-									parentrecord.dosingMessage.Add(message);
-								}
+							// Every parent's messages are gathered, except its renal warning.
+							foreach (DosingMessage message in record.Messages.FilterExclude(
+																							DosingMessageType.
+																								WarningMessage_RenalWarningMessage))
+							{
+								parentrecord.dosingMessage.Add(message);
 							}
 
 							recordsprocessed++;

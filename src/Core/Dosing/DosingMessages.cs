@@ -97,9 +97,6 @@ namespace BrimeDex.DIF4.Core.Dosing
 					{
 						// found a match
 						list.Add(dm);
-						// Only the first message of the matching type is kept, unlike the array
-						// overload, which keeps every match.
-						break;
 					}
 				}
 			}

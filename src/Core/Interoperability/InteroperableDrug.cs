@@ -329,11 +329,10 @@ namespace BrimeDex.DIF4.Core.Interoperability
         {
             get
             {
-                // Any one partial link makes the whole concept count as partial. Inactive links
-                // are not filtered out here.
+                // Any one active partial link makes the whole concept count as partial.
                 foreach (InteropLinkedUnivIDData linked in this.UnivIDData)
                 {
-                    if (linked.IsPartial)
+                    if (linked.IsPartial && linked.LinkInactiveDate == null)
                     {
                         return true;
                     }
