@@ -358,6 +358,21 @@ namespace BrimeDex.DIF4.Screening {
         }
 
         /// <summary>
+        /// True when some drug is on the list more than once.
+        /// </summary>
+        private static bool hasRepeatedDrug(List<ScreenDrug> drugs) {
+            return drugs.Count > drugs.Select(x => x.ID).Distinct().Count();
+        }
+
+        /// <summary>
+        /// Copies every entry of from into into, replacing an entry with the same key.
+        /// </summary>
+        private static void mergeInto(Dictionary<string, string> into, Dictionary<string, string> from) {
+            foreach (KeyValuePair<string, string> pair in from)
+                into[pair.Key] = pair.Value;
+        }
+
+        /// <summary>
         /// Turns one profile condition into query fragments. DXID and FDBDX codes go into
         /// condsListReturn as "'id'," items; other vocabularies go into condsExtListReturn as
         /// "(f.vocabid='x' and f.vocabtypeid='t') or " clauses. A replaced code is followed through
@@ -406,10 +421,8 @@ namespace BrimeDex.DIF4.Screening {
                                 out replacementsReturn,
                                 out listReturn,
                                 out extListReturn);
-                            foreach (KeyValuePair<string, string> pair in descriptionsReturn)
-                                customConditionDescriptionsReturn[pair.Key] = pair.Value;
-                            foreach (KeyValuePair<string, string> pair in replacementsReturn)
-                                replacedConditionsReturn[pair.Key] = pair.Value;
+                            mergeInto(customConditionDescriptionsReturn, descriptionsReturn);
+                            mergeInto(replacedConditionsReturn, replacementsReturn);
                             condsListReturn += listReturn;
                             condsExtListReturn += extListReturn;
                         }
@@ -578,10 +591,8 @@ namespace BrimeDex.DIF4.Screening {
                         conditionsExtList += tempCondsExtList;
 
                         // Merged, so the entries of every condition remain for the lookups below.
-                        foreach (KeyValuePair<string, string> pair in tempCondReplacementsReturn)
-                            replacedConditionsReturn[pair.Key] = pair.Value;
-                        foreach (KeyValuePair<string, string> pair in tempCustomIndividualConditionDescriptionsReturn)
-                            customIndividualConditionDescriptions[pair.Key] = pair.Value;
+                        mergeInto(replacedConditionsReturn, tempCondReplacementsReturn);
+                        mergeInto(customIndividualConditionDescriptions, tempCustomIndividualConditionDescriptionsReturn);
                     }
                 }
                 if (conditionsList.EndsWith(",")) {
@@ -981,10 +992,8 @@ namespace BrimeDex.DIF4.Screening {
                         conditionsList += condsListReturn;
                         conditionsExtList += condsExtListReturn;
 
-                        foreach (KeyValuePair<string, string> pair in replacedConditionsReturn2)
-                            replacedConditionsReturn[pair.Key] = pair.Value;
-                        foreach (KeyValuePair<string, string> pair in customIndividualConditionDescriptionsReturn2)
-                            customIndividualConditionDescriptions[pair.Key] = pair.Value;
+                        mergeInto(replacedConditionsReturn, replacedConditionsReturn2);
+                        mergeInto(customIndividualConditionDescriptions, customIndividualConditionDescriptionsReturn2);
                     }
                 }
                 if (conditionsList.EndsWith(",")) { conditionsList = conditionsList.TrimEnd(','); }
@@ -1663,7 +1672,7 @@ namespace BrimeDex.DIF4.Screening {
                             profiledDrugs.AddRange(lstProspDrugs);
                         }
 
-                        if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                        if (hasRepeatedDrug(profiledDrugs)) {
                             geriatScreenResult.ContainsDuplicateDrugs = true;
                             geriatScreenResult.SetScreenDrugs(profiledDrugs);
                         }
@@ -1730,7 +1739,7 @@ namespace BrimeDex.DIF4.Screening {
                             }
                         }
 
-                        if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                        if (hasRepeatedDrug(profiledDrugs)) {
                             lactScreenResult.ContainsDuplicateDrugs = true;
                             lactScreenResult.SetScreenDrugs(profiledDrugs);
                         }
@@ -1793,7 +1802,7 @@ namespace BrimeDex.DIF4.Screening {
                             }
                         }
 
-                        if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                        if (hasRepeatedDrug(profiledDrugs)) {
                             pregScreenResult.ContainsDuplicateDrugs = true;
                             pregScreenResult.SetScreenDrugs(profiledDrugs);
                         }
@@ -1863,7 +1872,7 @@ namespace BrimeDex.DIF4.Screening {
                                 }
                             }
 
-                            if (profiledDrugs.Count > profiledDrugs.Select(x => x.ID).Distinct().Count()) {
+                            if (hasRepeatedDrug(profiledDrugs)) {
                                 pedScreenResult.ContainsDuplicateDrugs = true;
                                 pedScreenResult.SetScreenDrugs(profiledDrugs);
                             }
