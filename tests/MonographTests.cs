@@ -89,9 +89,10 @@ namespace BrimeDex.DIF4.Tests
             Assert.DoesNotContain("Disclaimer:", bare);
             Assert.Contains("Dry cough occurs in some patients.", bare);
 
-            // Both cells of the table row wrap; each keeps its wrapped text.
+            // Both cells of the table row wrap; each keeps its wrapped text and every paragraph.
             string table = AHFSMonograph.GetInstance(124001).GetPlainText(false, false, false, 30);
             Assert.Contains("moderate", table);
+            Assert.Contains("2 years", table);
             Assert.Contains("needed", table);
 
             string html = mono.GetHTML();

@@ -55,7 +55,7 @@ namespace BrimeDex.DIF4.Core
             XmlNodeList innerNodes = xmlTable.SelectNodes("./tgroup/colspec");
             string colSpecColWidth = string.Empty;
 
-            // Each colspec contributes the floor of its star width, and zero or unparsable widths
+            // Each colspec contributes the floor of its star width (at least 1), and zero or unparsable widths
             // count as 1. For example, "1*","2*","1*" give 4 units; at width 146 a unit is 146/4 =
             // 36, so the columns are 36, 72 and 36 characters. The 2 spare characters are lost to
             // integer division.
@@ -81,7 +81,7 @@ namespace BrimeDex.DIF4.Core
                     thisWidthRatio = 1;
                 }
 
-                totalWidthRatioUnits += System.Convert.ToInt32(Math.Floor(thisWidthRatio));
+                totalWidthRatioUnits += Math.Max(1, System.Convert.ToInt32(Math.Floor(thisWidthRatio)));
             }
 
             int colWidthRatio = (this.tableDefaultWidth / totalWidthRatioUnits);
@@ -162,7 +162,7 @@ namespace BrimeDex.DIF4.Core
                         while (remainingTitle.Substring(troo, 1) != " ") { troo--; }
                         xWriter.WriteElementString("row", remainingTitle.Substring(0,troo).PadRight( this.tableDefaultWidth, ' '));
                         remainingTitle = remainingTitle.Substring(troo + 1);
-                        titleLength = remainingTitle.Length + 1;
+                        titleLength = remainingTitle.Length;
                     }
                     xWriter.WriteElementString("row", remainingTitle.PadRight(this.tableDefaultWidth, ' '));
 
@@ -179,12 +179,6 @@ namespace BrimeDex.DIF4.Core
                         }
 
                         xWriter.WriteElementString("row", rowResult);
-
-                        // if this is a header row, we need to draw a line after it
-                        if (TR.isHeaderRow == true)
-                        {
-                            xWriter.WriteElementString("row", string.Empty.PadRight(this.tableDefaultWidth, '-'));
-                        }
 
                         rowResult = string.Empty;
 
@@ -211,6 +205,12 @@ namespace BrimeDex.DIF4.Core
                             xWriter.WriteElementString("row", rowResult);
                             rowResult = string.Empty;
                         }
+
+                        // if this is a header row, we need to draw a line after it
+                        if (TR.isHeaderRow == true)
+                        {
+                            xWriter.WriteElementString("row", string.Empty.PadRight(this.tableDefaultWidth, '-'));
+                        }
                     }
 
                     string[] annoteStrings = getAnnotations();
@@ -224,7 +224,7 @@ namespace BrimeDex.DIF4.Core
                             aString = s;
                             titleLength = aString.Length;
 
-                            while (titleLength > this.tableDefaultWidth)
+                            while (titleLength > this.tableDefaultWidth + 1)
                             {
                                 // Annotation wrapping starts its scan one position past the width,
                                 // unlike the title. A line may therefore reach width + 1
@@ -233,7 +233,7 @@ namespace BrimeDex.DIF4.Core
                                 while (aString.Substring(troo, 1) != " ") { troo--; }
                                 xWriter.WriteElementString("row", aString.Substring(0, troo).PadRight(this.tableDefaultWidth, ' '));
                                 aString = aString.Substring(troo + 1);
-                                titleLength = aString.Length + 1;
+                                titleLength = aString.Length;
                             }
                             xWriter.WriteElementString("row", aString.PadRight(this.tableDefaultWidth, ' '));
 
@@ -298,7 +298,7 @@ namespace BrimeDex.DIF4.Core
                     colWRatio = 1;
                 }
 
-                this.colWidthInChars = System.Convert.ToInt32(Math.Floor(colWRatio) * colRatio);
+                this.colWidthInChars = System.Convert.ToInt32(Math.Max(1, Math.Floor(colWRatio)) * colRatio);
             }
 
             internal int widthInCharacters { get { return this.colWidthInChars; } }
@@ -358,7 +358,7 @@ namespace BrimeDex.DIF4.Core
                 XmlNodeList cellPara = xmlCell.SelectNodes("para");
                 for (int i = 0; i <= cellPara.Count - 1; i++)
                 {
-                    this.cellText = AHFSMonographTable.preProcessPlainText(cellPara[i].InnerText);
+                    this.cellText += AHFSMonographTable.preProcessPlainText(cellPara[i].InnerText);
                     if (i < cellPara.Count - 1)
                     {
                         cellText = this.cellText + Environment.NewLine;
@@ -443,7 +443,7 @@ namespace BrimeDex.DIF4.Core
                             // colspec is end, string is not as long as column width. add filler then add extra spaces without overflow
                             string fillerString2 = string.Empty.PadRight(thisColWidth, fillerChar);
 
-                            result = result + cellTextRemaining + fillerString + fillerString2;
+                            result = result + cellTextRemaining + fillerString + fillerString2.Substring(cellTextRemaining.Length);
 
                             // reset all the stuff
                             isPadded = false;
@@ -457,7 +457,7 @@ namespace BrimeDex.DIF4.Core
                         if (isPadded)
                         {
                             // current column is in a padded state. we still need to crank out some space chars here
-                            fillerString = fillerString + fillerString.PadRight(thisColWidth, fillerChar);
+                            fillerString = fillerString + string.Empty.PadRight(thisColWidth, fillerChar);
                         }
                         else
                         {
