@@ -48,13 +48,16 @@ namespace BrimeDex.DIF4.Core {
         // Returns whether category is known to contain one of our existing cached vocabtypes.
         private bool isMemberOfCachedCategory(ExternalVocabularyTypeCode requestedType)
         {
-            foreach (ExternalVocabularyCategory cachedCategory in externalVocabCachedCategories)
+            lock (externalVocabCachedCategories)
             {
-                foreach (ExternalVocabularyTypeCode cachedType in cachedCategory.ExternalVocabularyTypes)
+                foreach (ExternalVocabularyCategory cachedCategory in externalVocabCachedCategories)
                 {
-                    if (cachedType.Equals(requestedType))
+                    foreach (ExternalVocabularyTypeCode cachedType in cachedCategory.ExternalVocabularyTypes)
                     {
-                        return true; // We are indeed a member of a cached category.
+                        if (cachedType.Equals(requestedType))
+                        {
+                            return true; // We are indeed a member of a cached category.
+                        }
                     }
                 }
             }
@@ -114,14 +117,17 @@ namespace BrimeDex.DIF4.Core {
             List<ExternalVocabularyTypeCode> typesAlreadyMatched = new List<ExternalVocabularyTypeCode>();
 
             // First check the cache to see if we already have the requested terms.
-            foreach (ExternalVocabularyGALRITIXAssociated externalVocab in externalVocabularyCache)
+            lock (externalVocabularyCache)
             {
-                foreach (ExternalVocabularyTypeCode requestedType in vocabTypes)
+                foreach (ExternalVocabularyGALRITIXAssociated externalVocab in externalVocabularyCache)
                 {
-                    if (externalVocab.typecode.ID.ToString() == requestedType.ID.ToString())
+                    foreach (ExternalVocabularyTypeCode requestedType in vocabTypes)
                     {
-                        vocabularyMappings.Add(externalVocab);
-                        typesAlreadyMatched.Add(requestedType);
+                        if (externalVocab.typecode.ID.ToString() == requestedType.ID.ToString())
+                        {
+                            vocabularyMappings.Add(externalVocab);
+                            typesAlreadyMatched.Add(requestedType);
+                        }
                     }
                 }
             }
@@ -191,11 +197,11 @@ namespace BrimeDex.DIF4.Core {
             ExternalVocabularyGALRITIXAssociated result = null;
             List<DataConnectionSQLParameter> parameters = new List<DataConnectionSQLParameter>();
 
-            if (evBestMatchCache.ContainsKey(category.CategoryID))
+            lock (evBestMatchCache)
             {
-                result = evBestMatchCache[category.CategoryID];
+                evBestMatchCache.TryGetValue(category.CategoryID, out result);
             }
-            else
+            if (result == null)
             {
                 parameters.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, ID.ToString()));
                 parameters.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, category.CategoryID));
@@ -211,7 +217,7 @@ namespace BrimeDex.DIF4.Core {
                     }
                 }
             }
-            if (!evBestMatchCache.ContainsKey(category.CategoryID))
+            if (result != null)
             {
                 lock (evBestMatchCache)
                 {
