@@ -5,6 +5,7 @@ using System.Data;
 using System.Data.Common;
 
 using System.Globalization;
+using System.Text.RegularExpressions;
 using System.Diagnostics;
 
 
@@ -462,8 +463,8 @@ namespace BrimeDex.DIF4.Core
                 {
                     // This only matches when ParameterName equals the name written in the SQL,
                     // with or without the symbol. A name that is a prefix of another name, such as
-                    // "par1" and "par10", changes both.
-                    SQL = SQL.Replace(p.ParameterName, "?");
+                    // "par1" and "par10", matches only where no further name character follows.
+                    SQL = Regex.Replace(SQL, Regex.Escape(p.ParameterName) + @"(?!\w)", "?");
                 }
 
                 // Replacing the name after "?" has already been inserted leaves "??", such as
