@@ -34,7 +34,7 @@ namespace BrimeDex.DIF4.Core
             // KeyNotFoundException.
             loadDisclaimers(language, textVersion, sectionCode);
 
-            return disclaimers[hashableCodeValues];
+            lock (lockit) { return disclaimers[hashableCodeValues]; }
         }
 
 
@@ -64,7 +64,7 @@ namespace BrimeDex.DIF4.Core
             String hashableCodeValues = generalDisclaimerSectionCode.CategoryCode + "-" + language.CodeValue + "-" + version.CodeValue;
             loadDisclaimers(language, version, generalDisclaimerSectionCode);
 
-            return disclaimers[hashableCodeValues];
+            lock (lockit) { return disclaimers[hashableCodeValues]; }
         }
 
         /// <summary>
@@ -126,11 +126,11 @@ namespace BrimeDex.DIF4.Core
             // waiting to happen) we may face data integrity issues
 
             String hashableCodeValues = sectionCode.CategoryCode + "-" + language.CodeValue + "-" + textVersion.CodeValue;
-            // Double-checked: a cheap test outside the lock, then a second test inside it so two
-            // threads never load and add the same key.
-            if (disclaimers.ContainsKey(hashableCodeValues) == false)
+            // Both tests run under the lock, so two threads never load and add the same key and
+            // no read overlaps a write.
+            lock (lockit)
             {
-                lock (lockit)
+                if (disclaimers.ContainsKey(hashableCodeValues) == false)
                 {
                     if (disclaimers.ContainsKey(hashableCodeValues))
                     {
