@@ -46,9 +46,12 @@ namespace BrimeDex.DIF4.Core
             int rv = SearchText.CompareTo(other.SearchText);
             if (rv != 0) return rv;
 
-            // Calls CompareTo on a type that may be null; only the text decides order before this
+            // A null type sorts before any known type; only the text decides order before this
             // point.
-            rv = SearchTermTypeCode.CompareTo(other.SearchTermTypeCode);
+            if (SearchTermTypeCode == null || other.SearchTermTypeCode == null)
+                rv = (SearchTermTypeCode == null ? 0 : 1) - (other.SearchTermTypeCode == null ? 0 : 1);
+            else
+                rv = SearchTermTypeCode.CompareTo(other.SearchTermTypeCode);
             if (rv != 0) return rv;
 
             // With bool ordering, false sorts before true, so non-supply terms come first on a
