@@ -129,7 +129,8 @@ namespace BrimeDex.DIF4.Core
             this.pieceCountSourceCode = item.pieceCountSourceCode;
             this.routedDoseFormGenericID = item.routedDoseFormGenericID;
             this.searchTerm = term;
-            this.searchTerms = item.searchTerms;
+            this.areBrandNamesLoaded = item.areBrandNamesLoaded;
+            this.searchTerms = this.areBrandNamesLoaded ? item.searchTerms : new List<GenericDrugConceptSearchTerm>();
             this.strength = item.strength;
             this.strengthDescription = item.strengthDescription;
             this.strengthIngredient = item.strengthIngredient;
