@@ -56,7 +56,6 @@ namespace BrimeDex.DIF4.Core.Dosing
            private const string EXTERNAL_VOCAB_QUERY = "select extvocabtypecode, extvocabid from galritix_ext_vocab_value where propertyid = 9087 and propertyvalue = '1'";
            private const string DISPDRUG_QUERY = "select medid from galritix_dispensable_value where propertyid = 9087  and propertyvalue = '1'";
            private static object external_vocab_lock = new object();
-           private static object dispdrug_vocab_lock = new object();
 
            private static bool federalexternalvocabloaded = false;
            private static bool dispdrugexternavocabloaded = false;
@@ -112,7 +111,7 @@ namespace BrimeDex.DIF4.Core.Dosing
 
                if (id.ToString().Contains("GALRITIX.DISPDRUG+") && dispdrugexternavocabloaded == false)
                {
-                   lock (dispdrug_vocab_lock)
+                   lock (external_vocab_lock)
                    {
                        if (dispdrugexternavocabloaded == false)
                        {
@@ -128,7 +127,10 @@ namespace BrimeDex.DIF4.Core.Dosing
                    }
                }
 
-               return federallevel.ContainsKey(id.ToString());
+               lock (external_vocab_lock)
+               {
+                   return federallevel.ContainsKey(id.ToString());
+               }
            }
         }
         #endregion
