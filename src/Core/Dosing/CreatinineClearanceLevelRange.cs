@@ -96,9 +96,9 @@ namespace BrimeDex.DIF4.Core.Dosing
 		/// </returns>
 		public override int GetHashCode()
 		{
-			// Both bounds are dereferenced here, so hashing a range built with two null bounds
-			// throws a NullReferenceException even though Equals accepts that case.
-			return Low.GetHashCode() ^ High.GetHashCode();
+			// A null bound contributes zero, so a range built with two null bounds hashes
+			// consistently with Equals.
+			return (Low == null ? 0 : Low.GetHashCode()) ^ (High == null ? 0 : High.GetHashCode());
 		}
 
 		/// <summary>
