@@ -134,6 +134,7 @@ namespace BrimeDex.DIF4.Tests
         {
             DispensableGeneric apap = DispensableGeneric.GetInstanceX(7005);
             DispensableGeneric aspirin = DispensableGeneric.GetInstanceX(7008);
+            apap.GetDosing(DoseModule.DRC).Clear();
             Assert.Equal(5, apap.GetDosing(DoseModule.DRC).Count); // 3 standard + 2 renal
             Assert.Equal(new[] { "oral" }, apap.GetClinicalRoutes().Select(r => r.ToString()));
             Assert.Equal(new[] { DoseType.Maintenance }, apap.GetDoseTypes());

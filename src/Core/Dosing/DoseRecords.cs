@@ -76,8 +76,8 @@ namespace BrimeDex.DIF4.Core.Dosing
                 {
                     //Populate the dose records for this drug and store it in cache
                     ret = DoseRecord.getDosingForUnivID(drug, module);
-                    // The cached collection is the same instance that is returned when no filter
-                    // is given, so a caller that changes it also changes the cache.
+                    // The cached collection is never returned directly; callers receive a
+                    // shallow copy or a filtered set, so changing the result leaves the cache intact.
                     cache.Put(drug.ToString(), ret);
                 }
 
@@ -85,7 +85,7 @@ namespace BrimeDex.DIF4.Core.Dosing
             if (filter != null)
                 return ret.FilterInclude(filter);
 
-            return ret;
+            return new DoseRecords(ret);
             }
 
             /// <summary>
@@ -298,9 +298,8 @@ namespace BrimeDex.DIF4.Core.Dosing
                 {
                     foreach (DoseRecord r in List)
                     {
-                        // Equals is called on the record's condition, so a record with a null
-                        // MedicalCondition throws here instead of being skipped.
-                        if (r.MedicalCondition.Equals(mc))
+                        // A record with a null MedicalCondition is skipped.
+                        if ((Object)r.MedicalCondition != null && r.MedicalCondition.Equals(mc))
                             ret.Add(r);
                     }
                     return ret;
@@ -314,9 +313,8 @@ namespace BrimeDex.DIF4.Core.Dosing
                 {
                     foreach (DoseRecord r in List)
                     {
-                        // A record with a null PatientAgeRange throws here, because no null check
-                        // is made before Contains.
-                        if (r.PatientAgeRange.Contains(age))
+                        // A record with a null PatientAgeRange is skipped.
+                        if ((Object)r.PatientAgeRange != null && r.PatientAgeRange.Contains(age))
                             ret.Add(r);
                     }
                     return ret;
