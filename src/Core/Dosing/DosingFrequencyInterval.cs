@@ -298,10 +298,9 @@ namespace BrimeDex.DIF4.Core.Dosing {
 		/// <returns>GALRITIXCode object with the matching classtype.</returns>
 		private static FrequencyInterval matchBySigCode(string sigcodetoparse) {
 			// Loads the full list on every call and compares case-insensitively in the current
-			// culture. There is no trimming, so surrounding spaces send the code to the parser
-			// instead.
+			// culture. Surrounding spaces are trimmed before the comparison.
 			foreach (FrequencyInterval fi in FrequencyInterval.GetAll()) {
-				if (fi.SigCode.Equals(sigcodetoparse,
+				if (fi.SigCode.Equals(sigcodetoparse.Trim(),
 					StringComparison.CurrentCultureIgnoreCase)) {
 					return fi;
 				}
