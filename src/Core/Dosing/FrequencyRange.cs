@@ -70,7 +70,7 @@ namespace BrimeDex.DIF4.Core.Dosing
 			// given. IsValidRange reports it later.
 			if (!overriderangevalidation)
 			{
-				if (highfrequency != null && lowfrequency != null)
+				if (highfrequency != null && lowfrequency != null && !highfrequency.Unlimited)
 					if (highfrequency.DosesPerDay.IsLessThan(lowfrequency.DosesPerDay))
 						throw new ArgumentException(
 							string.Format(
