@@ -269,8 +269,9 @@ namespace BrimeDex.DIF4.Core
             }
 
             // The value is whatever the last row stored. With no rows, externalVocabularyProperty
-            // keeps the value it already had.
-            return this.externalVocabularyProperty.PropertyValue;
+            // keeps the value it already had, and the result is null if it was never set.
+            ExternalVocabularyProperty property = this.externalVocabularyProperty;
+            return property != null ? property.PropertyValue : null;
         }
 
         private List<ExternalVocabularyPropertyData> getEVData()
