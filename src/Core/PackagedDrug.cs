@@ -1283,12 +1283,12 @@ namespace BrimeDex.DIF4.Core {
 	public ProductPrice[] GetProductPrices(ProductPriceType code = null, bool includeHistory = false, bool futurePrices = false)
     {
         loadProductPrices();
+        ProductPrice[] productPrices = this.productPrices;
         List<ProductPrice> prices = new List<ProductPrice>();
         if (code != null)
         {
-            // Filtering by code overwrites the cached productPrices field, but loadProductPrices
-            // rebuilds it from listProductPrices on every call, so the next caller still starts
-            // from the full set.
+            // Filtering by code works on a local copy, so the cached productPrices field keeps
+            // the full set for other callers.
             productPrices = productPrices.Where(x => x.PriceType.Equals(code)).ToArray();
         }
         // Effective dates are compared as yyyyMMdd strings, so ordinal string comparison gives
@@ -1390,8 +1390,8 @@ namespace BrimeDex.DIF4.Core {
             lock (listPrices)
             {
                 // The query above runs outside the lock, so two threads can both query. Only the
-                // first thread into the lock fills the list, because the second still sees null
-                // here only until the array is assigned. The list is the lock object and the data
+                // first thread into the lock fills the list, because it assigns the array before
+                // leaving the lock. The list is the lock object and the data
                 // store both.
                 if (prices == null)
                 {
@@ -1403,6 +1403,7 @@ namespace BrimeDex.DIF4.Core {
                             listPrices.Add(packPrice);
                         }
                     }
+                    prices = listPrices.ToArray();
                 }
                 dt.Dispose();
             }
