@@ -84,7 +84,7 @@ namespace BrimeDex.DIF4.Core
             return this.IsMultiSource.Equals(other.IsMultiSource)  &&
                 base.Equals(other) &&
                 this.StateCode.Equals(other.StateCode)&&
-                this.StateFederalDIFCode.Equals(other.StateFederalDIFCode);
+                Object.Equals(this.StateFederalDIFCode, other.StateFederalDIFCode);
             
 
         }
