@@ -135,7 +135,7 @@ namespace BrimeDex.DIF4.Core
                     getBaseElements(new StateDrugScheduleSearchFilter());
             if (StateFederalDIFCodesToInclude != null)
             {
-                retval.StateFederalDIFCodesToInclude.AddRange(
+                retval.StateFederalDIFCodesToInclude = new List<StateFederalDIFCode>(
                     StateFederalDIFCodesToInclude.ToArray());
             }
             return retval;
