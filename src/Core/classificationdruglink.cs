@@ -177,20 +177,16 @@ namespace BrimeDex.DIF4.Core
 				// Test for same Classification (As Int) AND the same Drug in a different Classification (as Int)
 				// This will let us eliminate duplicate drugs links for two instances representing the same Drug's
 				// membership in the same Classification.
-				result = this.DrugUnivID.IDAsInt - item.DrugUnivID.IDAsInt;
-				// The drug IDs are subtracted first; a differing classification then lowers the
-				// result by one. For example, with drug IDs 7 and 7 in different classifications
-				// the result is -1, but with drug IDs 8 and 7 in different classifications it is
-				// 0. A zero therefore does not by itself prove both the drug and the
-				// classification match.
-				if (this.ClassificationUnivID.ID.ToString() != item.ClassificationUnivID.ID.ToString())
+				result = this.DrugUnivID.IDAsInt.CompareTo(item.DrugUnivID.IDAsInt);
+				// The drug IDs are compared first; when they are equal, the classification IDs
+				// decide the result, so a zero means both the drug and the classification match.
+				if (result == 0)
 				{
-					result -= 1;
+					result = String.CompareOrdinal(this.ClassificationUnivID.ID.ToString(), item.ClassificationUnivID.ID.ToString());
 				}
 			}
 
-			// Zero means same drug in the same classification, except in the off-by-one case noted
-			// above; any other value means the links differ.
+			// Zero means same drug in the same classification; any other value means the links differ.
 			return result;
 		}
 	}
