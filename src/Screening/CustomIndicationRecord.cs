@@ -49,9 +49,9 @@ namespace BrimeDex.DIF4.Screening
         {
             _category = aRow[FLD_CATEGORY].ToString();
             _drugId = aRow[FLD_DRUG_ID].ToString();
-            // A drug id that is empty still produces a non-empty UnivID string, so DrugId does not
-            // return null for a row read here.
-            _drugUnivId = "GALRITIX.RTGEN+" + _drugId;
+            // A drug id that is empty leaves the UnivID string null, so DrugId returns null for
+            // such a row.
+            _drugUnivId = String.IsNullOrWhiteSpace(_drugId) ? null : "GALRITIX.RTGEN+" + _drugId;
             _drugDescription = aRow[FLD_DRUG_DESC].ToString();
             _conditionId = aRow[FLD_COND_ID].ToString();
             // Kept as raw text; ConditionType looks it up on each read.
