@@ -46,7 +46,9 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("The daily dose of 250 mg/day is below the usual dose of 1300 mg/day (maximum 4000 mg/day).", below.ScreenMessage.ToString());
             // an order in grams is converted to the record's unit for the comparison
             Assert.Equal("The daily dose of 6 g/day exceeds the maximum dose of 4 g/day.", screen(profile(40, 7005, oral(1.5M, 2, "QID")), DoseModule.MinMax).DoseThresholdResult.ScreenMessage.ToString());
-            // ibuprofen 200 mg tablet (7003): max 1200, not-to-exceed 3200 mg/day
+            // ibuprofen 200 mg tablet (7003): 400 to max 1200, not-to-exceed 3200 mg/day; a rate of 1000 mg/day lies within
+            DrugDose rate = new DrugDose(new DoseAmount(1000, UnitOfMeasure.GetInstanceX(42)), DoseType.Maintenance, ClinicalRoute.GetInstanceX(3), null);
+            Assert.Equal(DoseScreenResultStatus.WithinClinical, screen(profile(40, 7003, rate), DoseModule.MinMax).DoseThresholdResult.Status);
             Assert.Equal(DoseScreenResultStatus.ExceedsMax, screen(profile(40, 7003, oral(400, 1, "QID")), DoseModule.MinMax).DoseThresholdResult.Status);
             DoseScreenResultItem nte = screen(profile(40, 7003, oral(1000, 1, "QID")), DoseModule.MinMax).DoseThresholdResult;
             Assert.Equal(DoseScreenResultStatus.ExceedsDailyNTE, nte.Status);

@@ -1009,7 +1009,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
                 }
                 if ((other != null && other.IsNull == false) && this.OrderedDrug.Dosing.PreviouslyAdministeredAmount.IsGreaterThanOrEqualTo(other, CLINICAL_PRECISION))
                 {
-                   return MessageFactory.MaxLifeTimeDoseResults.ExceedsMax(this.drug, this.profile, this.DoseRecord, focusedamount, this.OrderedDrug.Dosing.PreviouslyAdministeredAmount);
+                   return MessageFactory.MaxLifeTimeDoseResults.ExceedsMax(this.drug, this.profile, this.DoseRecord, other, this.OrderedDrug.Dosing.PreviouslyAdministeredAmount);
                 }
             }
 
@@ -1311,7 +1311,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
             {
                 return MessageFactory.UnableToCheck_NoDataAvailable(this.drug);
             }
-            else if (msd == null && nte == null && msd_other != null && nte_other != null)
+            else if ((msd == null || nte == null) && msd_other != null && nte_other != null)
             {
                 return MessageFactory.SingleDoseMessage.CouldNotCompare_NonComparableDataTypes(this.OrderedDrug, this.profile, this.DoseRecord, msd_other != null ? msd_other : nte_other);
             }
@@ -1554,7 +1554,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
                 }
                 else if (low.IsLessThanOrEqualTo(max, CLINICAL_PRECISION) && max.IsLessThanOrEqualTo(nte, CLINICAL_PRECISION))
                 {
-                    if (this.effectiveDoseThresholdAmount.IsLessThan(low, CLINICAL_PRECISION) || singleDoseAmountConvert.IsGreaterThan(low, CLINICAL_PRECISION))
+                    if (this.effectiveDoseThresholdAmount.IsLessThan(low, CLINICAL_PRECISION) || singleDoseAmountConvert.IsLessThan(low, CLINICAL_PRECISION))
                     {
                         if (low.Equivalent(max, CLINICAL_PRECISION) && max.Equivalent(nte, CLINICAL_PRECISION))
                         {
@@ -2272,6 +2272,10 @@ namespace BrimeDex.DIF4.Screening.Dosing
                     IPatientParameter[] patientParameters = Utilities.GetPatientParameters(profile);
 
                     DoseAmount lifetime = (drug.Dosing.IsDoseFormUnit ? record.MaxLifetimeDoses.Form : record.MaxLifetimeDoses.Metric);
+                    if (lifetime == null || lifetime.IsNull)
+                    {
+                        lifetime = (drug.Dosing.IsDoseFormUnit ? record.MaxLifetimeDoses.Metric : record.MaxLifetimeDoses.Form);
+                    }
                     string msg = string.Empty;
                     if (drug.Dosing.HasFrequency == false)
                     {
