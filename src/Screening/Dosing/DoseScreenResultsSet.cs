@@ -62,7 +62,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
                         bool nothere = true;
                         foreach (ScreenDrug drug in drugs)
                         {
-                            if (drug.Equals(item.ScreenDrug))
+                            if (Object.Equals(drug, item.ScreenDrug))
                             {
                                 nothere = false;
                             }
