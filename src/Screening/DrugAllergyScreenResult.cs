@@ -55,12 +55,13 @@ namespace BrimeDex.DIF4.Screening
 		}
 
         /// <summary>
-        /// Does not rebuild the cached screen message, so the drug list shown in ScreenMessage
-        /// stays the one from construction.
+        /// Rebuilds the cached screen message, so the drug list shown in ScreenMessage
+        /// matches the drugs set here.
         /// </summary>
         internal void SetScreenDrugs(List<ScreenDrug> drugs)
         {
             this.drugs = drugs;
+            this.screenMessage = this.buildScreeningMessage();
         }
 
 		/// <summary>
