@@ -46,8 +46,8 @@ namespace BrimeDex.DIF4.Screening
             customCategory = category;
             this.drugs = drugs;
             this.dtClasses = new List<DuplicateTherapyClass>();
-            // A null class leaves the list empty. That makes tempDTClasses[0] in
-            // buildScreeningMessage throw, because the array is never null.
+            // A null class leaves the list empty. buildScreeningMessage then
+            // uses the non-actionable wording.
             if (dtClass != null) dtClasses.Add(dtClass);
             isNonActionable = false;
             noInclusion = doesNotMeetInclusion;
@@ -72,7 +72,7 @@ namespace BrimeDex.DIF4.Screening
 
             // The normal message is used only when inclusion is met and the first class is not
             // NotApplicableClass. Everything else gets the non-actionable wording.
-            if (tempDTClasses != null && !noInclusion && !tempDTClasses[0].Equals(DuplicateTherapyClass.NotApplicableClass))
+            if (tempDTClasses.Length > 0 && !noInclusion && !tempDTClasses[0].Equals(DuplicateTherapyClass.NotApplicableClass))
             {
                 string s = Utilities.buildSortedCommaString(tempDTClasses, "and");
                 message = Utilities.FormatMessage(resourceID, drugString, clsMessage, s);
