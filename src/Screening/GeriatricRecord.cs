@@ -133,9 +133,8 @@ namespace BrimeDex.DIF4.Screening {
         /// This property returns the Severity Level Code attribute.
         /// </summary>
         public GeriatricSeverityCode SeverityLevelCode {
-            // This throws if the severity column was null, because ToString is called on the
-            // stored string.
-            get { return GeriatricSeverityCode.GetInstance(this.severityLevelCode.ToString()); }
+            // This returns null if the severity column was null.
+            get { return this.severityLevelCode == null ? null : GeriatricSeverityCode.GetInstance(this.severityLevelCode); }
         }
 
         /// <summary>
