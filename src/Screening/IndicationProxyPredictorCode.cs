@@ -87,13 +87,13 @@ namespace BrimeDex.DIF4.Screening {
             List<IndicationProxyPredictorCode> codes = new List<IndicationProxyPredictorCode>();
             if (aCode != null) {
                 codes.Add(aCode);
-                // This branch uses Equals while the next uses reference comparison, so a
-                // SomewhatCertain built by a separate lookup matches only through the first.
+                // Both branches use Equals, so a code built by a separate lookup matches
+                // through either.
                 if (aCode.Equals(Uncertain)) {
                     codes.Add(SomewhatCertain);
                     codes.Add(Certain);
                 }
-                else if (aCode == SomewhatCertain) {
+                else if (aCode.Equals(SomewhatCertain)) {
                     codes.Add(Certain);
                 }
             }
