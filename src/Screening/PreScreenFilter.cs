@@ -30,8 +30,9 @@ namespace BrimeDex.DIF4.Screening
         /// Both lists are built on first access and cached. Result arrays assigned after that point
         /// are not reflected in ModulesWithAlerts or GetAllResults.
         /// </summary>
-        private List<ScreenType> screeningAlerts;
-        private List<IScreenResult> allUvUm;
+        private volatile List<ScreenType> screeningAlerts;
+        private volatile List<IScreenResult> allUvUm;
+        private List<IScreenResult> pendingUvUm;
         private Dictionary<string, Exception> errorList = new Dictionary<string, Exception>();
         private object locker = new object();
 
@@ -70,58 +71,59 @@ namespace BrimeDex.DIF4.Screening
                     {
                         if (screeningAlerts == null)
                         {
-                            screeningAlerts = new List<ScreenType>();
+                            List<ScreenType> alerts = new List<ScreenType>();
                             // A null or zero-length array means the module has no alert. The two
                             // single-result modules below count as alerting whenever they are
                             // non-null.
                             if ((DrugDrugScreenResults != null) && (DrugDrugScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.DrugDrug);
+                                alerts.Add(ScreenType.DrugDrug);
                             }
                             if ((DuplicateTherapyScreenResults != null) && (DuplicateTherapyScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.DuplicateTherapy);
+                                alerts.Add(ScreenType.DuplicateTherapy);
                             }
                             if ((DrugFoodScreenResults != null) && (DrugFoodScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.DrugFood);
+                                alerts.Add(ScreenType.DrugFood);
                             }
                             if ((DrugAllergyScreenResults != null) && (DrugAllergyScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.DrugAllergy);
+                                alerts.Add(ScreenType.DrugAllergy);
                             }
                             if ((DrugDiseaseScreenResults != null) && (DrugDiseaseScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.DrugDisease);
+                                alerts.Add(ScreenType.DrugDisease);
                             }
                             if ((GeriatricScreenResults != null) && (GeriatricScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.Geriatric);
+                                alerts.Add(ScreenType.Geriatric);
                             }
                             if ((LactationScreenResults != null) && (LactationScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.Lactation);
+                                alerts.Add(ScreenType.Lactation);
                             }
                             if ((PediatricScreenResults != null) && (PediatricScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.Pediatric);
+                                alerts.Add(ScreenType.Pediatric);
                             }
                             if ((PregnancyScreenResults != null) && (PregnancyScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.Pregnancy);
+                                alerts.Add(ScreenType.Pregnancy);
                             }
                             if ((SideEffectScreenResults != null) && (SideEffectScreenResults.Length > 0))
                             {
-                                screeningAlerts.Add(ScreenType.SideEffect);
+                                alerts.Add(ScreenType.SideEffect);
                             }
                             if (AcetaminophenDailyMaxResult != null)
                             {
-                                screeningAlerts.Add(ScreenType.AcetaminophenDailyMax);
+                                alerts.Add(ScreenType.AcetaminophenDailyMax);
                             }
                             if (MorphineEquivalentDoseResult != null)
                             {
-                                screeningAlerts.Add(ScreenType.MorphineEquivalentDose);
+                                alerts.Add(ScreenType.MorphineEquivalentDose);
                             }
+                            screeningAlerts = alerts;
                         }
                     }
                 }
@@ -232,18 +234,18 @@ namespace BrimeDex.DIF4.Screening
         #region Private Methods
 
         /// <summary>
-        /// Precondition: allUvUm must already exist. These helpers are only called from inside the
+        /// Precondition: pendingUvUm must already exist. These helpers are only called from inside the
         /// lock in GetAllResults, after it is created. Null or empty input adds nothing.
         /// </summary>
         private void combineScreenResults(IScreenResult[] results)
         {
             if (results == null || results.Length == 0) { return; }
-            allUvUm.AddRange(results);
+            pendingUvUm.AddRange(results);
         }
 
         private void combineScreenResults(IScreenResult result)
         {
-            if (result != null) { allUvUm.Add(result); }
+            if (result != null) { pendingUvUm.Add(result); }
         }
 
         #endregion
@@ -265,7 +267,7 @@ namespace BrimeDex.DIF4.Screening
                 {
                     if (allUvUm == null)
                     {
-                        allUvUm = new List<IScreenResult>();
+                        pendingUvUm = new List<IScreenResult>();
 
                         // The typed result arrays are assigned to IScreenResult[] through array
                         // covariance, so one helper handles all of them.
@@ -291,6 +293,8 @@ namespace BrimeDex.DIF4.Screening
                         combineScreenResults(results);
                         combineScreenResults(AcetaminophenDailyMaxResult);
                         combineScreenResults(MorphineEquivalentDoseResult);
+                        allUvUm = pendingUvUm;
+                        pendingUvUm = null;
                     }
                 }
             }
