@@ -111,7 +111,7 @@ namespace BrimeDex.DIF4.Screening
         /// A friendly description regarding a screening module.
         /// </summary>
         /// <returns>A friendly name for this screening module.</returns>
-        public string ToString()
+        public override string ToString()
         {
             // Returns the friendly description, not the short type string.
             return description;
