@@ -240,6 +240,7 @@ namespace BrimeDex.DIF4.Core
         /// <returns></returns>
         private bool isMemberOfCachedCategory(ExternalVocabularyTypeCode requestedType)
         {
+            lock (externalVocabCachedCategories)
             foreach (ExternalVocabularyCategory category in externalVocabCachedCategories)
             {
                 foreach (ExternalVocabularyTypeCode code in category.ExternalVocabularyTypes)
@@ -265,12 +266,11 @@ namespace BrimeDex.DIF4.Core
             List<DataConnectionSQLParameter> parameters = new List<DataConnectionSQLParameter>();
 
             // check the cache, first
-            if (evBestMatchCache.ContainsKey(category.CategoryID))
+            lock (evBestMatchCache)
             {
-                BestMatch = evBestMatchCache[category.CategoryID];
-
+                evBestMatchCache.TryGetValue(category.CategoryID, out BestMatch);
             }
-            else
+            if (BestMatch == null)
             {
                 parameters.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, (object)this.ID.ToString()));
                 parameters.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, (object)category.CategoryID));
@@ -292,9 +292,7 @@ namespace BrimeDex.DIF4.Core
             }
 
             // save in the cache for next time
-            if (!evBestMatchCache.ContainsKey(category.CategoryID) &&
-                !evBestMatchCache.ContainsKey(category.CategoryID) &&
-                BestMatch != null)
+            if (BestMatch != null)
             {
                 lock (evBestMatchCache)
                 {
@@ -1149,9 +1147,8 @@ namespace BrimeDex.DIF4.Core
             List<ExternalVocabularyTypeCode> typesToLoad = new List<ExternalVocabularyTypeCode>();
             List<ExternalVocabularyTypeCode> typesFound = new List<ExternalVocabularyTypeCode>();
 
-            // The lock objects in this method are local lists, so they do not keep out other
-            // threads; only the lock on externalVocabularyCache is shared between callers.
-            lock (typesFound)
+            // The cache is read under the lock that its writers hold.
+            lock (this.externalVocabularyCache)
             {
                 foreach (ExternalVocabularyGALRITIXAssociated cacheItem in this.externalVocabularyCache)
                 {

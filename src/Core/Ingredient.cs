@@ -202,6 +202,7 @@ namespace BrimeDex.DIF4.Core
         /// <returns></returns>
         private bool isMemberOfCachedCategory(ExternalVocabularyTypeCode requestedType)
         {
+            lock (lockit)
             foreach (ExternalVocabularyCategory cat in externalVocabCachedCategories)
             {
                 foreach (ExternalVocabularyTypeCode type in cat.ExternalVocabularyTypes)
@@ -222,6 +223,7 @@ namespace BrimeDex.DIF4.Core
             List<ExternalVocabularyTypeCode> vocabTypesToLoad = new List<ExternalVocabularyTypeCode>();
             List<ExternalVocabularyTypeCode> alreadyLoaded = new List<ExternalVocabularyTypeCode>();
             // first find and move into the result set any items from the cache
+            lock (lockit)
             foreach (ExternalVocabularyGALRITIXAssociated cacheditem in externalVocabularyCache)
             {
                 foreach (ExternalVocabularyTypeCode vocabType in vocabTypes)
@@ -296,11 +298,11 @@ namespace BrimeDex.DIF4.Core
             ExternalVocabularyGALRITIXAssociated result = null;
             List<DataConnectionSQLParameter> parms = new List<DataConnectionSQLParameter>();
             // Cached best matches are keyed by category id.
-            if (evBestMatchCache.ContainsKey(category.CategoryID))
+            lock (lockit)
             {
-                result = evBestMatchCache[category.CategoryID];
+                evBestMatchCache.TryGetValue(category.CategoryID, out result);
             }
-            else
+            if (result == null)
             {
                 parms.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", System.Data.DbType.String, ID.ToString()));
                 parms.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", System.Data.DbType.String, category.CategoryID));
@@ -318,7 +320,7 @@ namespace BrimeDex.DIF4.Core
                     }
                 }
             }
-            if (!evBestMatchCache.ContainsKey(category.CategoryID))
+            if (result != null)
             {
                 lock (lockit)
                 {
