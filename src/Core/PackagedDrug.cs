@@ -1428,6 +1428,7 @@ namespace BrimeDex.DIF4.Core {
                         packPrice = new PackagedDrugPrice(row);
                         listPricesHist.Add(packPrice);
                     }
+                    priceHistory = listPricesHist.ToArray();
                 }
                 dt.Dispose();
             }
@@ -1452,6 +1453,7 @@ namespace BrimeDex.DIF4.Core {
                         galritixPrice = new ProductPrice(row);
                         listProductPrices.Add(galritixPrice);
                     }
+                    productPrices = listProductPrices.ToArray();
                 }
                 dt.Dispose();
             }
@@ -1499,6 +1501,7 @@ namespace BrimeDex.DIF4.Core {
                         galritixPriceAttribute = new ProductPriceAttribute(row);
                         listProductPriceAttributes.Add(galritixPriceAttribute);
                     }
+                    productPriceAttributes = listProductPriceAttributes.ToArray();
                 }
                 dt.Dispose();
             }
@@ -1521,6 +1524,7 @@ namespace BrimeDex.DIF4.Core {
                         pk = new PkgDrugDispDrugMoveHistory(row);
                         listHistories.Add(pk);
                     }
+                    histories = listHistories.ToArray();
                 }
                 dt.Dispose();
             }
