@@ -304,7 +304,7 @@ namespace BrimeDex.DIF4.Screening
         ///<summary>
         ///This property returns the side effect severity code.
         ///</summary>
-        public SideEffectSeverityCode SeverityLevelCode { get { return SideEffectSeverityCode.GetInstance(severityLevelCode.ToString()); } }
+        public SideEffectSeverityCode SeverityLevelCode { get { return severityLevelCode == null ? null : SideEffectSeverityCode.GetInstance(severityLevelCode); } }
 
         ///<summary>
         ///This property returns the visibility code.

@@ -88,7 +88,7 @@ namespace BrimeDex.DIF4.Screening
 		{
 			// The code string drives message selection by its values 1, 2 and 3 in the screen
 			// result.
-			get { return DrugDiseaseSeverityCode.GetInstance(this.severityLevelCode.ToString()); }
+			get { return this.severityLevelCode == null ? null : DrugDiseaseSeverityCode.GetInstance(this.severityLevelCode); }
 		}
 		#endregion
 		#region Implementation of abstract methods

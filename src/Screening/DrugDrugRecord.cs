@@ -236,9 +236,8 @@ namespace BrimeDex.DIF4.Screening
         {
             get
             {
-                // severityLevelCode comes from Utils.GetString; if that returns null this call
-                // throws before reaching the lookup.
-                return DrugDrugSeverityCode.GetInstance(this.severityLevelCode.ToString());
+                // A null severity column gives null.
+                return this.severityLevelCode == null ? null : DrugDrugSeverityCode.GetInstance(this.severityLevelCode);
             }
         }
         

@@ -121,7 +121,7 @@ namespace BrimeDex.DIF4.Screening
         /// Value declaring the severity level associated with the precaution - value of 0 or higher
         /// </summary>
         /// <value>LactationSeverityCode value containing the severity level code</value>
-        public LactationSeverityCode SeverityLevelCode { get { return LactationSeverityCode.GetInstance(severityLevelCode.ToString()); } }
+        public LactationSeverityCode SeverityLevelCode { get { return severityLevelCode == null ? null : LactationSeverityCode.GetInstance(severityLevelCode); } }
 
 
         /// <summary>
