@@ -100,25 +100,22 @@ namespace BrimeDex.DIF4.Core
 
         /// <summary>
         /// Orders by drug numeric ID, then by warning ID when both warning IDs parse as integers.
-        /// The two differences are added together, not chained, so a drug difference of 1 and a
-        /// warning difference of -3 give -2. A null argument sorts after this item.
+        /// A null argument sorts after this item.
         /// </summary>
         public int CompareTo(LabelWarningDrugLink item)
         {
             int result = 1;
             if (item != null)
             {
-                // Plain int subtraction can overflow for IDs of opposite sign that are far apart,
-                // which flips the sign of the result.
-                result = DrugUnivID.IDAsInt - item.DrugUnivID.IDAsInt;
+                result = DrugUnivID.IDAsInt.CompareTo(item.DrugUnivID.IDAsInt);
 
                 int id1 = 0;
                 int id2 = 0;
                 bool b1 = int.TryParse(ID, out id1);
                 bool b2 = int.TryParse(item.ID, out id2);
 
-                if (b1 && b2)
-                    result += (id1 - id2);
+                if (b1 && b2 && result == 0)
+                    result = id1.CompareTo(id2);
             }
 
             return result;

@@ -112,8 +112,7 @@ namespace BrimeDex.DIF4.Core
 
    
         /// <summary>
-        /// Orders by drug numeric ID plus the difference of message IDs; the two are summed, not
-        /// chained, and int subtraction can overflow.
+        /// Orders by drug numeric ID, then by message ID.
         /// </summary>
         public int CompareTo(PatientCounselingMessageDrugLink item)
         {
@@ -121,9 +120,10 @@ namespace BrimeDex.DIF4.Core
             int result = 1;
             if (item != null)
             {
-                result = DrugUnivID.IDAsInt - item.DrugUnivID.IDAsInt;
+                result = DrugUnivID.IDAsInt.CompareTo(item.DrugUnivID.IDAsInt);
               
-                result += (ID - item.ID);
+                if (result == 0)
+                    result = ID.CompareTo(item.ID);
             }
 
             return result;
