@@ -732,7 +732,7 @@ INSERT INTO galritix_hl7objectidtype (objectidtypeid, description, oid) VALUES
     ('104', 'Ingredient identifier (HIC_SEQN)', '2.16.840.1.999999.1.104'),
     ('110', 'Allergen group identifier (DAM_ALRGN_GRP)', '2.16.840.1.999999.1.110');
 
--- == Jobs 16-21: monographs, disclaimers, counselling messages, label warnings ==
+-- == Monographs, disclaimers, counselling messages, label warnings ==
 -- Section and version codes of the monograph modules (types 156 and 505 come from the code-table section).
 INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
     (75, 'Label Warning Version Code', 'Y', 'N'),
@@ -938,13 +938,13 @@ INSERT INTO galritix_master_strength_status (strength_status_id, description) VA
     (1, 'active'),
     (2, 'inactive');
 
--- == Jobs 1-3: drug concept search ==
+-- == Drug concept search ==
 INSERT INTO galritix_dispensable_searchterm (medid, searchtermtypecd, textdisplay, textsearch, alttextsearch, medicalsupplyind) VALUES
     (10004, 2, 'APAP 500 mg Tablet', 'APAP 500 MG TABLET', 'APP MK TBLT', 0),
     (10103, 2, 'APAP 500 mg Caplet', 'APAP 500 MG CAPLET', 'APP MK KPLT', 0),
     (10005, 1, 'APAP IV Infusion Set', 'APAP IV INFUSION SET', 'APP IF INFXN ST', 1),
     (10006, 1, 'Baby Aspirin 81 mg', 'BABY ASPIRIN 81 MG', 'BB ASPRN MK', 0);
--- == Jobs 7-8: classifications and allergens ==
+-- == Classifications and allergens ==
 -- AHFS (type 1): 24 cardiovascular > 24:32 RAAS inhibitors > 24:32.04 ACE inhibitors; 28 CNS > 28:08 analgesics >
 -- 28:08.04 NSAIDs, 28:08.08 opiate agonists, 28:08.92 miscellaneous. ETC (type 3): 2500 > 2553, 2554. No ATC rows.
 INSERT INTO galritix_class (classunivid, descdisplay, altcode, classtypecode, descsearch, ultimatechildcode, directdruglinkind, parentclassunivid, formularylevelcode, presentationseq, ultimateparentclassunivid, hierarchylevel, sortnumber, retiredind, retireddate, altdescsearch) VALUES
@@ -1059,14 +1059,14 @@ INSERT INTO galritix_custom_allergen_picklist (conceptunivid, descdisplay, descs
     ('GALRITIX.ALGNGRP+2', 'Anti-inflammatory pain relievers', 'ANTI-INFLAMMATORY PAIN RELIEVERS', 'ANTNFLMTR PN RLFRS'),
     ('GALRITIX.INGREDIENT+3003', 'Fever reducers', 'FEVER REDUCERS', 'FFR RTSRS'),
     ('GALRITIX.ALGNGRP+3', 'Morphine-like medicines', 'MORPHINE-LIKE MEDICINES', 'MRFNLK MTSNS');
--- == Job 15: clinical quality measures ==
+-- == Clinical quality measures ==
 INSERT INTO galritix_cqm VALUES
     (122, 'Medication, Active: Antihypertensive', '2.16.840.1.999.1', 'RXNORM', '2024-01', '900101', 'Controlling High Blood Pressure', '0018', '12.1.000', 'Numerator', 'Medication', 'Antihypertensive Medications', '20240101', 'Lisinopril 10 MG Oral Tablet'),
     (122, 'Medication, Active: Antihypertensive', '2.16.840.1.999.1', 'RXNORM', '2024-01', '900102', 'Controlling High Blood Pressure', '0018', '12.1.000', 'Numerator', 'Medication', 'Antihypertensive Medications', '20240101', 'Lisinopril 20 MG Oral Tablet'),
     (135, 'Medication, Order: Analgesic', '2.16.840.1.999.2', 'RXNORM', '2024-01', '900201', 'Pain Assessment', '0420', '9.0.000', 'Denominator', 'Medication', 'Analgesic Medications', '20240101', 'Ibuprofen 200 MG Oral Tablet'),
     (135, 'Medication, Order: Analgesic', '122', 'RXNORM', '2024-01', '900202', 'Pain Assessment', '0420', '9.0.000', 'Denominator', 'Medication', 'Analgesic Value Set 122', '20240101', 'Acetaminophen 500 MG Oral Tablet');
 
--- == Jobs 4-6: hierarchy, ingredients and strengths, ingredient search ==
+-- == Hierarchy, ingredients and strengths, ingredient search ==
 -- A retired brand name (replaced by Zestrilo), a retired ingredient name (replaced by acetaminophen)
 -- and three inactive ingredients.
 INSERT INTO galritix_drugname (mnid, description, descriptiontm, nametypecode, singleingredientind, medicaldeviceind, statuscode, haspackageddrugsind, hasequivpackageddrugsind, reffederallegendcode, obsoletedate, tm_sourcecode, gen_mnid, descsearch, altdescsearch, regioncode, sequencenumber) VALUES
@@ -1116,7 +1116,7 @@ INSERT INTO galritix_inactive_ingred (drugunivid, hicseqno, notpresentcount, pre
     ('GALRITIX.DRUGNAME+2001', 13001, 0, 1),
     ('GALRITIX.DRUGNAME+2001', 13002, 0, 1);
 
--- == Jobs 22-25: prices, supply data, controlled substances, high-risk drugs ==
+-- == Prices, supply data, controlled substances, high-risk drugs ==
 -- Extended property 8801: the FDA application (BLA) number of a packaged drug.
 INSERT INTO galritix_extprop_name (propertyid, description, groupcode, codedefinitiontype) VALUES
     (8801, 'FDA Application Number', 0, 0);
@@ -1234,11 +1234,11 @@ INSERT INTO galritix_highrisk_infobyte (infobyte_id, infobyte_desc, risk_id, seq
     (8002, 'Life-threatening respiratory depression', 8003, 2, 1, '20180101', NULL, '20180101');
 INSERT INTO galritix_highrisk_infobyte_action (risk_id, infobyte_id, sequence_num, action_id, med_cycle_cd, actor_cd) VALUES
     (8003, 8001, 1, 8003, '706000', 501000);
--- == Jobs 7-8: allergen group replacement (table of jobs 4-6) ==
+-- == Allergen group replacement (table of the hierarchy section) ==
 INSERT INTO galritix_replacement (univid, replacementunivid) VALUES
     ('GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+2');
 
--- == Jobs 12, 28-29, 33-35: clinical modules and interaction screens ==
+-- == Clinical modules and interaction screens ==
 -- Clinical code types used by the clinical-module records and their screen messages.
 INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
     (15, 'Drug-drug clinical effect code', 'Y', 'N'),
@@ -1478,7 +1478,7 @@ INSERT INTO galritix_ddim_drug_link (drugunivid, interaction_id, complement_id, 
     ('GALRITIX.DISPDRUG+10101', 1003, 30997, 13003),
     ('GALRITIX.PACKDRUG+00002000130', 1003, 30997, 13003);
 
--- == Job 36: dose-range checking (min/max and DRC records) ==
+-- == Dose-range checking (min/max and DRC records) ==
 INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
     (511, 'Renal Dosing Adjustment Code', 'Y', 'N'),
     (512, 'Dosing Warning Code', 'Y', 'N'),
@@ -1543,7 +1543,7 @@ INSERT INTO galritix_dose_pediatric_weight (lowageindays, highageindays, agerang
     (0, 364, '0-11 months', 7.9, 50, 2),
     (365, 729, '12-23 months', 11.3, 50, 2);
 
--- == Jobs 13-14: external vocabularies and interoperability ==
+-- == External vocabularies and interoperability ==
 -- External vocabulary categories: code type 175, code value = the category's HL7 OID.
 INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
     (175, 'External Vocabulary Category', 'Y', 'N');
@@ -1663,7 +1663,7 @@ INSERT INTO galritix_snomed_code (sct_description_id, snomed_value_set_id, extvo
     ('V71021', 3, 'V7102', '570', 'Urticaria', 20200101, NULL, 1, 'URTICARIA', 'URTKR'),
     ('V71022', 3, 'V7102', '570', 'Hives', 20200101, NULL, 2, 'HIVES', 'HFS');
 
--- == Jobs 9-11, 31-32: medical conditions, indications, contraindications, side effects ==
+-- == Medical conditions, indications, contraindications, side effects ==
 INSERT INTO galritix_medcond (dxid, descriptionshort, descriptionlong, statuscode, fdbdx, diseasedurationcode, haschildrenind, toplevelind, hasdrugsthatcauseind, hasdrugsthattreatind, hasdrugstoavoidind, descsearchshort, descsearchlong, altdescsearchshort, altdescsearchlong) VALUES
     (4892, 'ALL COMMON IND', 'All Common Indications', '0', NULL, NULL, 'N', 'Y', 'N', 'Y', 'N', 'ALL COMMON IND', 'ALL COMMON INDICATIONS', 'AL KMN INT', 'AL KMN INTKXNS'),
     (15001, 'CARDIOVASC DIS', 'Cardiovascular Disease', '0', 'F15001', '2', 'Y', 'Y', 'N', 'Y', 'N', 'CARDIOVASC DIS', 'CARDIOVASCULAR DISEASE', 'KRTFSK TS', 'KRTFSKLR TSS'),
@@ -1795,7 +1795,7 @@ INSERT INTO galritix_codelongdesc (codetypeid, codevalue, linenumber, linetext) 
     (115, '1', 2, 'for this condition.'),
     (115, '2', 1, 'The drug is often given for this condition.');
 
--- == Jobs 30, 37: drug-allergy links, Medicare Part D dose strengths ==
+-- == Drug-allergy links, Medicare Part D dose strengths ==
 INSERT INTO galritix_codetype (codetypeid, description, singlelineind, multilineind) VALUES
     (154, 'Drug-Allergy Active Product Existence', 'Y', 'N'),
     (155, 'Drug-Allergy Ingredient Type Basis', 'Y', 'N');
@@ -1854,7 +1854,7 @@ INSERT INTO galritix_mc_dose_strength (pdid, mc_measure_code, galritix_inclusion
     ('00003000210', 1, 1, 1, 10, 1),
     ('00002000410', 1, 2, 1, 325, 1),
     ('00002000410', 2, 3, 1, 7.5, 1);
--- == Job 14: conditions that the interoperable conditions V7101, V7102 link to ==
+-- == Conditions that the interoperable conditions V7101, V7102 link to ==
 INSERT INTO galritix_medcond (dxid, descriptionshort, descriptionlong, statuscode, fdbdx, diseasedurationcode, haschildrenind, toplevelind, hasdrugsthatcauseind, hasdrugsthattreatind, hasdrugstoavoidind, descsearchshort, descsearchlong, altdescsearchshort, altdescsearchlong) VALUES
     (17001, 'RASH', 'Rash', '0', 'F17001', '1', 'N', 'N', 'N', 'N', 'N', 'RASH', 'RASH', 'RX', 'RX'),
     (17002, 'URTICARIA', 'Urticaria', '0', 'F17002', '1', 'N', 'N', 'N', 'N', 'N', 'URTICARIA', 'URTICARIA', 'URTKR', 'URTKR');

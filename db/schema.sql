@@ -9,7 +9,7 @@ CREATE TABLE galritix_dosing_severity_level (
     pedi_severity_level_code TEXT
 );
 
--- == Jobs 22-25: prices, supply data, controlled substances, high-risk drugs ==
+-- == Prices, supply data, controlled substances, high-risk drugs ==
 -- Packaged-drug prices (PackagedDrug_LoadPrices); price_type_cd is a code of type 74.
 CREATE TABLE galritix_packageddrug_price (
     pdid TEXT NOT NULL,
@@ -435,7 +435,7 @@ CREATE TABLE galritix_dispensabledrug (
     regioncode TEXT NOT NULL,
     sequencenumber INTEGER NOT NULL
 );
--- pdid is the 11-digit NDC; labelerid is in galritix_labeler (section "Jobs 22-25").
+-- pdid is the 11-digit NDC; labelerid is in galritix_labeler (section "Prices, supply data, controlled substances, high-risk drugs").
 CREATE TABLE galritix_packageddrug (
     pdid TEXT NOT NULL PRIMARY KEY,
     description TEXT NOT NULL,
@@ -613,7 +613,7 @@ CREATE TABLE galritix_hl7objectidtype (
     oid TEXT NOT NULL
 );
 
--- == Jobs 16-21: monographs, disclaimers, counselling messages, label warnings ==
+-- == Monographs, disclaimers, counselling messages, label warnings ==
 -- AHFS monographs: the XML file (under the AHFSXMLRootDirectory setting) and title of each
 -- monograph; gen_stmt_ind 1 marks a general statement, gen_stmt_id names a monograph's general statement.
 CREATE TABLE galritix_ahfs_mono (
@@ -769,7 +769,7 @@ CREATE TABLE galritix_master_strength_status (
     description TEXT NOT NULL
 );
 
--- == Jobs 1-3: drug concept search ==
+-- == Drug concept search ==
 -- Search terms of a dispensable drug (searchtermtypecd: code type 1057); textsearch holds the
 -- SearchableText form of textdisplay, alttextsearch its Metaphone key; medicalsupplyind 0/1.
 CREATE TABLE galritix_dispensable_searchterm (
@@ -780,7 +780,7 @@ CREATE TABLE galritix_dispensable_searchterm (
     alttextsearch TEXT NOT NULL,
     medicalsupplyind INTEGER NOT NULL DEFAULT 0
 );
--- == Jobs 7-8: classifications and allergens ==
+-- == Classifications and allergens ==
 -- Classifications (AHFS, GALRITIX, ETC, ATC; type = code type 119). classunivid is "GALRITIX.CLASS+<type>-<id>"
 -- (AHFS ids unformatted, e.g. 24320400). ultimatechildcode 1 marks a leaf; indicators are 'Y'/'N'; formularylevelcode
 -- is code type 132. Column order is the order Classification(DataRow) reads.
@@ -856,7 +856,7 @@ CREATE TABLE galritix_custom_allergen_picklist (
     altdescsearch TEXT NOT NULL,
     PRIMARY KEY (conceptunivid, descsearch)
 );
--- == Job 15: clinical quality measures ==
+-- == Clinical quality measures ==
 CREATE TABLE galritix_cqm (
     emeasureid INTEGER NOT NULL,
     qualitydataelement TEXT,
@@ -874,7 +874,7 @@ CREATE TABLE galritix_cqm (
     conceptdescription TEXT
 );
 
--- == Jobs 4-6: hierarchy, ingredients and strengths, ingredient search ==
+-- == Hierarchy, ingredients and strengths, ingredient search ==
 -- Replacements of a retired concept (drug, ingredient, allergen group ...): both sides as UnivID text.
 CREATE TABLE galritix_replacement (
     univid TEXT NOT NULL,
@@ -918,7 +918,7 @@ CREATE TABLE galritix_inactive_ingred (
     PRIMARY KEY (drugunivid, hicseqno)
 );
 
--- == Jobs 12, 28-29, 33-35: clinical modules and interaction screens ==
+-- == Clinical modules and interaction screens ==
 -- Clinical-module ids of a drug concept (by UnivID text, e.g. 'GALRITIX.DISPDRUG+10001'):
 -- 'GALRITIX.DDIM+n', DFIM, DPT, GERI, LACT, PEDI, PREG, PEMONO. A packaged drug uses its dispensable drug's rows.
 CREATE TABLE galritix_clinical_link (
@@ -1079,7 +1079,7 @@ CREATE TABLE galritix_custom_clinical_exclusion (
     PRIMARY KEY (category, clinicalunivid)
 );
 
--- == Job 36: dose-range checking (min/max and DRC records) ==
+-- == Dose-range checking (min/max and DRC records) ==
 -- drugunivid: the dispensable generic's UnivID text ('GALRITIX.DISPGEN+n'). Ages in days.
 -- Amount columns pair with a *unitid column (galritix_master_unit); NULL or 0 unit = none.
 -- MinMax daily strengths are metric (e.g. 42 mg/day, 41 mg/kg/day), daily units are dose-form
@@ -1199,7 +1199,7 @@ CREATE TABLE galritix_dose_pediatric_weight (
     PRIMARY KEY (gendercode, lowageindays)
 );
 
--- == Jobs 13-14: external vocabularies and interoperability ==
+-- == External vocabularies and interoperability ==
 -- External vocabulary types (code type 170) and the HL7 OID of their category (code type 175).
 CREATE TABLE galritix_ext_vocab_type (
     extvocabtypecode TEXT NOT NULL PRIMARY KEY,
@@ -1318,7 +1318,7 @@ CREATE TABLE galritix_snomed_code (
     alt_term_search TEXT NOT NULL
 );
 
--- == Jobs 9-11, 31-32: medical conditions, indications, contraindications, side effects ==
+-- == Medical conditions, indications, contraindications, side effects ==
 -- Medical conditions by DXID (statuscode '0' live, '1' replaced, '2' retired; diseasedurationcode
 -- 1 acute, 2 chronic, 3 both). Search columns: SearchableText (descsearch*) and Metaphone (altdescsearch*) forms.
 CREATE TABLE galritix_medcond (
@@ -1478,7 +1478,7 @@ CREATE VIEW galritix_medcond_drug_v AS
     UNION SELECT 'GALRITIX.RTGEN+' || rtgenid, gcnseqno FROM galritix_dispensablegeneric
     UNION SELECT 'GALRITIX.RTDFGEN+' || rtdfgenid, gcnseqno FROM galritix_dispensablegeneric;
 
--- == Jobs 30, 37: drug-allergy links, Medicare Part D dose strengths ==
+-- == Drug-allergy links, Medicare Part D dose strengths ==
 -- Drug-allergy links of a drug (by UnivID text; packaged and dispensable drugs take the rows of their
 -- dispensable generic) and of an allergen (ingredient or allergen group). A drug and an allergen match
 -- where their relatedunivid is the same; hitunivid is the ingredient, allergen group or cross-sensitivity

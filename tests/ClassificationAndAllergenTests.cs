@@ -6,7 +6,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Job 7: classifications (AHFS 24/28 trees, ETC 2500) and their drug links.
+    /// Classifications (AHFS 24/28 trees, ETC 2500) and their drug links.
     /// </summary>
     [Collection("db")]
     public class ClassificationTests
@@ -135,7 +135,7 @@ namespace BrimeDex.DIF4.Tests
     }
 
     /// <summary>
-    /// Job 8: allergen groups 1-5, cross-sensitivities 1-2 and the GALRITIX and custom pick-lists.
+    /// Allergen groups 1-5, cross-sensitivities 1-2 and the GALRITIX and custom pick-lists.
     /// </summary>
     [Collection("db")]
     public class AllergenTests

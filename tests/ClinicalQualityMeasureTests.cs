@@ -8,7 +8,7 @@ namespace BrimeDex.DIF4.Tests
     public class ClinicalQualityMeasureTests
     {
         [Fact]
-        public void Job15_LoadsAValueSetByEMeasureIdAndByOid()
+        public void LoadsAValueSetByEMeasureIdAndByOid()
         {
             ClinicalQualityMeasure[] byMeasure = ClinicalQualityMeasure.GetInstanceX("122", ClinicalQualityMeasureIDType.eMeasureID);
             Assert.Equal(new[] { "900101", "900102" }, byMeasure.Select(m => m.ConceptID));
@@ -19,7 +19,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job15_SameTextUnderTheOtherIdTypeIsItsOwnEntry()
+        public void SameTextUnderTheOtherIdTypeIsItsOwnEntry()
         {
             Assert.Equal(2, ClinicalQualityMeasure.GetInstance("122", ClinicalQualityMeasureIDType.eMeasureID).Length);
             Assert.Equal("900202", Assert.Single(ClinicalQualityMeasure.GetInstance("122", ClinicalQualityMeasureIDType.HL7ObjectIdentifier)).ConceptID);

@@ -6,7 +6,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Job 12: clinical-module records of one drug (galritix_clinical_link and the record tables:
+    /// Clinical-module records of one drug (galritix_clinical_link and the record tables:
     /// interactions 1001-1003 with partners 30999-30997, food 2001-2003, duplicate-therapy classes
     /// 3001-3003, geriatric 4001-4002, lactation 5001-5002, pediatric 6001-6002, pregnancy 7001-7002).
     /// </summary>

@@ -6,7 +6,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Jobs 9-11: medical conditions (DXID 4892, 15001-15012; ICD-10-CM, ICD-9 and SNOMED conditions),
+    /// Medical conditions (DXID 4892, 15001-15012; ICD-10-CM, ICD-9 and SNOMED conditions),
     /// the drugs linked to them and the clinical facts of one drug.
     /// </summary>
     [Collection("db")]

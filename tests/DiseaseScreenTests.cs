@@ -5,7 +5,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Jobs 31-32: drug-disease and side-effect screening of dispensable generics 7001 (lisinopril),
+    /// Drug-disease and side-effect screening of dispensable generics 7001 (lisinopril),
     /// 7003 (ibuprofen), 7005 (acetaminophen) and 7008 (aspirin) against the sample conditions.
     /// </summary>
     [Collection("db")]

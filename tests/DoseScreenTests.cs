@@ -9,7 +9,7 @@ using Scr = BrimeDex.DIF4.Screening.Screening;
 
 namespace BrimeDex.DIF4.Tests
 {
-    /// <summary>Job 36: dose-range checking against the min/max and DRC records of the sample data.</summary>
+    /// <summary>Dose-range checking against the min/max and DRC records of the sample data.</summary>
     [Collection("db")]
     public class DoseScreenTests
     {

@@ -6,7 +6,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Jobs 4-6: navigate the concept hierarchy; ingredients, strengths and inactive ingredients;
+    /// Navigate the concept hierarchy; ingredients, strengths and inactive ingredients;
     /// search and inspect ingredients.
     /// </summary>
     [Collection("db")]

@@ -9,7 +9,7 @@ using Scr = BrimeDex.DIF4.Screening.Screening;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Jobs 28, 29, 33, 34, 35: the screening profile and the drug-drug, drug-food, duplicate-therapy
+    /// The screening profile and the drug-drug, drug-food, duplicate-therapy
     /// and patient-precaution screens over the clinical-module sample rows (see ClinicalRecordTests).
     /// Custom category "CLINIC" excludes DDIM 1001, DFIM 2002, GERI 4001 and PREG 7002, removes PEDI 6002
     /// from ibuprofen 10003 and adds LACT 5001.

@@ -11,7 +11,7 @@ using Scr = BrimeDex.DIF4.Screening.Screening;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Job 37: Medicare Part D accumulation screens over the dose strengths of the packaged drugs
+    /// Medicare Part D accumulation screens over the dose strengths of the packaged drugs
     /// (acetaminophen 500 mg tablets 00003000110, IV solution 00003000210 at 10 mg/mL, Oxyceta 00002000410
     /// with 325 mg acetaminophen and 7.5 MME per tablet).
     /// </summary>
@@ -131,7 +131,7 @@ namespace BrimeDex.DIF4.Tests
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Job 30: drug-allergy screening over the links of ibuprofen 200 mg (10003), aspirin 81 mg (10006),
+    /// Drug-allergy screening over the links of ibuprofen 200 mg (10003), aspirin 81 mg (10006),
     /// lisinopril 10 mg (10001) and acetaminophen 500 mg (10004) against ingredient, allergen-group and drug allergens.
     /// </summary>
     [Collection("db")]

@@ -8,7 +8,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Jobs 16-21: AHFS monographs, patient-education, interaction and dosing monographs,
+    /// AHFS monographs, patient-education, interaction and dosing monographs,
     /// disclaimers, counselling messages and label warnings (sample rows 7001-7003, files under db/ahfs and db/pem).
     /// </summary>
     [Collection("db")]

@@ -10,7 +10,7 @@ using Scr = BrimeDex.DIF4.Screening.Screening;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Job 38: several screens at once (PreScreen, BatchScreen, CompareProspective) over the screens of
+    /// Several screens at once (PreScreen, BatchScreen, CompareProspective) over the screens of
     /// InteractionScreenTests and DoseScreenTests. Lisinopril 10001 is on the profile; ibuprofen 10003
     /// interacts with it, Zestrilo 10101 duplicates it (ACE inhibitors), aspirin 10006 interacts with it;
     /// the pre-screen patient is allergic to ibuprofen (an NSAID).

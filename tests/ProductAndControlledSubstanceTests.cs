@@ -5,7 +5,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Jobs 22-25: packaged-drug prices, supply data, controlled substances, high-risk drugs.
+    /// Packaged-drug prices, supply data, controlled substances, high-risk drugs.
     /// </summary>
     [Collection("db")]
     public class ProductAndControlledSubstanceTests

@@ -6,7 +6,7 @@ using Xunit;
 namespace BrimeDex.DIF4.Tests
 {
     /// <summary>
-    /// Jobs 1-3: search drug concepts by name, search packaged drugs and NDCs, load concepts by id.
+    /// Search drug concepts by name, search packaged drugs and NDCs, load concepts by id.
     /// </summary>
     [Collection("db")]
     public class SearchAndLoadTests

@@ -8,7 +8,7 @@ namespace BrimeDex.DIF4.Tests
     public class StartupTests
     {
         [Fact]
-        public void Job26_CodeTableListsItsCodes()
+        public void CodeTableListsItsCodes()
         {
             GALRITIXCodeType type = GALRITIXCodeType.GetInstanceX(14);
             Assert.Equal("Drug-drug interaction severity code", type.CodeTypeDescription);
@@ -21,14 +21,14 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job26_UnknownCodeIsNullOrThrows()
+        public void UnknownCodeIsNullOrThrows()
         {
             Assert.Null(GALRITIXCode.GetInstance(14, "77"));
             Assert.Throws<IDNotFoundException>(() => GALRITIXCode.GetInstanceX(14, "77"));
         }
 
         [Fact]
-        public void Job27_FrameworkStatusComesFromTheDatabase()
+        public void FrameworkStatusComesFromTheDatabase()
         {
             FWStatus status = Navigation.GetFrameworkStatus();
             Assert.Equal("SAMPLE-1", status.VersionKey);

@@ -21,10 +21,10 @@ namespace BrimeDex.DIF4.Tests
             return ExternalVocabularyTypeCode.GetInstanceX(code);
         }
 
-        // Job 13: external vocabularies.
+        // External vocabularies.
 
         [Fact]
-        public void Job13_SearchFindsAssociatedAndNonAssociatedVocabularies()
+        public void SearchFindsAssociatedAndNonAssociatedVocabularies()
         {
             ExternalVocabulary[] found = Navigation.ExternalVocabularySearch("lisinopril", false, Filter(PhoneticSearch.NoPhonetic));
             Assert.Equal(new[] { "GALRITIX.EXTVOCABFDB+500-V1001", "GALRITIX.EXTVOCABFDB+501-V2001" }, found.Select(v => v.ID.ToString()));
@@ -42,7 +42,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job13_ConceptsMapToVocabulariesByTypeCategoryAndBestMatch()
+        public void ConceptsMapToVocabulariesByTypeCategoryAndBestMatch()
         {
             Assert.Equal(new[] { "570" }, ExternalVocabularyCategory.SNOMED_CT.ExternalVocabularyTypes.Select(t => t.CodeValue));
             Assert.Equal(15, ExternalVocabularyTypeCode.RxNormConcepts.Length);
@@ -65,7 +65,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job13_AssociatedVocabularyReadsLinksHistoryAndProperties()
+        public void AssociatedVocabularyReadsLinksHistoryAndProperties()
         {
             ExternalVocabularyGALRITIXAssociated scd = ExternalVocabularyGALRITIXAssociated.GetInstanceX("V2001", ExternalVocabularyTypeCode.RxNorm_SemanticClinicalDrug);
             Assert.Equal(RxNormOid, scd.Category.CategoryID);
@@ -80,7 +80,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job13_NonAssociatedVocabularyFollowsItsAssociations()
+        public void NonAssociatedVocabularyFollowsItsAssociations()
         {
             ExternalVocabularyNonGALRITIXAssociated cpt = ExternalVocabularyNonGALRITIXAssociated.GetInstanceX("V90001", EvType("703"));
             Assert.Equal("Immunization administration, first vaccine", cpt.ToString());
@@ -95,7 +95,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job13_UnknownAndReplacedIdsAreReported()
+        public void UnknownAndReplacedIdsAreReported()
         {
             Assert.Null(ExternalVocabularyGALRITIXAssociated.GetInstance("V9999", EvType("500")));
             Assert.Throws<IDNotFoundException>(() => ExternalVocabularyGALRITIXAssociated.GetInstanceX("V9999", EvType("500")));
@@ -106,10 +106,10 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal("InteroperableTypeCode 500 V1000 has been replaced by InteroperableTypeCode 500 V1001.", replaced.Message);
         }
 
-        // Job 14: interoperability concepts.
+        // Interoperability concepts.
 
         [Fact]
-        public void Job14_SearchesInteroperableConceptsWithFilters()
+        public void SearchesInteroperableConceptsWithFilters()
         {
             SearchFilter text = Filter(PhoneticSearch.NoPhonetic);
             Assert.Equal(new[] { "V1001", "V2001" }, Navigation.InteroperableDrugSearch("lisinopril", text).Select(c => c.ID));
@@ -128,7 +128,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job14_LoadsInteroperableConceptsAndTheirLinks()
+        public void LoadsInteroperableConceptsAndTheirLinks()
         {
             InteroperableDrug scd = InteroperableDrug.GetInstanceX("V2001", InteroperableTypeCode.RxNorm_SemanticClinicalDrug);
             Assert.Equal("lisinopril 10 MG Oral Tablet", scd.Description);
@@ -160,7 +160,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job14_UnknownAndReplacedRxCUIs()
+        public void UnknownAndReplacedRxCUIs()
         {
             Assert.Equal("InteroperableDrug V2001", Assert.Single(Navigation.GetRxCUIUltimateReplacement("V2000")).GetType().Name + " V2001");
             Assert.IsType<InteroperableAllergen>(Assert.Single(Navigation.GetRxCUIUltimateReplacement("V1099")));
@@ -176,7 +176,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job14_RxNormAndSnomedTerms()
+        public void RxNormAndSnomedTerms()
         {
             RxNormRxCUI[] terms = RxNormRxCUI.GetInstance("V2001");
             Assert.Equal(new[] { "RXNORM", "VANDF" }, terms.Select(t => t.SourceAbbreviation));
@@ -201,7 +201,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job14_HL7MessageAndExternalAllergenTarget()
+        public void HL7MessageAndExternalAllergenTarget()
         {
             Assert.Equal("Interoperable concept V2001 (lisinopril 10 MG Oral Tablet) of type " + RxNormOid + " (RxNorm) is transmitted as 10001 "
                 + "(Lisinopril 10 mg Oral Tablet) with HL7 object identifier 2.16.840.1.999999.1.3 (Dispensable drug identifier (MEDID)).",
@@ -218,7 +218,7 @@ namespace BrimeDex.DIF4.Tests
         }
 
         [Fact]
-        public void Job14_ScreenConceptLists()
+        public void ScreenConceptLists()
         {
             InteroperableDrug scd = InteroperableDrug.GetInstanceX("V2001", InteroperableTypeCode.RxNorm_SemanticClinicalDrug);
             // The link to the brand drug 10101 is inactive.
