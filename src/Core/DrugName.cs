@@ -823,7 +823,7 @@ namespace BrimeDex.DIF4.Core
       #endregion
 
       #region "Phonetic Search overrides"
-      //CAPB-416 - Added override functions to enable phonetic searching for DrugName
+      //Override functions to enable phonetic searching for DrugName
       protected override IUnivIDObject[] SearchStartsWithMetaphone(Metaphone metaphone)
       {
         return searchMetaphone(metaphone, SearchMethod.StartsWith);

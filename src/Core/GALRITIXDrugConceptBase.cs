@@ -1025,7 +1025,7 @@ namespace BrimeDex.DIF4.Core
             bool diffCodes = false;
 
             // Any items marked with any of these values are logically False
-            // (exclude Intelligence 3 results)  see CDS-20404
+            // (exclude Intelligence 3 results)
             foreach (T item in items)
             {
                 // Records whose DXID is 8269, 8270 or 8271 are kept only when every record has one

@@ -247,7 +247,7 @@ namespace BrimeDex.DIF4.Core
             {
                 tempIngredientStrengthTypeCode = ingdstrength.StrengthTypeCode;
             }
-            //resolve elemental strength when it does not exist - KNOWLEDGEBASE-10604
+            //resolve elemental strength when it does not exist
             MeasuredAmount strObject = ingdstrength.GetAppropriateStrength(tempIngredientStrengthTypeCode);
             if (strObject != null)
             {
@@ -271,8 +271,8 @@ namespace BrimeDex.DIF4.Core
                         strObject,
                         IngredientStrengthTypeCode.Base,
                         ingdstrength.NDDFHICSeqNo,
-                        strObject, //use to calculate - KNOWLEDGEBASE-13902
-                        strObject  //use to display - KNOWLEDGEBASE-13902
+                        strObject, //use to calculate
+                        strObject  //use to display
                     };
                 }
             }
@@ -332,7 +332,7 @@ namespace BrimeDex.DIF4.Core
                 IHICSeqNo hic3 = Ingredient.GetInstance(Utils.GetInt32(row, 1));
                 IngredientStrengthStatusCode statusCode = IngredientStrengthStatusCode.GetInstance(Utils.GetInt32(row, 2));
 
-                // the values are not rounded, so that a low limit like 0.00008 does not become 0.0001 - KNOWLEDGEBASE-13903
+                // the values are not rounded, so that a low limit like 0.00008 does not become 0.0001
                 decimal value = Utils.GetDecimal(row, 3);
                 // A stored zero becomes a null amount, not a zero amount. Every strength and range
                 // column below follows the same rule, so a zero in the data means "not present".
@@ -454,7 +454,7 @@ namespace BrimeDex.DIF4.Core
 
             foreach (BrimeDex.DIF4.Screening.ScreenDrug item in screenDrugs)
             {
-                //KNOWLEDGEBASE-4099 Incorporate Drug.CustomDescription over desc.
+                //Incorporate Drug.CustomDescription over desc.
                 if (item.CustomDescription != string.Empty)
                 {
                     list.Add(item.CustomDescription.ToString());
@@ -497,7 +497,7 @@ namespace BrimeDex.DIF4.Core
 
             foreach (BrimeDex.DIF4.Screening.ScreenDrug item in screenDrugs)
             {
-                //KNOWLEDGEBASE-4099 Incorporate Drug.CustomDescription over desc.
+                //Incorporate Drug.CustomDescription over desc.
                 if (item.CustomDescription != string.Empty)
                 {
                     list.Add(item.CustomDescription.ToString());
@@ -591,7 +591,6 @@ namespace BrimeDex.DIF4.Core
         {
             if (states != null && states.Count >= 1)
             {
-                //KNOWLEDGEBASE-10363
                 states.RemoveAll(delegate (GALRITIXStateCode item) { return item == null; });
                 // Rows with the same CodeValue collapse to the first one in that group. The result
                 // is ordered by CodeValue descending, for example codes {"NY","CA","NY"} become

@@ -102,7 +102,7 @@ namespace BrimeDex.DIF4.Screening {
                                         // created under this allergen's own key, provided that key
                                         // is not taken.
                                         if (hit.Value.HitType.Equals(damLinksSingle.AllergenMatch.ID.UnivIDType) && !altHitTypeExists) {
-                                            // issue 2689 - added addResults.Contains(drugAllergenHit) so that if the same match was found, to not keep adding it
+                                            // addResults.Contains(drugAllergenHit) keeps the same match from being added again
                                             if (!addResults.Contains(drugAllergenHit)) {
                                                 hit.Value.AddDrugAllergyLink(damLinksSingle);
                                                 addResults.Add(drugAllergenHit);
@@ -122,7 +122,7 @@ namespace BrimeDex.DIF4.Screening {
 
                 }
 
-                // creating new hits per drug to support the issue #2944, trying to determine the drug id and the amount of allergy related Drugs
+                // creating new hits per drug, trying to determine the drug id and the amount of allergy related Drugs
                 cnt = dictHits.Count - z;
                 z += cnt;
                 if (cnt > 0) {
@@ -133,7 +133,6 @@ namespace BrimeDex.DIF4.Screening {
 
             List<DrugAllergyScreenResult> retval = new List<DrugAllergyScreenResult>();
 
-            // Issue #2689
             if (doInactiveScreening) {
                 foreach (ScreenDrug drug in profile.Drugs) {
                     if (!itemsToNotProcess.ContainsKey(drug.ID.ToString())) {

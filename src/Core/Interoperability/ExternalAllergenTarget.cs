@@ -54,7 +54,7 @@ namespace BrimeDex.DIF4.Core.Interoperability
         internal static ExternalAllergenTarget GetExternalAllergenTarget(IUnivIDObject obj)
         {
             //Given drug.ID - the rows hold the desc of the drug preceeded by the appropriate OID.
-            //The link inactive date is used to pick the active record (link inactive date is null) - KNOWLEDGEBASE-9451
+            //The link inactive date is used to pick the active record (link inactive date is null)
             DataRow row = null;
             // The id is bound as a string parameter, so the SQL compares it against the text form
             // of obj.ID.

@@ -21,7 +21,7 @@ namespace BrimeDex.DIF4.Core.Interoperability
         /// <value>"GALRITIX.INOPALRGN"</value>
         public new const string CACHE_KEY = "GALRITIX.INOPALRGN";
 
-        //DIF-23921 added new cache key for the ExternalAllergenTarget cache
+        //cache key for the ExternalAllergenTarget cache
         /// <summary>   The external allergen target cache. </summary>
         private const string EXTERNALALLERGENTARGET_CACHE = "EXTERNALALLERGENTARGET_CACHE";
 
@@ -41,7 +41,7 @@ namespace BrimeDex.DIF4.Core.Interoperability
             _cache = new GALRITIXObjectCache(UnivIDDomain.GALRITIX);
             Cache.Register(CACHE_KEY, _cache);
 
-            //DIF-23921 add cached allergen target which uses the cacheKey EXTERNALALLERGENTARGET_CACHE
+            //cached allergen target which uses the cacheKey EXTERNALALLERGENTARGET_CACHE
             Cache.Register(InteroperableAllergen.EXTERNALALLERGENTARGET_CACHE, new GALRITIXObjectCache(UnivIDDomain.GALRITIX)); 
         }
 
@@ -96,7 +96,7 @@ namespace BrimeDex.DIF4.Core.Interoperability
         /// Gets an instance of the InteroperableAllergen class with the provided SNOMED allergen code.
         /// </summary>
         /// <param name="code">The <see cref="SNOMEDAllergenCode"/> of the InteroperableAllergen.</param>
-        /// <remarks>Task 19727 and DIF-13370 updated to exclude snomed reaction codes.</remarks>
+        /// <remarks>Snomed reaction codes are excluded.</remarks>
         /// <returns>An instance of the InteroperableAllergen.</returns>
         public static InteroperableAllergen GetInstance(SNOMEDAllergenCode code)
         {
@@ -239,9 +239,6 @@ namespace BrimeDex.DIF4.Core.Interoperability
         /// Get the preferred Screen Allergen for this object.
         /// </summary>
         /// <returns>A single non-inactive preferred <see cref="ScreenAllergen"/> for this concept, or <c>null</c> if one can not be found.</returns>
-        /// <remarks>
-        /// DIF-21636
-        /// </remarks>
         public ScreenAllergen GetPreferredScreenAllergen()
         {
             IUnivIDObject screenable;

@@ -25,7 +25,7 @@ namespace BrimeDex.DIF4.Core.Interoperability
         /// <value>A new instance of <see cref="GALRITIXObjectCache"/>.</value>
         private static Cache _cache;
 
-        //DIF-15366 add the list of unscreened RxCui (from interop_link_univ_id_data) for the drug
+        //the list of unscreened RxCui (from interop_link_univ_id_data) for the drug
         private volatile System.Collections.Generic.List<UnscreenedRxCUI> _unscreenedRxCUI = new System.Collections.Generic.List<UnscreenedRxCUI>();
         /// <summary>
         /// The flag is volatile so that the unlocked first check sees a load another thread has
@@ -317,7 +317,7 @@ namespace BrimeDex.DIF4.Core.Interoperability
             return ans.ToArray();
         }
 
-        // DIF-10406 - public property to tell whether it is a partial interoperable concept or not
+        // public property to tell whether it is a partial interoperable concept or not
         /// <summary>
         /// Determine if this concept is potentially partial.
         /// </summary>
@@ -343,10 +343,9 @@ namespace BrimeDex.DIF4.Core.Interoperability
 
 
         /// <summary>
-        /// DIF-15366 Returns the array of unscreened RxCUI for this drug.
+        /// Returns the array of unscreened RxCUI for this drug.
         /// </summary>
         /// <returns>Array of <see cref="UnscreenedRxCUI"/> which contains all unscreened RxCUI for this driug or empty array if none is available.</returns>
-        /// <remarks>Modified 3/25/2016 DIF-15366 added function to retrieve list of unscreened RxCUI</remarks>
         public UnscreenedRxCUI[] GetUnscreenedRxCUIs()
         {
             // This is double-checked locking. The unlocked check skips the lock once the load is
