@@ -158,10 +158,10 @@ namespace BrimeDex.DIF4.Core
                     // write out title
                     while (titleLength > this.tableDefaultWidth)
                     {
-                        int troo = this.tableDefaultWidth;
-                        while (remainingTitle.Substring(troo, 1) != " ") { troo--; }
-                        xWriter.WriteElementString("row", remainingTitle.Substring(0,troo).PadRight( this.tableDefaultWidth, ' '));
-                        remainingTitle = remainingTitle.Substring(troo + 1);
+                        int breakIndex = this.tableDefaultWidth;
+                        while (remainingTitle.Substring(breakIndex, 1) != " ") { breakIndex--; }
+                        xWriter.WriteElementString("row", remainingTitle.Substring(0,breakIndex).PadRight( this.tableDefaultWidth, ' '));
+                        remainingTitle = remainingTitle.Substring(breakIndex + 1);
                         titleLength = remainingTitle.Length;
                     }
                     xWriter.WriteElementString("row", remainingTitle.PadRight(this.tableDefaultWidth, ' '));
@@ -229,10 +229,10 @@ namespace BrimeDex.DIF4.Core
                                 // Annotation wrapping starts its scan one position past the width,
                                 // unlike the title. A line may therefore reach width + 1
                                 // characters before padding.
-                                int troo = this.tableDefaultWidth + 1;
-                                while (aString.Substring(troo, 1) != " ") { troo--; }
-                                xWriter.WriteElementString("row", aString.Substring(0, troo).PadRight(this.tableDefaultWidth, ' '));
-                                aString = aString.Substring(troo + 1);
+                                int breakIndex = this.tableDefaultWidth + 1;
+                                while (aString.Substring(breakIndex, 1) != " ") { breakIndex--; }
+                                xWriter.WriteElementString("row", aString.Substring(0, breakIndex).PadRight(this.tableDefaultWidth, ' '));
+                                aString = aString.Substring(breakIndex + 1);
                                 titleLength = aString.Length;
                             }
                             xWriter.WriteElementString("row", aString.PadRight(this.tableDefaultWidth, ' '));

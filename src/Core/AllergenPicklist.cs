@@ -89,8 +89,8 @@ namespace BrimeDex.DIF4.Core
                 List<IUnivIDObject> rv = new List<IUnivIDObject>();
 
                 string sql = Utilities.GetSQLText("AllergenPicklist_Search_Exhaustive");
-                string sqlThreshold = text.ExhaustiveSql('%', "descsearch");
-                sql = String.Format(sql, sqlThreshold);
+                string whereClause = text.ExhaustiveSql('%', "descsearch");
+                sql = String.Format(sql, whereClause);
 
                 using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("AllergenPicklist_Search_Exhaustive", sql))
                 {

@@ -967,10 +967,10 @@ namespace BrimeDex.DIF4.Core
                 {
                     foreach (DataRow row in results.Rows)
                     {
-                        RoutedGeneric gner = RoutedGeneric.GetInstance(Utils.GetInt32(row, 0));
-                        if (gner.GetClassifications(ClassificationType).Length > 0)
+                        RoutedGeneric rgen = RoutedGeneric.GetInstance(Utils.GetInt32(row, 0));
+                        if (rgen.GetClassifications(ClassificationType).Length > 0)
                         {
-                            temp.Add(gner);
+                            temp.Add(rgen);
                         }
                     }
                 }
@@ -1106,7 +1106,7 @@ namespace BrimeDex.DIF4.Core
 		}
 		#endregion
 
-		#region UnikvIDObject factory, Search
+		#region UnivIDObject factory, Search
 
 		/// <summary>
 		/// Registered for the "CLASS" type in the static constructor. All univID lookups and text

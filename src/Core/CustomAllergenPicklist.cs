@@ -75,8 +75,8 @@ namespace BrimeDex.DIF4.Core
                 // The exhaustive clause is formatted into the SQL text as for the standard
                 // picklist.
                 string sql = Utilities.GetSQLText("CustomAllergenPicklist_Search_Exhaustive");
-                string sqlThreshold = text.ExhaustiveSql('%', "descsearch");
-                sql = String.Format(sql, sqlThreshold);
+                string whereClause = text.ExhaustiveSql('%', "descsearch");
+                sql = String.Format(sql, whereClause);
 
                 using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("CustomAllergenPicklist_Search_Exhaustive", sql))
                 {

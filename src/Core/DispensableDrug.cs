@@ -998,13 +998,13 @@ namespace BrimeDex.DIF4.Core {
         }
       }
       // end add matching significant codes
-      List<GeriatricRecord> real = new List<GeriatricRecord>();
+      List<GeriatricRecord> records = new List<GeriatricRecord>();
       foreach (GeriatricRecord rv in ClinicalIDLoader.getGeriatricRecords(GetClinicalIds())) {
         if (severityFilter == null || matches.Contains(rv.SeverityLevelCode)) {
-          real.Add(rv);
+          records.Add(rv);
         }
       }
-      return real.ToArray();
+      return records.ToArray();
     }
     /// <summary> Gets the list of lactation precaution records related to this active ingredient</summary>
     public LactationRecord[] GetPrecautionsLactation(LactationSeverityCode severityFilter = null) {
@@ -1027,13 +1027,13 @@ namespace BrimeDex.DIF4.Core {
         }
       }
       // end add matching significant codes
-      List<LactationRecord> real = new List<LactationRecord>();
+      List<LactationRecord> records = new List<LactationRecord>();
       foreach (LactationRecord rv in ClinicalIDLoader.getLactationRecords(GetClinicalIds())) {
         if (severityFilter == null || matches.Contains(rv.SeverityLevelCode)) {
-          real.Add(rv);
+          records.Add(rv);
         }
       }
-      return real.ToArray();
+      return records.ToArray();
     }
     ///<summary> Gets the list of pediatric precaution records related to this active ingredient</summary>
     public PediatricRecord[] GetPrecautionsPediatric(PediatricSeverityCode severityFilter = null) {
@@ -1056,13 +1056,13 @@ namespace BrimeDex.DIF4.Core {
         }
       }
       // end add matching significant codes
-      List<PediatricRecord> real = new List<PediatricRecord>();
+      List<PediatricRecord> records = new List<PediatricRecord>();
       foreach (PediatricRecord rv in ClinicalIDLoader.getPediatricRecords(GetClinicalIds())) {
         if (severityFilter == null || matches.Contains(rv.SeverityLevelCode)) {
-          real.Add(rv);
+          records.Add(rv);
         }
       }
-      return real.ToArray();
+      return records.ToArray();
     }
     ///<summary> Gets the list of Pregnancy precaution records related to this active ingredient</summary>
     public PregnancyRecord[] GetPrecautionsPregnancy(PregnancySeverityCode severityFilter = null) {
@@ -1073,13 +1073,13 @@ namespace BrimeDex.DIF4.Core {
         matches = PregnancySeverityCode.getFilterBySingleCode(severityFilter);
       }
       // end add matching significant codes
-      List<PregnancyRecord> real = new List<PregnancyRecord>();
+      List<PregnancyRecord> records = new List<PregnancyRecord>();
       foreach (PregnancyRecord rv in ClinicalIDLoader.getPregnancyRecords(GetClinicalIds())) {
         if (severityFilter == null || matches.Contains(rv.SeverityLevelCode)) {
-          real.Add(rv);
+          records.Add(rv);
         }
       }
-      return real.ToArray();
+      return records.ToArray();
     }
     /// <summary>
     /// Returns a List of all ingredient to ingredient interactions the Clinic File contains for the commodity

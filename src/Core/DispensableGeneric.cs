@@ -1097,9 +1097,9 @@ namespace BrimeDex.DIF4.Core
                 List<UnivID> strengthCollapseCache = new List<UnivID>();
                 List<IUnivIDObject> l = new List<IUnivIDObject>();
 
-                string dosageSQLText= Utilities.GetSQLText("DispensableGeneric_Search_Exhaustive");
-                dosageSQLText = String.Format(dosageSQLText, text.ExhaustiveSql('%', "b.descsearch"));
-                using (DataTable t = DataConnectionDIF4.GetInstance().ExecuteSQL("DispensableGeneric_Search_Exhaustive", dosageSQLText))
+                string sqlText= Utilities.GetSQLText("DispensableGeneric_Search_Exhaustive");
+                sqlText = String.Format(sqlText, text.ExhaustiveSql('%', "b.descsearch"));
+                using (DataTable t = DataConnectionDIF4.GetInstance().ExecuteSQL("DispensableGeneric_Search_Exhaustive", sqlText))
                 {
                     UnivID univID = null;
                     DispensableGeneric dg = null;
@@ -1197,8 +1197,8 @@ namespace BrimeDex.DIF4.Core
                     else if (searchMethod.Equals(SearchMethod.Exhaustive))
                         searchClause = metaphone.ExhaustiveSql('%', "altdescsearch");
 
-                    String dosageSQLText= Utilities.GetSQLText("DispensableGenericPhonetic_Search");
-                    using (DataTable t = DataConnectionDIF4.GetInstance().ExecuteSQL("DispensableGenericPhonetic_Search", String.Format(dosageSQLText,searchClause)))
+                    String sqlText= Utilities.GetSQLText("DispensableGenericPhonetic_Search");
+                    using (DataTable t = DataConnectionDIF4.GetInstance().ExecuteSQL("DispensableGenericPhonetic_Search", String.Format(sqlText,searchClause)))
                     {
                         foreach (DataRow r in t.Rows)
                         {

@@ -339,11 +339,11 @@ namespace BrimeDex.DIF4.Core
                     
                     if (item is GALRITIXDrugConceptBase)
                     {
-                        bool same = false;
+                        bool itemRemoved = false;
 
                         foreach (DrugFilterExtendedPropertyValue dfepv in this.filterExtendedProperties)
                         {
-                            if (same)
+                            if (itemRemoved)
                             {
                                 break;
                             }
@@ -358,7 +358,7 @@ namespace BrimeDex.DIF4.Core
                                     row.RemoveAt(i);
                                     // The flag ends the outer loop once the item has been removed,
                                     // so RemoveAt(i) never runs twice for the same item.
-                                    same = true;
+                                    itemRemoved = true;
                                     break;
                                 }
 
@@ -370,7 +370,7 @@ namespace BrimeDex.DIF4.Core
                                     if (dfepv.Values.Length != 0 && !dfepv.Values.Contains<string>(((object)ep.PropertyValue).ToString(), StringComparer.OrdinalIgnoreCase))
                                     {
                                         row.RemoveAt(i);
-                                        same = true;
+                                        itemRemoved = true;
                                         break;
                                     }
                                 }    

@@ -1668,7 +1668,7 @@ namespace BrimeDex.DIF4.Core
         }
 
         /// <summary>
-        /// The list is replaced as a whole and _giddLoaded is left unchanged, so a later preload
+        /// The list is replaced as a whole and _genericDrugIdAndDescriptionLoaded is left unchanged, so a later preload
         /// may still add to the new list.
         /// </summary>
         internal void SetGenericDrugIDAndDescription(List<ConceptIDAndDescription> val)
@@ -1676,14 +1676,14 @@ namespace BrimeDex.DIF4.Core
             _genericDrugIdAndDesctiption = val;
         }
 
-        private bool _giddLoaded = false;
+        private bool _genericDrugIdAndDescriptionLoaded = false;
         private const int FLD_VOCAB_ID = 0;
         private const int FLD_VOCAB_TYPE = 1;
         private void loadGenericDrugIdAndDescription()
         {
             // The query runs outside the lock and the flag is checked again for each row, so after
             // another thread sets the flag, this thread stops adding rows.
-            if (!this._giddLoaded)
+            if (!this._genericDrugIdAndDescriptionLoaded)
             {
                 KeyValuePair<int, string> queryData = this.getGenericDrugIDandDescriptionQueryData();
                 // This parameter name has no PSParameterSymbol prefix, unlike the parameters in
@@ -1695,13 +1695,13 @@ namespace BrimeDex.DIF4.Core
 
                         lock (lockit)
                         {
-                            if (!this._giddLoaded)
+                            if (!this._genericDrugIdAndDescriptionLoaded)
                             {
                                 this._genericDrugIdAndDesctiption.Add(new ConceptIDAndDescription() { ConceptUnivIDType = DrugName.UnividType, ConceptID = Utils.GetString(data, 0), ConceptDescription = Utils.GetString(data, 1) });
                             }
                         }
                     }
-                    this._giddLoaded = true;
+                    this._genericDrugIdAndDescriptionLoaded = true;
                 }
             }
         }
@@ -1710,7 +1710,7 @@ namespace BrimeDex.DIF4.Core
         {
             lock (lockit)
             {
-                if (!this._giddLoaded)
+                if (!this._genericDrugIdAndDescriptionLoaded)
                 {
                     this._genericDrugIdAndDesctiption.Add(new ConceptIDAndDescription() { ConceptUnivIDType = DrugName.UnividType, ConceptID = ID, ConceptDescription = Description });
                 }
@@ -1718,21 +1718,21 @@ namespace BrimeDex.DIF4.Core
 
             // The flag is set even when the data was already loaded, so the values passed in are
             // dropped and the existing entries stay.
-            this._giddLoaded = true;
+            this._genericDrugIdAndDescriptionLoaded = true;
         }
 
         internal void loadGenericDrugIDandDescription(Dictionary<string, string> generics)
         {
             lock (lockit)
             {
-                if (!this._giddLoaded)
+                if (!this._genericDrugIdAndDescriptionLoaded)
                 {
                     foreach(KeyValuePair<string,string> kvp in generics)
                         this._genericDrugIdAndDesctiption.Add(new ConceptIDAndDescription() { ConceptUnivIDType = DrugName.UnividType, ConceptID = kvp.Key, ConceptDescription = kvp.Value });
                 }
             }
 
-            this._giddLoaded = true;
+            this._genericDrugIdAndDescriptionLoaded = true;
         }
 
         private KeyValuePair<int, string> getGenericDrugIDandDescriptionQueryData()

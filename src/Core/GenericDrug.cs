@@ -94,7 +94,7 @@ namespace BrimeDex.DIF4.Core
             UnivID univid;
             GenericDrug gd = null;
             string prevUnivid = "";
-            Dictionary<string, string> lgo = new Dictionary<string, string>();
+            Dictionary<string, string> generics = new Dictionary<string, string>();
             DataRow firstRow = null;
             List<UnivID> onlyNameDrugs = new List<UnivID>();
             string prevDescriptionDisplay="";
@@ -124,8 +124,8 @@ namespace BrimeDex.DIF4.Core
                     {
                         firstRow = row;
                         if(Utils.GetString(row,"gen_mnid")!=null)
-                            if (!lgo.ContainsKey(Utils.GetString(row, "gen_mnid")))
-                                lgo.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
+                            if (!generics.ContainsKey(Utils.GetString(row, "gen_mnid")))
+                                generics.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
                     }
                 }
                 //we're into second or greater row for this generic.  add previous concept to output if brand conceptd, otherwise add generics
@@ -134,10 +134,10 @@ namespace BrimeDex.DIF4.Core
                     //create the instance for the generic
                     if (gd == null)
                     {
-                        // firstRow and lgo still hold the previous drug's first row and gen_mnid
+                        // firstRow and generics still hold the previous drug's first row and gen_mnid
                         // pairs at this point, so the drug is built before they are reset below
                         // for the new ID.
-                        gd = new GenericDrug(firstRow, lgo);
+                        gd = new GenericDrug(firstRow, generics);
                         
                         getCache().PutLazy(gd);
                     }
@@ -175,20 +175,20 @@ namespace BrimeDex.DIF4.Core
                     }
                     // From here on the current row starts the next drug. gd is re-read from the
                     // cache, so a null gd always means the drug still has to be built from
-                    // firstRow and lgo.
+                    // firstRow and generics.
                     univid = new UnivID(UnivIDDomain.GALRITIX, (UnivIDType)UnividType, Utils.GetInt32(row, FLD_HICLSEQNO));
                     gd = (GenericDrug)getCache().GetItem(univid);
                     if (gd == null || isForSearch) //only if not in cache + for search so can get nametypecode info
                     {
-                        // lgo and firstRow are reset only when the drug must be built or a search
+                        // generics and firstRow are reset only when the drug must be built or a search
                         // term is needed. Otherwise they still hold the previous drug's values,
                         // but they are not used because gd is not null.
-                        lgo= new Dictionary<string, string>();
+                        generics= new Dictionary<string, string>();
                         firstRow = row;
                         //lists of generic id and descriptions (on the same row for each Generic Drug ID) 
                         if(Utils.GetString(row,"gen_mnid")!=null)
-                            if (!lgo.ContainsKey(Utils.GetString(row, "gen_mnid")))
-                                lgo.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
+                            if (!generics.ContainsKey(Utils.GetString(row, "gen_mnid")))
+                                generics.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
                     }
                 }
                 else  //same univid id as previous one, no need to process yet. just need for search to see if we should add the row
@@ -204,7 +204,7 @@ namespace BrimeDex.DIF4.Core
                             //create the instance for the generic
                             if (gd == null)
                             {
-                                gd = new GenericDrug(firstRow, lgo);
+                                gd = new GenericDrug(firstRow, generics);
 
                                 getCache().PutLazy(gd);
                             }
@@ -225,17 +225,17 @@ namespace BrimeDex.DIF4.Core
                                 }
                             }
                             // After emitting, state is reset as if a new drug began on this row.
-                            // lgo is rebuilt from this row alone, and gd is re-read from the
+                            // generics is rebuilt from this row alone, and gd is re-read from the
                             // cache, where the instance built just above is found if PutLazy
                             // stored it.
                             univid = new UnivID(UnivIDDomain.GALRITIX, (UnivIDType)UnividType, Utils.GetInt32(row, FLD_HICLSEQNO));
                             gd = (GenericDrug)getCache().GetItem(univid);
-                            lgo = new Dictionary<string, string>();
+                            generics = new Dictionary<string, string>();
                             firstRow = row;
                             //lists of generic id and descriptions (on the same row for each Generic Drug ID) 
                             if (Utils.GetString(row, "gen_mnid") != null)
-                                if (!lgo.ContainsKey(Utils.GetString(row, "gen_mnid")))
-                                    lgo.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
+                                if (!generics.ContainsKey(Utils.GetString(row, "gen_mnid")))
+                                    generics.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
                         }
                     }
                     // Extra rows for a drug that is still unbuilt add any new gen_mnid and
@@ -245,8 +245,8 @@ namespace BrimeDex.DIF4.Core
                         {
                         //see if the lgos differ, and if so, add the new one
                         if(Utils.GetString(row,"gen_mnid")!=null)
-                            if (!lgo.ContainsKey(Utils.GetString(row, "gen_mnid")))
-                                lgo.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
+                            if (!generics.ContainsKey(Utils.GetString(row, "gen_mnid")))
+                                generics.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
                     }
                 }
                 //regardless of whether we processed the current row or not, copy it to prevrow - there might be more generic ids and/or text
@@ -265,7 +265,7 @@ namespace BrimeDex.DIF4.Core
                 {
                     if (gd == null)
                     {
-                        gd = new GenericDrug(firstRow, lgo);
+                        gd = new GenericDrug(firstRow, generics);
 
                         getCache().PutLazy(gd);
                     }
@@ -786,7 +786,7 @@ namespace BrimeDex.DIF4.Core
                     DataConnectionSQLParameter parm1 = new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.Int32, univID.IDAsInt);
                     using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("GenericDrug_Load", parm1))
                     {
-                        Dictionary<string, string> lgo = new Dictionary<string, string>();
+                        Dictionary<string, string> generics = new Dictionary<string, string>();
 
                         // An ID with no rows returns null and caches nothing, so each later lookup
                         // queries the database again.
@@ -795,14 +795,14 @@ namespace BrimeDex.DIF4.Core
                             foreach (DataRow row in dt.Rows)
                             {
 
-                                // Every row adds its gen_mnid pair to lgo, but only the first row
+                                // Every row adds its gen_mnid pair to generics, but only the first row
                                 // supplies the drug's own fields.
                                 if (Utils.GetString(row, "gen_mnid") != null)
-                                    if (!lgo.ContainsKey(Utils.GetString(row, "gen_mnid")))
-                                        lgo.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
+                                    if (!generics.ContainsKey(Utils.GetString(row, "gen_mnid")))
+                                        generics.Add(Utils.GetString(row, "gen_mnid"), Utils.GetString(row, "gen_mndescription"));
                             }
                             
-                            GenericDrug.getCache().Put(instance = new GenericDrug(dt.Rows[0], lgo));
+                            GenericDrug.getCache().Put(instance = new GenericDrug(dt.Rows[0], generics));
                         }
                     }
                 }
