@@ -146,7 +146,7 @@ namespace BrimeDex.DIF4.Core
         private object lockit = new object();
         private static object lockout = new object();
         private static object lockme = new object();
-        private static object lockThemLinks = new object();
+        private static object drugLinkLock = new object();
 
         /// <summary>
         /// The base class gets a placeholder description; Factory sets the real one from the drug
@@ -233,29 +233,29 @@ namespace BrimeDex.DIF4.Core
             // lock so concurrent callers issue only one query per key.
             if (lwDrugLink == null)
             {
-                lock (lockThemLinks)
+                lock (drugLinkLock)
                 {
                     lwDrugLink = Cache.GetCache(LabelWarningDrugLink.CACHE_TYPE).GetItem(key) as LabelWarningDrugLink;
 
                     if (lwDrugLink == null)
                     {
-                        UnivID ugDrugId;
+                        UnivID dispensableGenericId;
                         // Links are stored against the dispensable generic, so dispensable and
                         // packaged drugs are first resolved to their generic. Any other drug type
                         // has no link.
                         if (DispensableDrug.UnividType.Equals(this.drugID.UnivIDType))
                         {
                             DispensableDrug drug = (DispensableDrug)CodeDescription.GetInstance(this.drugID);
-                            ugDrugId = drug.DispensableGeneric.ID;
+                            dispensableGenericId = drug.DispensableGeneric.ID;
                         }
                         else if (PackagedDrug.UnividType.Equals(this.drugID.UnivIDType))
                         {
                             PackagedDrug pac = (PackagedDrug)CodeDescription.GetInstance(this.drugID);
-                            ugDrugId = pac.DispensableGeneric.ID;
+                            dispensableGenericId = pac.DispensableGeneric.ID;
                         }
                         else if (DispensableGeneric.UnividType.Equals(this.drugID.UnivIDType))
                         {
-                            ugDrugId = this.drugID;
+                            dispensableGenericId = this.drugID;
                         }
                         else
                         {
@@ -264,7 +264,7 @@ namespace BrimeDex.DIF4.Core
 
                         List<DataConnectionSQLParameter> parlist = new List<DataConnectionSQLParameter>();
                         parlist.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", DbType.String, lblwID));
-                        parlist.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, ugDrugId.ToString()));
+                        parlist.Add(new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par2", DbType.String, dispensableGenericId.ToString()));
 
                         using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("LabelWarning_GetDrugLink", parlist, null))
                         {

@@ -1008,9 +1008,9 @@ namespace BrimeDex.DIF4.Core
 
          foreach (var instance in PackagedDrugSearch(searchText, searchFilter, drugFilter))
          {
-            foreach (var blink in instance.GetBiosimilarDrugLinks(biosimilarRelationshipTypeCodes, biosimilarApplicationTypeCodes))
+            foreach (var biosimilarDrugLink in instance.GetBiosimilarDrugLinks(biosimilarRelationshipTypeCodes, biosimilarApplicationTypeCodes))
             {
-               retVal.Add(blink);
+               retVal.Add(biosimilarDrugLink);
             }
          }
 
@@ -1957,10 +1957,10 @@ namespace BrimeDex.DIF4.Core
          }
          else if (interopConcept is InteroperableAllergen)
          {
-            ScreenAllergen allergenScreenType = (ScreenAllergen)((InteroperableAllergen)interopConcept).GetPreferredScreenAllergen();
-            if (allergenScreenType != null)
+            ScreenAllergen screenAllergen = (ScreenAllergen)((InteroperableAllergen)interopConcept).GetPreferredScreenAllergen();
+            if (screenAllergen != null)
             {
-               conceptToDisplay = (IUnivIDObject)allergenScreenType.GetUnivIDObject();
+               conceptToDisplay = (IUnivIDObject)screenAllergen.GetUnivIDObject();
                tmpHL7OIDType = ((IScreenableAllergen)conceptToDisplay).HL7ObjectIdentifierType;
             }
          }

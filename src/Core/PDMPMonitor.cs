@@ -301,12 +301,12 @@ namespace BrimeDex.DIF4.Core
             /// If another thread cached this ID first, the copy already in the cache is kept and
             /// returned, so all callers share one array.
             /// </summary>
-            private static PDMPMonitor[] put(UnivID id, List<PDMPMonitor> schedules)
+            private static PDMPMonitor[] put(UnivID id, List<PDMPMonitor> monitors)
             {
                 PDMPMonitor[] rv = get(id);
                 if (rv == null)
                 {
-                    getCache().Put(id.ToString(), rv = schedules.ToArray());
+                    getCache().Put(id.ToString(), rv = monitors.ToArray());
                 }
                 return rv;
             }

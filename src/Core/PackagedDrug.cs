@@ -1296,7 +1296,7 @@ namespace BrimeDex.DIF4.Core {
         string today = DateTime.Today.ToString("yyyyMMdd");
         if (!includeHistory)
         {
-            var containsPrices =
+            var latestEffectiveDates =
                 from c in productPrices
 				where c.PriceEffectiveDate.CompareTo(today) <= 0
 				group c by new { c.ProductID, c.PriceType } into g
@@ -1311,7 +1311,7 @@ namespace BrimeDex.DIF4.Core {
 			// other thread can hold it; it gives no exclusion between callers.
 			lock (prices)
 			{
-				foreach (var item in containsPrices)
+				foreach (var item in latestEffectiveDates)
 				{
 					// For each product and price type, this keeps the rows whose effective date is
 					// on or after the latest date that is not in the future. Future-dated rows
@@ -1462,24 +1462,24 @@ namespace BrimeDex.DIF4.Core {
         // This step, and the end-date step below, run on every call, including when the prices
         // were already loaded. Attributes are attached only when at least one attribute matches
         // product, effective date and price type.
-        foreach (ProductPrice prices in listProductPrices)
+        foreach (ProductPrice productPrice in listProductPrices)
         {
-            ProductPriceAttribute[] attrib = productPriceAttributes.Where(x => x.ProductID == prices.ProductID && x.PriceEffectiveDate == prices.PriceEffectiveDate && x.PriceType == prices.PriceType).ToArray();
+            ProductPriceAttribute[] attrib = productPriceAttributes.Where(x => x.ProductID == productPrice.ProductID && x.PriceEffectiveDate == productPrice.PriceEffectiveDate && x.PriceType == productPrice.PriceType).ToArray();
             if (attrib != null && attrib.Length > 0)
             {
-                prices.Attributes = attrib;
+                productPrice.Attributes = attrib;
             }
         }
         List<ProductPrice> ppList = new List<ProductPrice>();
-        foreach (ProductPrice prices in listProductPrices)
+        foreach (ProductPrice productPrice in listProductPrices)
         {
             // The end date of a price is the earliest later effective date for the same product
             // and price type. Example: dates 20230101, 20230601 and 20240101 give end dates
             // 20230601 and 20240101, and the last row keeps whatever end date it already had.
-            ppList = listProductPrices.Where(x => x.ProductID == prices.ProductID && x.PriceType.Equals(prices.PriceType) && (x.PriceEffectiveDate).CompareTo(prices.PriceEffectiveDate) > 0).OrderBy(x => x.PriceEffectiveDate).ToList();
+            ppList = listProductPrices.Where(x => x.ProductID == productPrice.ProductID && x.PriceType.Equals(productPrice.PriceType) && (x.PriceEffectiveDate).CompareTo(productPrice.PriceEffectiveDate) > 0).OrderBy(x => x.PriceEffectiveDate).ToList();
             if (ppList != null && ppList.Count > 0)
             {
-                prices.PriceEndDate = ppList[0].PriceEffectiveDate;
+                productPrice.PriceEndDate = ppList[0].PriceEffectiveDate;
             }
         }
         productPrices = listProductPrices.ToArray();

@@ -275,32 +275,32 @@ namespace BrimeDex.DIF4.Core
         // A metaphone that is not meaningful returns an empty array without querying.
         if (metaphone.IsMeaningful)
         {
-          string detest = "";
+          string metaphoneSearchString = "";
           if (searchMethod.Equals(SearchMethod.TextEquals))
           {
             // The metaphone text is inlined into SQL, so single quotes are doubled to keep the
             // literal intact.
-            detest = String.Format("altdescsearch = '{0}'", metaphone.ToString().Replace("'", "''"));
+            metaphoneSearchString = String.Format("altdescsearch = '{0}'", metaphone.ToString().Replace("'", "''"));
           }
           else if (searchMethod.Equals(SearchMethod.StartsWith))
           {
-            detest = String.Format("altdescsearch like '{0}'", metaphone.StartsWithSql().Replace("'", "''"));
+            metaphoneSearchString = String.Format("altdescsearch like '{0}'", metaphone.StartsWithSql().Replace("'", "''"));
           }
           else if (searchMethod.Equals(SearchMethod.Contains))
           {
-            detest = String.Format("altdescsearch like '{0}'", metaphone.ContainsSql().Replace("'", "''"));
+            metaphoneSearchString = String.Format("altdescsearch like '{0}'", metaphone.ContainsSql().Replace("'", "''"));
           }
           else if (searchMethod.Equals(SearchMethod.Exhaustive))
           {
             // The exhaustive form builds its own condition on altdescsearch and is used as
             // returned.
-            detest = metaphone.ExhaustiveSql('%', "altdescsearch");
+            metaphoneSearchString = metaphone.ExhaustiveSql('%', "altdescsearch");
           }
 
           // The stored SQL text holds a format placeholder that receives the condition built
           // above.
           string sql = Utilities.GetSQLText("RoutedDoseFormDrugPhonetic_Search");
-          using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("RoutedDoseFormDrugPhonetic_Search", string.Format(sql, detest)))
+          using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("RoutedDoseFormDrugPhonetic_Search", string.Format(sql, metaphoneSearchString)))
           {
             return SearchCombine(dt, rvs);
           }

@@ -750,8 +750,8 @@ namespace BrimeDex.DIF4.Core
                     return null;
                 }
 
-                RoutedDrug us = (RoutedDrug)RoutedDrug.getCache().GetItem(univID);
-                if (us == null)
+                RoutedDrug drug = (RoutedDrug)RoutedDrug.getCache().GetItem(univID);
+                if (drug == null)
                 {
                     DataConnectionSQLParameter[] parms = { new DataConnectionSQLParameter(DataConnectionDIF4.DataConnection.PSParameterSymbol + "par1", System.Data.DbType.Int32, univID.IDAsInt) };
                     using (System.Data.DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL("RoutedDrug_Load", parms[0], null))
@@ -769,11 +769,11 @@ namespace BrimeDex.DIF4.Core
                                 }
                             }
 
-                            RoutedDrug.getCache().Put(us = new RoutedDrug(dt.Rows[0], generics));
+                            RoutedDrug.getCache().Put(drug = new RoutedDrug(dt.Rows[0], generics));
                         }
                     }
                 }
-                return us;
+                return drug;
             }
 
             protected override IUnivIDObject[] SearchEquals(SearchableText text)

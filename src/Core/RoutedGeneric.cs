@@ -141,12 +141,12 @@ namespace BrimeDex.DIF4.Core
             // RoutedGeneric
             List<UnivID> routedGenericList = new List<UnivID>();
 
-            // searchtextpresent and nameTypeCode always hold the values from the previous row. A
+            // prevDescDisplay and nameTypeCode always hold the values from the previous row. A
             // term is built from them after the loop has moved past the rows they describe.
-            string searchtextpresent = "";
+            string prevDescDisplay = "";
             string nameTypeCode = "";
-            string matchSequence = "";
-            RoutedGeneric nRxcui = null;
+            string currNameType = "";
+            RoutedGeneric searchRoutedGeneric = null;
             GenericDrugConceptSearchTerm term = null;
             int rCount = 0;
 
@@ -192,23 +192,23 @@ namespace BrimeDex.DIF4.Core
                             // These values come from firstRow, the first row of the segment that
                             // just ended, together with the previous row's display text. They must
                             // be read before firstRow is moved to the current row below.
-                            matchSequence = Utilities.genericSearchGetNameTypeCode(item.ID, Convert.ToString(firstRow["nametypecode"]), searchtextpresent);
-                            term = new GenericDrugConceptSearchTerm(searchtextpresent, matchSequence, Convert.ToString(firstRow["regioncode"]), Convert.ToInt32(firstRow["sequencenumber"]));
+                            currNameType = Utilities.genericSearchGetNameTypeCode(item.ID, Convert.ToString(firstRow["nametypecode"]), prevDescDisplay);
+                            term = new GenericDrugConceptSearchTerm(prevDescDisplay, currNameType, Convert.ToString(firstRow["regioncode"]), Convert.ToInt32(firstRow["sequencenumber"]));
                         }
 
-                        nRxcui = new RoutedGeneric(item, term);
+                        searchRoutedGeneric = new RoutedGeneric(item, term);
 
 
                         // genericSearchKeepThisItem decides whether to emit the copy, checking it
                         // against the IDs recorded in routedGenericList. Only copies whose name
                         // type is Both are added to that list.
-                        if (Utilities.genericSearchKeepThisItem(nRxcui, routedGenericList))
+                        if (Utilities.genericSearchKeepThisItem(searchRoutedGeneric, routedGenericList))
                         {
-                            rvs.Add(nRxcui);
+                            rvs.Add(searchRoutedGeneric);
 
-                            if (nRxcui.NameTypeCode.Equals(DrugNameTypeCode.Both))
+                            if (searchRoutedGeneric.NameTypeCode.Equals(DrugNameTypeCode.Both))
                             {
-                                routedGenericList.Add(nRxcui.ID);
+                                routedGenericList.Add(searchRoutedGeneric.ID);
                             }
                         }
                     }
@@ -240,7 +240,7 @@ namespace BrimeDex.DIF4.Core
                         // The routed generic is the same, but the display text or name type
                         // changed. The previous segment is closed as its own search result, and a
                         // new segment starts at this row.
-                        if ((searchtextpresent != Convert.ToString(row["descdisplay"])) ||
+                        if ((prevDescDisplay != Convert.ToString(row["descdisplay"])) ||
                             (nameTypeCode != Convert.ToString(row["nameTypeCode"])))
                         {
                             if (item == null)
@@ -252,21 +252,21 @@ namespace BrimeDex.DIF4.Core
 
                             if (item != null)
                             {
-                                matchSequence = Utilities.genericSearchGetNameTypeCode(item.ID, Convert.ToString(firstRow["nametypecode"]), searchtextpresent);
-                                term = new GenericDrugConceptSearchTerm(searchtextpresent, matchSequence,
+                                currNameType = Utilities.genericSearchGetNameTypeCode(item.ID, Convert.ToString(firstRow["nametypecode"]), prevDescDisplay);
+                                term = new GenericDrugConceptSearchTerm(prevDescDisplay, currNameType,
                                     Convert.ToString(firstRow["regioncode"]), Convert.ToInt32(firstRow["sequencenumber"]));
                             }
 
-                            nRxcui = new RoutedGeneric(item, term);
+                            searchRoutedGeneric = new RoutedGeneric(item, term);
 
 
-                            if (Utilities.genericSearchKeepThisItem(nRxcui, routedGenericList))
+                            if (Utilities.genericSearchKeepThisItem(searchRoutedGeneric, routedGenericList))
                             {
-                                rvs.Add(nRxcui);
+                                rvs.Add(searchRoutedGeneric);
 
-                                if (nRxcui.NameTypeCode.Equals(DrugNameTypeCode.Both))
+                                if (searchRoutedGeneric.NameTypeCode.Equals(DrugNameTypeCode.Both))
                                 {
-                                    routedGenericList.Add(nRxcui.ID);
+                                    routedGenericList.Add(searchRoutedGeneric.ID);
                                 }
                             }
 
@@ -297,7 +297,7 @@ namespace BrimeDex.DIF4.Core
                 previous = Utils.GetInt32(row, FLD_RTGENID).ToString();
                 if (isForSearch == true)
                 {
-                    searchtextpresent = Convert.ToString(row["descdisplay"]);
+                    prevDescDisplay = Convert.ToString(row["descdisplay"]);
                     nameTypeCode = Convert.ToString(row["nameTypeCode"]);
                 }
 
@@ -316,20 +316,20 @@ namespace BrimeDex.DIF4.Core
                     {
                         if (item != null)
                         {
-                            matchSequence = Utilities.genericSearchGetNameTypeCode(item.ID, Convert.ToString(firstRow["nametypecode"]), searchtextpresent);
-                            term = new GenericDrugConceptSearchTerm(searchtextpresent, matchSequence,
+                            currNameType = Utilities.genericSearchGetNameTypeCode(item.ID, Convert.ToString(firstRow["nametypecode"]), prevDescDisplay);
+                            term = new GenericDrugConceptSearchTerm(prevDescDisplay, currNameType,
                                 Convert.ToString(firstRow["regioncode"]), Convert.ToInt32(firstRow["sequencenumber"]));
                         }
 
-                        nRxcui = new RoutedGeneric(item, term);
+                        searchRoutedGeneric = new RoutedGeneric(item, term);
 
-                        if (Utilities.genericSearchKeepThisItem(nRxcui, routedGenericList))
+                        if (Utilities.genericSearchKeepThisItem(searchRoutedGeneric, routedGenericList))
                         {
-                            rvs.Add(nRxcui);
+                            rvs.Add(searchRoutedGeneric);
 
-                            if (nRxcui.NameTypeCode.Equals(DrugNameTypeCode.Both))
+                            if (searchRoutedGeneric.NameTypeCode.Equals(DrugNameTypeCode.Both))
                             {
-                                routedGenericList.Add(nRxcui.ID);
+                                routedGenericList.Add(searchRoutedGeneric.ID);
                             }
                         }
                     }

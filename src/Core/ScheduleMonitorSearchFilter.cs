@@ -161,9 +161,9 @@ namespace BrimeDex.DIF4.Core
         {
             get
             {
-                foreach (GALRITIXStateCode opstakeCode in GALRITIXStateCode.GetAll())
+                foreach (GALRITIXStateCode stateCode in GALRITIXStateCode.GetAll())
                 {
-                    if (!States.Contains(opstakeCode))
+                    if (!States.Contains(stateCode))
                         return false;
                 }
                 return true;
@@ -346,18 +346,18 @@ namespace BrimeDex.DIF4.Core
             {
                 sb.Append(" and a.state_cd in (");
                 bool first = true;
-                foreach (GALRITIXCode loop in States)
+                foreach (GALRITIXCode stateCode in States)
                 {
-                    if (loop != null)
+                    if (stateCode != null)
                     {
                         if (first)
                         {
                             first = false;
-                            sb.AppendFormat("'{0}'", loop.CodeValue);
+                            sb.AppendFormat("'{0}'", stateCode.CodeValue);
                         }
                         else
                         {
-                            sb.AppendFormat(",'{0}'", loop.CodeValue);
+                            sb.AppendFormat(",'{0}'", stateCode.CodeValue);
                         }
                     }
                 }

@@ -272,16 +272,16 @@ namespace BrimeDex.DIF4.Core
                     // returned unfiltered.
                     if (states == null || states.Count == 0) return this;
 
-                    StateDrugScheduleCollection datedrugschedules = new StateDrugScheduleCollection();
+                    StateDrugScheduleCollection stateDrugSchedules = new StateDrugScheduleCollection();
 
                     foreach (StateDrugSchedule drugschedule in this.ToArray())
                     {
                         if (states.Contains(drugschedule.StateCode))
                         {
-                            datedrugschedules.Add(drugschedule);
+                            stateDrugSchedules.Add(drugschedule);
                         }
                     }
-                    return datedrugschedules;
+                    return stateDrugSchedules;
                 }
             }
             #endregion
