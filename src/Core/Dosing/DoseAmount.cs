@@ -19,17 +19,17 @@ namespace BrimeDex.DIF4.Core.Dosing
 		/// This collects every unit this dose's unit converts to, except those marked
 		/// NotAvailableForDosing; ConvertToRate tries each one as a fallback.
 		/// </summary>
-		List<UnitOfMeasure> getConvertibleDoseUnitAmount()
+		List<UnitOfMeasure> getConvertibleDoseUnits()
 		{
-			List<UnitOfMeasure> adoseamt = new List<UnitOfMeasure>();
+			List<UnitOfMeasure> convertibleunits = new List<UnitOfMeasure>();
 			foreach (UnitOfMeasure auom in Unit.GetConvertibleUnitsOfMeasure())
 			{
 				if (IsValidUnitOfMeasure(auom))
 				{
-					adoseamt.Add(auom);
+					convertibleunits.Add(auom);
 				}
 			}
-			return adoseamt;
+			return convertibleunits;
 		}
 
 		UnitOfMeasure getUnitOverTimeInterval(UnitOfMeasure baseunit)
@@ -376,7 +376,7 @@ namespace BrimeDex.DIF4.Core.Dosing
 			}
 
 			var list = new List<DoseAmount>();
-			foreach (UnitOfMeasure uom in getConvertibleDoseUnitAmount())
+			foreach (UnitOfMeasure uom in getConvertibleDoseUnits())
 			{
 				targetunit = getUnitOverTimeInterval(uom, aunitoftime);
 				if (targetunit != null)

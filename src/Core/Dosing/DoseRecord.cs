@@ -538,7 +538,7 @@ namespace BrimeDex.DIF4.Core.Dosing
 														MedicalCondition.AllCommonIndications
 													};
 
-						DoseRecords CrClrecords = DoseRecords.GetDosingForDrug(concept,
+						DoseRecords drcRecords = DoseRecords.GetDosingForDrug(concept,
 																				DoseModule.DRC,
 																				filter);
 
@@ -546,22 +546,22 @@ namespace BrimeDex.DIF4.Core.Dosing
 
 						// The DRC record is reused only when it is the one record returned and
 						// spans the full age range from the lowest to the highest age in days.
-						if (CrClrecords.Count == 1)
+						if (drcRecords.Count == 1)
 						{
-							if (CrClrecords.IndexOf(0).patientAgeRange.Low.AgeInDays.Equals(minLowAgeInDaysAge))
+							if (drcRecords.IndexOf(0).patientAgeRange.Low.AgeInDays.Equals(minLowAgeInDaysAge))
 							{
-								if (CrClrecords.IndexOf(0).PatientAgeRange.High.AgeInDays.Equals(maxHighAgeInDays))
+								if (drcRecords.IndexOf(0).PatientAgeRange.High.AgeInDays.Equals(maxHighAgeInDays))
 								{
-									if ((CrClrecords.IndexOf(0).IsExcluded) &&
-										(CrClrecords.IndexOf(0).ClinicalRoute == null) &&
-										(CrClrecords.IndexOf(0).ExclusionCode != null))
+									if ((drcRecords.IndexOf(0).IsExcluded) &&
+										(drcRecords.IndexOf(0).ClinicalRoute == null) &&
+										(drcRecords.IndexOf(0).ExclusionCode != null))
 									{
-										DoseRecord record = CrClrecords.IndexOf(0);
+										DoseRecord record = drcRecords.IndexOf(0);
 										record.creatinineClearanceRange = null;
 										record.doseModule = DoseModule.MinMax;
 										returnrecords.AddRange(new List<DoseRecord>
 																{
-																	CrClrecords.IndexOf(0)
+																	drcRecords.IndexOf(0)
 																});
 										usedExcludedDRCRecord = true;
 									}
@@ -591,23 +591,23 @@ namespace BrimeDex.DIF4.Core.Dosing
 						List<Int32> excludedages = new List<Int32>();
 						PatientAgeRange[] definedages = returnrecords.GetPatientAgeRange();
 
-						bool addedge = false;
+						bool ageCovered = false;
 
 						for (Int32 i = 0; i <= maxHighAgeInDays; i++)
 						{
-							addedge = false;
+							ageCovered = false;
 
 							foreach (PatientAgeRange definedage in definedages)
 							{
 								if (definedage.Contains(new PatientAge(i,
 																		true)))
 								{
-									addedge = true;
+									ageCovered = true;
 									break;
 								}
 							}
 
-							if (addedge == false)
+							if (ageCovered == false)
 							{
 								excludedages.Add(i);
 							}
@@ -791,14 +791,14 @@ namespace BrimeDex.DIF4.Core.Dosing
 					record.dosingAgeSource = DosingAgeSource.GetInstanceX(Utils.GetString(row, fld_dosingagesourcecode));
 				}
 
-				DoseThreshold rangethresholdlower = null;
-				DoseThreshold rangethresholdhigher = null;
+				DoseThreshold metricrange = null;
+				DoseThreshold formrange = null;
 
 				// A strength range is built only when both its min and max units are present. The
 				// not-to-exceed amount is optional.
 				if (NotNullOrZero(row, fld_maxdailydosestrengthunitid) && NotNullOrZero(row, fld_mindailydosestrengthunitid))
 				{
-					rangethresholdlower =
+					metricrange =
 						DoseThreshold.CreateMinMaxThreshold(
 															new DoseAmount(Utils.GetDecimal(row, fld_mindailydosestrength),
 																			UnitOfMeasure.GetInstanceX(Utils.GetInt32(row,
@@ -816,12 +816,12 @@ namespace BrimeDex.DIF4.Core.Dosing
 				{
 					// Missing units still yield a threshold object with null amounts, so
 					// DoseThresholds always has two entries.
-					rangethresholdlower = DoseThreshold.CreateMinMaxThreshold(null, null, null);
+					metricrange = DoseThreshold.CreateMinMaxThreshold(null, null, null);
 				}
 
 				if (NotNullOrZero(row, 10) && NotNullOrZero(row, 6))
 				{
-					rangethresholdhigher =
+					formrange =
 						DoseThreshold.CreateMinMaxThreshold(
 															new DoseAmount(Utils.GetDecimal(row, fld_mindailydoseunits),
 																			UnitOfMeasure.GetInstanceX(Utils.GetInt32(row,
@@ -837,13 +837,13 @@ namespace BrimeDex.DIF4.Core.Dosing
 				}
 				else
 				{
-					rangethresholdhigher = DoseThreshold.CreateMinMaxThreshold(null, null, null);
+					formrange = DoseThreshold.CreateMinMaxThreshold(null, null, null);
 				}
 
 				// The strength-based range comes first and the units-based range second.
 				// setPatientParameters reads these thresholds, so it must run after this step.
 				record.doseThresholdRanges =
-					new DoseThresholds(rangethresholdlower, rangethresholdhigher);
+					new DoseThresholds(metricrange, formrange);
 
 				record.setPatientParameters();
 
@@ -1165,22 +1165,19 @@ namespace BrimeDex.DIF4.Core.Dosing
 					// values the data was entered correctly, but we are going to further
 					// validate directional sets.
 
-					bool formfieldsset = hasRequiredThresholdFields(row,
-																	metricFieldId);
-					// The variable names and the column lists are crossed on purpose to match the
-					// rule at each caller. Read the result by the list that is passed, not by the
-					// name.
 					bool metricfieldsset = hasRequiredThresholdFields(row,
+																	metricFieldId);
+					bool formfieldsset = hasRequiredThresholdFields(row,
 																		formFieldId);
 
-					if(metricfieldsset && !formfieldsset)
+					if(formfieldsset && !metricfieldsset)
 					{
 						return true;
 					}
 
-					if(metricfieldsset == formfieldsset)
+					if(formfieldsset == metricfieldsset)
 					{
-						if(metricfieldsset)
+						if(formfieldsset)
 						{
 							// properly checks for DBNull or filled values
 
@@ -1211,19 +1208,19 @@ namespace BrimeDex.DIF4.Core.Dosing
 				private static bool hasRequiredMetricFields(DataRow row)
 				{
 
-					bool formfieldsset = hasRequiredThresholdFields(row,
-																	metricFieldId);
 					bool metricfieldsset = hasRequiredThresholdFields(row,
+																	metricFieldId);
+					bool formfieldsset = hasRequiredThresholdFields(row,
 																		formFieldId);
 
-					if(formfieldsset && !metricfieldsset)
+					if(metricfieldsset && !formfieldsset)
 					{
 						return true;
 					}
 
-					if(metricfieldsset == formfieldsset)
+					if(formfieldsset == metricfieldsset)
 					{
-						if(metricfieldsset)
+						if(formfieldsset)
 						{
 
 							if(row[fld_maxlifedoseunitid_f] is DBNull

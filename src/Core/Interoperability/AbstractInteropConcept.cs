@@ -323,25 +323,25 @@ namespace BrimeDex.DIF4.Core.Interoperability
                 // pair changes, and at the last row.
                 for (int i = 0; i < masterTable.Rows.Count; i++)
                 {
-                    DataRow lastR = null;
+                    DataRow nextR = null;
                     DataRow thisR = masterTable.Rows[i];
                     // On an empty master table the loop never runs, no groups are formed and an
                     // empty list is returned.
                     if ((i + 1) != masterTable.Rows.Count)
                     {
-                        lastR = masterTable.Rows[i + 1];
+                        nextR = masterTable.Rows[i + 1];
                     }
-                    if (lastR == null)
+                    if (nextR == null)
                     {
                         _dt.Rows.Add(thisR.ItemArray);
                         tables.Add(_dt);
                         break;
                     }
-                    string classcode = Utils.GetString(thisR, 1);
+                    string typecode = Utils.GetString(thisR, 1);
                     string id = Utils.GetString(thisR, 0);
-                    string nextClass = Utils.GetString(lastR, 1);
-                    string nextID = Utils.GetString(lastR, 0);
-                    if (classcode.Equals(nextClass) && id.Equals(nextID))
+                    string nextType = Utils.GetString(nextR, 1);
+                    string nextID = Utils.GetString(nextR, 0);
+                    if (typecode.Equals(nextType) && id.Equals(nextID))
                     {
                         _dt.Rows.Add(thisR.ItemArray);
                     }

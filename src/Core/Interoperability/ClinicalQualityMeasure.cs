@@ -241,12 +241,12 @@ namespace BrimeDex.DIF4.Core.Interoperability
             {
                 // An empty array from getCQM is cached too. Ids with no measures are not queried
                 // again.
-                ClinicalQualityMeasure[] sourceFiles = (ClinicalQualityMeasure[])cache.GetItem(makeKey(id, type));
-                if (sourceFiles == null)
+                ClinicalQualityMeasure[] cqms = (ClinicalQualityMeasure[])cache.GetItem(makeKey(id, type));
+                if (cqms == null)
                 {
-                    sourceFiles = put(getCQM(id, type), id, type);
+                    cqms = put(getCQM(id, type), id, type);
                 }
-                return sourceFiles;
+                return cqms;
             }
 
             private static ClinicalQualityMeasure[] getCQM(string id, ClinicalQualityMeasureIDType type)
