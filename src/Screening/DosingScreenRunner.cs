@@ -29,11 +29,11 @@ namespace BrimeDex.DIF4.Screening
             {
                 try
                 {
-                    IScreenResult[] group1 = new DoseScreenResultsSet[] {
+                    IScreenResult[] results = new DoseScreenResultsSet[] {
                         Screening.DoseScreen(Profile, ProspectiveOnly, module)
                     };
 
-                    ScreenResults = group1;
+                    ScreenResults = results;
                 }
                 catch (Exception e)
                 {

@@ -31,8 +31,8 @@ namespace BrimeDex.DIF4.Screening
         /// are not reflected in ModulesWithAlerts or GetAllResults.
         /// </summary>
         private volatile List<ScreenType> screeningAlerts;
-        private volatile List<IScreenResult> allUvUm;
-        private List<IScreenResult> pendingUvUm;
+        private volatile List<IScreenResult> allResults;
+        private List<IScreenResult> pendingResults;
         private Dictionary<string, Exception> errorList = new Dictionary<string, Exception>();
         private object locker = new object();
 
@@ -234,18 +234,18 @@ namespace BrimeDex.DIF4.Screening
         #region Private Methods
 
         /// <summary>
-        /// Precondition: pendingUvUm must already exist. These helpers are only called from inside the
+        /// Precondition: pendingResults must already exist. These helpers are only called from inside the
         /// lock in GetAllResults, after it is created. Null or empty input adds nothing.
         /// </summary>
         private void combineScreenResults(IScreenResult[] results)
         {
             if (results == null || results.Length == 0) { return; }
-            pendingUvUm.AddRange(results);
+            pendingResults.AddRange(results);
         }
 
         private void combineScreenResults(IScreenResult result)
         {
-            if (result != null) { pendingUvUm.Add(result); }
+            if (result != null) { pendingResults.Add(result); }
         }
 
         #endregion
@@ -261,13 +261,13 @@ namespace BrimeDex.DIF4.Screening
             // Same double-checked pattern as ModulesWithAlerts. Results are ordered module by
             // module in the sequence below, which differs from the order used by
             // ModulesWithAlerts.
-            if (allUvUm == null)
+            if (allResults == null)
             {
                 lock (locker)
                 {
-                    if (allUvUm == null)
+                    if (allResults == null)
                     {
-                        pendingUvUm = new List<IScreenResult>();
+                        pendingResults = new List<IScreenResult>();
 
                         // The typed result arrays are assigned to IScreenResult[] through array
                         // covariance, so one helper handles all of them.
@@ -293,13 +293,13 @@ namespace BrimeDex.DIF4.Screening
                         combineScreenResults(results);
                         combineScreenResults(AcetaminophenDailyMaxResult);
                         combineScreenResults(MorphineEquivalentDoseResult);
-                        allUvUm = pendingUvUm;
-                        pendingUvUm = null;
+                        allResults = pendingResults;
+                        pendingResults = null;
                     }
                 }
             }
             // Returns a copy of the cached list.
-            return allUvUm.ToArray();
+            return allResults.ToArray();
         }
 
         #endregion

@@ -49,17 +49,17 @@ namespace BrimeDex.DIF4.Screening {
                 foreach (ScreenAllergen allergy in GetAllergens(profile)) {
                     List<DrugAllergyLink> DAMLinks2 = allergy.GetDAMLinks();
 
-                    foreach (DrugAllergyLink damLinksSingle in DAMLinks1) {
-                        foreach (DrugAllergyLink damLinksDouble in DAMLinks2) {
+                    foreach (DrugAllergyLink drugLink in DAMLinks1) {
+                        foreach (DrugAllergyLink allergenLink in DAMLinks2) {
                             string allergenKey;
 
                             // check of the links have a single hit
-                            if (damLinksSingle.RelatedAllergenMatchUnivID.ToString().Equals(damLinksDouble.RelatedAllergenMatchUnivID.ToString())) {
+                            if (drugLink.RelatedAllergenMatchUnivID.ToString().Equals(allergenLink.RelatedAllergenMatchUnivID.ToString())) {
                                 // check the type of ingredient being excluded
                                 if (!doInactiveScreening) {
                                     // With inactive screening off, any pair where either link's
                                     // ingredient type code is "1" is skipped.
-                                    if (damLinksSingle.IngredientTypeBasisCode.CodeValue.Equals("1") || damLinksDouble.IngredientTypeBasisCode.CodeValue.Equals("1")) {
+                                    if (drugLink.IngredientTypeBasisCode.CodeValue.Equals("1") || allergenLink.IngredientTypeBasisCode.CodeValue.Equals("1")) {
                                         continue;
                                     }
                                 }
@@ -76,13 +76,13 @@ namespace BrimeDex.DIF4.Screening {
                                     // drugAllergenHit names the drug, the displayed allergen and
                                     // the matched allergen. It is stored in addResults so the same
                                     // match never attaches a second link to one result.
-                                    drugAllergenHit = string.Format("{0}|{1}|{2}", drug.ID, allergy.MappedAllergen.ID.ToString(), damLinksSingle.AllergenMatch.ID.ToString());
+                                    drugAllergenHit = string.Format("{0}|{1}|{2}", drug.ID, allergy.MappedAllergen.ID.ToString(), drugLink.AllergenMatch.ID.ToString());
                                     startsWith = drug.ID.ToString() + "|" + allergy.MappedAllergen.ID.ToString();
                                 }
                                 else {
                                     allergenHitKey = allergy.ID.ToString();
                                     allergenKey = drug.ID.ToString() + "|" + allergenHitKey;
-                                    drugAllergenHit = string.Format("{0}|{1}|{2}", drug.ID, allergy.ID.ToString(), damLinksSingle.AllergenMatch.ID.ToString());
+                                    drugAllergenHit = string.Format("{0}|{1}|{2}", drug.ID, allergy.ID.ToString(), drugLink.AllergenMatch.ID.ToString());
                                     startsWith = drug.ID.ToString() + "|" + allergy.ID.ToString();
                                 }
 
@@ -101,20 +101,20 @@ namespace BrimeDex.DIF4.Screening {
                                         // exists for this allergen. Otherwise a separate result is
                                         // created under this allergen's own key, provided that key
                                         // is not taken.
-                                        if (hit.Value.HitType.Equals(damLinksSingle.AllergenMatch.ID.UnivIDType) && !altHitTypeExists) {
+                                        if (hit.Value.HitType.Equals(drugLink.AllergenMatch.ID.UnivIDType) && !altHitTypeExists) {
                                             // addResults.Contains(drugAllergenHit) keeps the same match from being added again
                                             if (!addResults.Contains(drugAllergenHit)) {
-                                                hit.Value.AddDrugAllergyLink(damLinksSingle);
+                                                hit.Value.AddDrugAllergyLink(drugLink);
                                                 addResults.Add(drugAllergenHit);
                                             }
                                         }
                                         else if (hit.Key != allergenKey && !dictHits.ContainsKey(allergenKey)) {
-                                            AddDAMHit(prospectiveOnly, drug, allergy, drugHash, damLinksSingle, addResults, drugAllergenHit, dictHits, allergenKey);
+                                            AddDAMHit(prospectiveOnly, drug, allergy, drugHash, drugLink, addResults, drugAllergenHit, dictHits, allergenKey);
                                         }
                                     }
                                 }
                                 else {
-                                    AddDAMHit(prospectiveOnly, drug, allergy, drugHash, damLinksSingle, addResults, drugAllergenHit, dictHits, allergenKey);
+                                    AddDAMHit(prospectiveOnly, drug, allergy, drugHash, drugLink, addResults, drugAllergenHit, dictHits, allergenKey);
                                 }
                             }
                         }
@@ -651,7 +651,7 @@ namespace BrimeDex.DIF4.Screening {
                         foreach (System.Data.DataRow row in resultSet.Rows) {
                             ScreenCondition cond = null;
                             string customDescription = string.Empty;
-                            string conditionTheraupeticClass = Utils.GetString(row, screenResultDrugRowIndex);
+                            string conditionID = Utils.GetString(row, screenResultDrugRowIndex);
 
                             // All rows from this query are treated as DXID, matching how their
                             // conditions were put into the IN list.
@@ -662,11 +662,11 @@ namespace BrimeDex.DIF4.Screening {
                             bool prosFound = false;
 
                             //Add new logic to have the Custom Text display, where applicable.
-                            if (customIndividualConditionDescriptions.ContainsKey(conditionTypeID + "-" + conditionTheraupeticClass)) {
-                                customDescription = customIndividualConditionDescriptions[conditionTypeID + "-" + conditionTheraupeticClass];
+                            if (customIndividualConditionDescriptions.ContainsKey(conditionTypeID + "-" + conditionID)) {
+                                customDescription = customIndividualConditionDescriptions[conditionTypeID + "-" + conditionID];
                             }
 
-                            UnivID tempUnivID = new UnivID(UnivIDDomain.GALRITIX, UnivIDType.GetInstance("MEDCON"), MedicalConditionIDType.DXID.CodeValue + "-" + conditionTheraupeticClass);
+                            UnivID tempUnivID = new UnivID(UnivIDDomain.GALRITIX, UnivIDType.GetInstance("MEDCON"), MedicalConditionIDType.DXID.CodeValue + "-" + conditionID);
                             // The condition is found in three steps: first the profile condition
                             // with this ID, then the profile condition a replacement came from,
                             // then a new condition built from the ID.
@@ -792,7 +792,7 @@ namespace BrimeDex.DIF4.Screening {
 
                         foreach (System.Data.DataRow row in resultSet.Rows) {
                             string customDescription = string.Empty;
-                            string conditionTheraupeticClass = Utils.GetString(row, screenResultDrugRowIndex);
+                            string conditionID = Utils.GetString(row, screenResultDrugRowIndex);
 
                             // The external query returns the condition's own vocabulary type,
                             // unlike the DXID-only query above.
@@ -803,11 +803,11 @@ namespace BrimeDex.DIF4.Screening {
                             bool prosFound = false;
 
                             //Add new logic to have the Custom Text display, where applicable.
-                            if (customIndividualConditionDescriptions.ContainsKey(conditionTypeID + "-" + conditionTheraupeticClass)) {
-                                customDescription = customIndividualConditionDescriptions[conditionTypeID + "-" + conditionTheraupeticClass];
+                            if (customIndividualConditionDescriptions.ContainsKey(conditionTypeID + "-" + conditionID)) {
+                                customDescription = customIndividualConditionDescriptions[conditionTypeID + "-" + conditionID];
                             }
 
-                            UnivID tempUnivID = new UnivID(UnivIDDomain.GALRITIX, UnivIDType.GetInstance("MEDCON"), conditionTypeID + "-" + conditionTheraupeticClass);
+                            UnivID tempUnivID = new UnivID(UnivIDDomain.GALRITIX, UnivIDType.GetInstance("MEDCON"), conditionTypeID + "-" + conditionID);
 
                             if (conditionsHash.ContainsKey(tempUnivID.ToString())) {
                                 cond = conditionsHash[tempUnivID.ToString()];
@@ -1041,7 +1041,7 @@ namespace BrimeDex.DIF4.Screening {
 
                         foreach (System.Data.DataRow row in resultSet.Rows) {
                             ScreenCondition cond = null;
-                            string conditionTheraupeticClass = Utils.GetString(row, screenResultConditionTherapeuticExtRowIndex);
+                            string conditionID = Utils.GetString(row, screenResultConditionTherapeuticExtRowIndex);
                             string conditionTypeID = MedicalConditionIDType.DXID.CodeValue; //Map all results to DXID.
                             string drugUnivID = Utils.GetString(row, screenResultConditionExtIDRowIndex);
 
@@ -1123,8 +1123,8 @@ namespace BrimeDex.DIF4.Screening {
                             }
 
                             //Add new logic to have the Custom Text display, where applicable.
-                            if (customIndividualConditionDescriptions.ContainsKey(conditionTypeID + "-" + conditionTheraupeticClass)) {
-                                cond.CustomDescription = customIndividualConditionDescriptions[conditionTypeID + "-" + conditionTheraupeticClass];
+                            if (customIndividualConditionDescriptions.ContainsKey(conditionTypeID + "-" + conditionID)) {
+                                cond.CustomDescription = customIndividualConditionDescriptions[conditionTypeID + "-" + conditionID];
                             }
 
                             MedicalConditionNavigationCode navCode = MedicalConditionNavigationCode.GetInstance(Utils.GetString(row, screenResultDrugRowIndex));
@@ -1197,7 +1197,7 @@ namespace BrimeDex.DIF4.Screening {
 
                         foreach (System.Data.DataRow row in resultSet.Rows) {
                             string conditionID = Utils.GetString(row, ScreenResultConditionTherapeuticDxtIDCodeRowIndex);
-                            string conditionTheraputicClass = Utils.GetString(row, screenResultDDXTRowIndex);
+                            string conditionTypeID = Utils.GetString(row, screenResultDDXTRowIndex);
                             string drugUnivID = Utils.GetString(row, screenResultConditionExtIDRowIndex);
 
                             bool found = false;
@@ -1260,8 +1260,8 @@ namespace BrimeDex.DIF4.Screening {
 
                             // This key is built as type first and ID second, the same order used
                             // when the descriptions were stored.
-                            if (customIndividualConditionDescriptions.ContainsKey(conditionTheraputicClass + "-" + conditionID)) {
-                                cond.CustomDescription = customIndividualConditionDescriptions[conditionTheraputicClass + "-" + conditionID];
+                            if (customIndividualConditionDescriptions.ContainsKey(conditionTypeID + "-" + conditionID)) {
+                                cond.CustomDescription = customIndividualConditionDescriptions[conditionTypeID + "-" + conditionID];
                             }
 
                             MedicalConditionNavigationCode navCode = MedicalConditionNavigationCode.GetInstance(Utils.GetString(row, screenResultDrugRowIndex));
@@ -2088,8 +2088,8 @@ namespace BrimeDex.DIF4.Screening {
             try {
                 // Runners run at the same time. Each keeps its own ErrorList and ScreenResults,
                 // which are read only after all runners finish.
-                System.Threading.Tasks.Parallel.ForEach(runnerQueue, (ScreenRunner bladeRunner) => {
-                    bladeRunner.Run();
+                System.Threading.Tasks.Parallel.ForEach(runnerQueue, (ScreenRunner runner) => {
+                    runner.Run();
                 });
 
                 List<DrugDrugScreenResult> drugDrugResults = new List<DrugDrugScreenResult>();
@@ -2459,7 +2459,7 @@ namespace BrimeDex.DIF4.Screening {
 
                 result.Profile = profile;
 
-                LinkedList<ScreenRunner> bladeRunners = new LinkedList<ScreenRunner>();
+                LinkedList<ScreenRunner> runnerQueue = new LinkedList<ScreenRunner>();
 
                 foreach (string s in filter.GetScreeningToPerform()) {
                     // A profile without drugs records one error and queues no runners, however
@@ -2475,10 +2475,10 @@ namespace BrimeDex.DIF4.Screening {
                         continue;
                     }
                     if (s == BatchScreenFilter.DrugDrug) {
-                        bladeRunners.AddLast(new DrugDrugScreenRunner(profile, data.DrugDrugProspectiveOnly, data.DrugDrugSeverityFilter, data.DrugDrugCustomSeverityCategory, data.DrugDrugCustomExclusionInclusion, data.DrugDrugDoInactiveIngredientScreening));
+                        runnerQueue.AddLast(new DrugDrugScreenRunner(profile, data.DrugDrugProspectiveOnly, data.DrugDrugSeverityFilter, data.DrugDrugCustomSeverityCategory, data.DrugDrugCustomExclusionInclusion, data.DrugDrugDoInactiveIngredientScreening));
                     }
                     else if (s == BatchScreenFilter.DrugFood) {
-                        bladeRunners.AddLast(new DrugFoodScreenRunner(profile, data.DrugFoodProspectiveOnly, data.DrugFoodSignificanceFilter, data.DrugFoodCustomExclusionInclusion));
+                        runnerQueue.AddLast(new DrugFoodScreenRunner(profile, data.DrugFoodProspectiveOnly, data.DrugFoodSignificanceFilter, data.DrugFoodCustomExclusionInclusion));
                     }
                     else if (s == BatchScreenFilter.DrugAllergy) {
                         if (profile.Allergens == null || profile.Allergens.Length == 0) {
@@ -2491,26 +2491,26 @@ namespace BrimeDex.DIF4.Screening {
                             }
                         }
                         else {
-                            bladeRunners.AddLast(new DrugAllergyScreenRunner(profile, data.DrugAllergyProspectiveOnly, data.DrugAllergyDoInactiveScreening));
+                            runnerQueue.AddLast(new DrugAllergyScreenRunner(profile, data.DrugAllergyProspectiveOnly, data.DrugAllergyDoInactiveScreening));
                         }
                     }
                     else if (s == BatchScreenFilter.Pediatric) {
-                        bladeRunners.AddLast(new PediatricScreenRunner(profile, data.PediatricProspectiveOnly, data.PediatricSeverityFilter, data.PediatricCustomExclusionInclusion));
+                        runnerQueue.AddLast(new PediatricScreenRunner(profile, data.PediatricProspectiveOnly, data.PediatricSeverityFilter, data.PediatricCustomExclusionInclusion));
                     }
                     else if (s == BatchScreenFilter.Lactation) {
-                        bladeRunners.AddLast(new LactationScreenRunner(profile, data.LactationProspectiveOnly, data.LactationSeverityFilter, data.LactationCustomExclusionInclusion));
+                        runnerQueue.AddLast(new LactationScreenRunner(profile, data.LactationProspectiveOnly, data.LactationSeverityFilter, data.LactationCustomExclusionInclusion));
                     }
                     else if (s == BatchScreenFilter.Geriatric) {
-                        bladeRunners.AddLast(new GeriatricScreenRunner(profile, data.GeriatricProspectiveOnly, data.GeriatricSeverityFilter, data.GeriatricCustomExclusionInclusion));
+                        runnerQueue.AddLast(new GeriatricScreenRunner(profile, data.GeriatricProspectiveOnly, data.GeriatricSeverityFilter, data.GeriatricCustomExclusionInclusion));
                     }
                     else if (s == BatchScreenFilter.DuplicateTherapy) {
-                        bladeRunners.AddLast(new DuplicateTherapyScreenRunner(profile, data.DuplicateTherapyProspectiveOnly, data.DuplicateTherapySourceCode, data.DuplicateTherapyCustomAllowance, data.DuplicateTherapyCustomExclusionInclusion));
+                        runnerQueue.AddLast(new DuplicateTherapyScreenRunner(profile, data.DuplicateTherapyProspectiveOnly, data.DuplicateTherapySourceCode, data.DuplicateTherapyCustomAllowance, data.DuplicateTherapyCustomExclusionInclusion));
                     }
                     else if (s == BatchScreenFilter.Pregnancy) {
-                        bladeRunners.AddLast(new PregnancyScreenRunner(profile, data.PregnancyProspectiveOnly, data.PregnancySeverityFilter, data.PregnancyCustomExclusionInclusion));
+                        runnerQueue.AddLast(new PregnancyScreenRunner(profile, data.PregnancyProspectiveOnly, data.PregnancySeverityFilter, data.PregnancyCustomExclusionInclusion));
                     }
                     else if (s == BatchScreenFilter.SideEffect) {
-                        bladeRunners.AddLast(new SideEffectScreenRunner(profile, data.SideEffectProspectiveOnly, data.SideEffectSeverityFilter, data.SideEffectFrequencyFilter));
+                        runnerQueue.AddLast(new SideEffectScreenRunner(profile, data.SideEffectProspectiveOnly, data.SideEffectSeverityFilter, data.SideEffectFrequencyFilter));
                     }
                     else if (s == BatchScreenFilter.DrugDisease) {
                         if (profile.Conditions == null || profile.Conditions.Length == 0) {
@@ -2523,36 +2523,36 @@ namespace BrimeDex.DIF4.Screening {
                             }
                         }
                         else {
-                            bladeRunners.AddLast(new DrugDiseaseScreenRunner(profile, data.DrugDiseaseProspectiveOnly, data.DrugDiseaseSeverityFilter));
+                            runnerQueue.AddLast(new DrugDiseaseScreenRunner(profile, data.DrugDiseaseProspectiveOnly, data.DrugDiseaseSeverityFilter));
                         }
                     }
                     else if (s == BatchScreenFilter.Dosing) {
-                        bladeRunners.AddLast(new DosingScreenRunner(profile, data.DosingProspectiveOnlyFlag, data.DoseModule));
+                        runnerQueue.AddLast(new DosingScreenRunner(profile, data.DosingProspectiveOnlyFlag, data.DoseModule));
                     }
                     else if (s == BatchScreenFilter.AcetaminophenDailyMax) {
-                        bladeRunners.AddLast(new AcetaminophenDailyMaxScreenRunner(profile, data.AcetaminophenDailyAccumulationThreshold));
+                        runnerQueue.AddLast(new AcetaminophenDailyMaxScreenRunner(profile, data.AcetaminophenDailyAccumulationThreshold));
                     }
                     else if (s == BatchScreenFilter.MorphineEquivalentDose) {
-                        bladeRunners.AddLast(new MorphineEquivalentDoseScreenRunner(profile, data.MorphineEquivalentDailyAccumulationThreshold));
+                        runnerQueue.AddLast(new MorphineEquivalentDoseScreenRunner(profile, data.MorphineEquivalentDailyAccumulationThreshold));
                     }
                 }
 
                 try {
-                    System.Threading.Tasks.Parallel.ForEach(bladeRunners, (ScreenRunner bladeRunner) => {
-                        bladeRunner.Run();
+                    System.Threading.Tasks.Parallel.ForEach(runnerQueue, (ScreenRunner runner) => {
+                        runner.Run();
                     });
 
                     int cp = 0;
-                    foreach (ScreenRunner screenRunner in bladeRunners) {
+                    foreach (ScreenRunner screenRunner in runnerQueue) {
                         if (screenRunner.ProcessComplete) {
                             cp++;
                         }
-                        if (cp == bladeRunners.Count) {
+                        if (cp == runnerQueue.Count) {
                             break;
                         }
                     }
 
-                    foreach (ScreenRunner sr in bladeRunners) {
+                    foreach (ScreenRunner sr in runnerQueue) {
                         if (sr.ErrorList.Count > 0) {
                             foreach (KeyValuePair<string, Exception> errorSet in sr.ErrorList) {
                                 // Runner errors are merged by key. A repeated key throws, and the

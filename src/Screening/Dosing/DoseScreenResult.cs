@@ -938,19 +938,19 @@ namespace BrimeDex.DIF4.Screening.Dosing
                 // With no duration, works out how long the infusion can run before reaching the
                 // maximum: (maximum − previous amount) / rate, rounded to 2 decimal places. For
                 // example, 1200 mg left at 25 mg/hour gives 48 hours.
-                DoseAmount divisorConverted = focusedamount.ConvertX(this.singleDoseAmount.Unit.Component1, 28);
-                DoseAmount dividendConverted = null;
+                DoseAmount maxLifetimeConverted = focusedamount.ConvertX(this.singleDoseAmount.Unit.Component1, 28);
+                DoseAmount previousAmountConverted = null;
 
                 if (this.OrderedDrug.Dosing.HasPreviouslyAdministeredAmount)
                 {
-                    dividendConverted = this.OrderedDrug.Dosing.PreviouslyAdministeredAmount.ConvertX(this.singleDoseAmount.Unit.Component1, 28);
+                    previousAmountConverted = this.OrderedDrug.Dosing.PreviouslyAdministeredAmount.ConvertX(this.singleDoseAmount.Unit.Component1, 28);
                 }
                 else
                 {
-                    dividendConverted = new DoseAmount(.0M, this.singleDoseAmount.Unit.Component1);
+                    previousAmountConverted = new DoseAmount(.0M, this.singleDoseAmount.Unit.Component1);
                 }
 
-                MeasuredAmount durationOfRemainingInfusion = new MeasuredAmount(Math.Round(Decimal.Divide(divisorConverted.Amount - dividendConverted.Amount, this.singleDoseAmount.Amount), 2), this.singleDoseAmount.Unit.Component2);
+                MeasuredAmount durationOfRemainingInfusion = new MeasuredAmount(Math.Round(Decimal.Divide(maxLifetimeConverted.Amount - previousAmountConverted.Amount, this.singleDoseAmount.Amount), 2), this.singleDoseAmount.Unit.Component2);
                 // More time than the configured warning threshold, which defaults to 24 hours,
                 // counts as within range for 24-hour administration.
                 if (durationOfRemainingInfusion.IsGreaterThan(thresholdForRateMaxLifetimeWarning, 4))
@@ -969,7 +969,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
                 else
                 {
                     msg = Utilities.FormatMessage("ScreenMessage_Dosing_MaxLifetime_WillExceed_ContinuousNoPreviousAmount",
-                        this.singleDoseAmount, lifetime.ToString(patientParameters, this.drug.Dosing.DoseAmount.Unit, CLINICAL_PRECISION).ToString(), divisorConverted, durationOfRemainingInfusion);
+                        this.singleDoseAmount, lifetime.ToString(patientParameters, this.drug.Dosing.DoseAmount.Unit, CLINICAL_PRECISION).ToString(), maxLifetimeConverted, durationOfRemainingInfusion);
                 }
 
                 // The resource text can leave double spaces, which are collapsed here. The
@@ -1059,7 +1059,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
         /// This is true when the frequency is Once with no duration, or when the order is one dose
         /// a day for exactly one day.
         /// </summary>
-        private bool isMagicalOnceFrequency
+        private bool isSingleAdministrationFrequency
         {
             get
             {
@@ -1126,7 +1126,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
             // other order needs clinician review.
             if (this.isMaintenanceDoseAsSingleDose)
             {
-                if (this.isMagicalOnceFrequency)
+                if (this.isSingleAdministrationFrequency)
                 {
                     return MessageFactory.FrequencyRangeMessage.WithinClinical(this.OrderedDrug, focusedrange, this.profile, this.DoseRecord);
                 }
@@ -1632,15 +1632,15 @@ namespace BrimeDex.DIF4.Screening.Dosing
         /// Gets the appropriate minimum maximum daily amount for display of a message. The dose threshold is attempted first, if that is not possible, then the single dose calculated amount is used.
         /// </summary>
         /// <param name="threshold">The threshold dose amount to show in the message</param>
-        /// <param name="adult">The amount that is used if the dose threshold display cannot be used.</param>
+        /// <param name="dailySingleDoseAmount">The amount that is used if the dose threshold display cannot be used.</param>
         /// <returns>The appropriate dose amount for display</returns>
-        private DoseAmount getAppropriateMinMaxDailyAmount(DoseAmount threshold, DoseAmount adult)
+        private DoseAmount getAppropriateMinMaxDailyAmount(DoseAmount threshold, DoseAmount dailySingleDoseAmount)
         {
             // The threshold amount is shown when its unit matches the record value's unit.
             // Otherwise the daily single dose is shown.
             if (this.CalculatedDoseThresholdAmount.IsComparable(threshold) == false)
             {
-                return adult;
+                return dailySingleDoseAmount;
             }
 
             return this.CalculatedDoseThresholdAmount;
@@ -1656,18 +1656,18 @@ namespace BrimeDex.DIF4.Screening.Dosing
             // other record is excluded when it carries more than two hepatic warnings.
             if (this.DoseRecord != null && this.DoseRecord.Messages.Count > 0)
             {
-                bool addHandled = false;
+                bool isConcomitantOrganFailure = false;
 
                 if (this.DoseRecord.OrganAdjustmentType.Equals(DoseRecordOrganAdjustmentIndicator.RenalAdjustment))
                 {
-                    addHandled = this.DoseRecord.Messages.FilterInclude(DosingMessageType.WarningMessage_HepaticWarningMessage).Count > 0 && this.profile.HepaticLevel != null && this.profile.HepaticLevel.IsFailure;
+                    isConcomitantOrganFailure = this.DoseRecord.Messages.FilterInclude(DosingMessageType.WarningMessage_HepaticWarningMessage).Count > 0 && this.profile.HepaticLevel != null && this.profile.HepaticLevel.IsFailure;
                 }
                 else
                 {
-                    addHandled = this.DoseRecord.Messages.FilterInclude(DosingMessageType.WarningMessage_HepaticWarningMessage).Count > 2;
+                    isConcomitantOrganFailure = this.DoseRecord.Messages.FilterInclude(DosingMessageType.WarningMessage_HepaticWarningMessage).Count > 2;
                 }
 
-                if (addHandled)
+                if (isConcomitantOrganFailure)
                 {
                     this.messages.Add(new DosingMessage(Utilities.GetResourceMessageString("ScreenMessage_Exclusion_Concomitant_OrganFailure"), DosingMessageType.ExclusionMessage_ConcomitantOrganFailure));
                     // Clearing the record makes IsExcluded true and marks every result as
@@ -2048,34 +2048,34 @@ namespace BrimeDex.DIF4.Screening.Dosing
                     return new DoseScreenResultItem(string.Empty, DoseScreenResultStatus.WithinClinical, drug, VARIANCE_COMPLETELY_DIFFERENT);
                 }
 
-                protected internal static DoseScreenResultItem UnableToCheck_NonComparableTypes(ScreenDrug drug, IProfile profile, DoseRecord record, DoseAmount dbvalue, DoseAmount pediamount, DoseAmount adultamount)
+                protected internal static DoseScreenResultItem UnableToCheck_NonComparableTypes(ScreenDrug drug, IProfile profile, DoseRecord record, DoseAmount dbvalue, DoseAmount dailyThresholdAmount, DoseAmount dailySingleDoseAmount)
                 {
                     string Message = string.Empty;
 
                     UnitOfMeasure compareTo = getMessageUnit(dbvalue);
                     // When the units convert but precision is lost, a too-precise message is shown
                     // instead of a type mismatch.
-                    if (compareTo.IsConvertible(pediamount.Unit)) // if the pediamount unit is convertible to the other unit
+                    if (compareTo.IsConvertible(dailyThresholdAmount.Unit)) // if the dailyThresholdAmount unit is convertible to the other unit
                     {
                         // does a conversion, check for precision
-                        if (pediamount.IsConvertibleResultingInClinicalValue(compareTo))
+                        if (dailyThresholdAmount.IsConvertibleResultingInClinicalValue(compareTo))
                         {
-                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_NonComparableDataTypes", new object[] { pediamount, compareTo });
+                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_NonComparableDataTypes", new object[] { dailyThresholdAmount, compareTo });
                         }
                         else
                         {
-                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_TooPrecise", new object[] { pediamount });
+                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_TooPrecise", new object[] { dailyThresholdAmount });
                         }
                     }
                     else
                     {
-                        if (adultamount.Unit.IsConvertible(compareTo) == false) // adult cannot be converted to the unit
+                        if (dailySingleDoseAmount.Unit.IsConvertible(compareTo) == false) // the daily single dose cannot be converted to the unit
                         {
-                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_NonComparableDataTypes", new object[] { getMessageUnit(adultamount), getMessageUnit(compareTo) });
+                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_NonComparableDataTypes", new object[] { getMessageUnit(dailySingleDoseAmount), getMessageUnit(compareTo) });
                         }
                         else
                         {
-                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_TooPrecise", new object[] { adultamount });
+                            Message = Utilities.FormatMessage("ScreenMessage_Dosing_UnableToCheck_TooPrecise", new object[] { dailySingleDoseAmount });
                         }
                     }
 
@@ -2817,7 +2817,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
             {
                 // Returns one result set for every profile drug. When prospectiveOnly is true,
                 // sets for non-prospective drugs stay empty.
-                List<DoseScreenResults> msg = new List<DoseScreenResults>(); // screen each drug, per code issues a seperate set for each drug
+                List<DoseScreenResults> resultSets = new List<DoseScreenResults>(); // screen each drug, per code issues a seperate set for each drug
 
                 foreach (ScreenDrug drug in profile.Drugs)
                 {
@@ -2832,10 +2832,10 @@ namespace BrimeDex.DIF4.Screening.Dosing
                         returnvalue.AddRange(screenOrder(profile, datasource, module, drug));
                     }
 
-                    msg.Add(new DoseScreenResults(returnvalue.ToArray()));
+                    resultSets.Add(new DoseScreenResults(returnvalue.ToArray()));
                 }
 
-                return msg.ToArray();
+                return resultSets.ToArray();
             }
 
             private static List<DoseScreenResult> screenOrder(IProfile profile, DataSourceCode datasource, DoseModule module, ScreenDrug drug)
@@ -2919,7 +2919,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
             {
                 List<DoseScreenResult> returnvalue = new List<DoseScreenResult>();
                 List<DosingMessage> messages = new List<DosingMessage>();
-                bool addRenalNoCrClearanceIndicator = false;
+                bool addNonIndicationSpecificNotice = false;
 
                 // The medical condition filter is applied last, because it may fall back to
                 // AllCommonIndications.
@@ -3048,14 +3048,14 @@ namespace BrimeDex.DIF4.Screening.Dosing
                     DoseRecordFilter filter = new DoseRecordFilter();
                     filter.Add(MedicalCondition.AllCommonIndications);
                     fromdb = fromdb.FilterInclude(filter); // substituting right away purges this value out.
-                    addRenalNoCrClearanceIndicator = drug.Dosing.MedicalCondition.MedicalConditionIDType.Equals(MedicalConditionIDType.DXID) == false;
+                    addNonIndicationSpecificNotice = drug.Dosing.MedicalCondition.MedicalConditionIDType.Equals(MedicalConditionIDType.DXID) == false;
                 }
                 else if (drug.Dosing.MedicalCondition.MedicalConditionIDType.Equals(MedicalConditionIDType.DXID) == false) // same logic.
                 {
                     DoseRecordFilter filter = new DoseRecordFilter();
                     filter.Add(MedicalCondition.AllCommonIndications);
                     fromdb = fromdb.FilterInclude(filter); // substituting right away purges this value out.
-                    addRenalNoCrClearanceIndicator = true;
+                    addNonIndicationSpecificNotice = true;
                 }
                 else
                 {
@@ -3067,7 +3067,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
                         DoseRecordFilter a1 = new DoseRecordFilter();
                         a1.Add(MedicalCondition.AllCommonIndications);
                         fromdb = fromdb.FilterInclude(a1);
-                        addRenalNoCrClearanceIndicator = true;
+                        addNonIndicationSpecificNotice = true;
                     }
                     else
                     {
@@ -3115,7 +3115,7 @@ namespace BrimeDex.DIF4.Screening.Dosing
                 }
 
                 // non indication specific dosing was substituted for the ordered medical condition
-                if (addRenalNoCrClearanceIndicator)
+                if (addNonIndicationSpecificNotice)
                 {
                     if (drug.Dosing.MedicalCondition.MedicalConditionIDType == MedicalConditionIDType.DXID)
                     {

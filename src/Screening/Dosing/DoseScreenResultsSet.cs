@@ -92,13 +92,13 @@ namespace BrimeDex.DIF4.Screening.Dosing
                 // null.
                 if (this.Count > 0)
                 {
-                    foreach (DoseScreenResults ingprr in this)
+                    foreach (DoseScreenResults drugResults in this)
                     {
                         // Entries with a null ScreenDrug are skipped, so passing a null drug never
                         // matches anything.
-                        if (ingprr.ScreenDrug != null && ingprr.ScreenDrug.Equals(drug))
+                        if (drugResults.ScreenDrug != null && drugResults.ScreenDrug.Equals(drug))
                         {
-                            foreach (DoseScreenResult res in ingprr)
+                            foreach (DoseScreenResult res in drugResults)
                             {
                                 plist.Add(res);
                             }

@@ -105,7 +105,7 @@ namespace BrimeDex.DIF4.Screening.MedicarePartD
         /// </summary>
         internal static MedicareScreenResult screen(IProfile profile, MeasuredAmount thresholdAmount, ScreenType type)
         {
-            bool hasMixed = false;
+            bool hasMissingFrequencies = false;
             bool exceededThreshold = false;
             bool hasMultiIngredient = false;
             bool hasUnconversion = false;
@@ -207,9 +207,7 @@ namespace BrimeDex.DIF4.Screening.MedicarePartD
             }
             else if (screenDrug2.Count != screenDrug1b.Count)
             {
-                // The flag name does not match its use: it is passed as hasMissingFreqs, so it
-                // reports drugs dropped for missing frequency.
-                hasMixed = true;
+                hasMissingFrequencies = true;
             } //can continue, but the user can see that SOME of the drugs have been removed from the screen
 
             // Only drugs whose dose converted into a daily quantity are added here, so the
@@ -339,22 +337,22 @@ namespace BrimeDex.DIF4.Screening.MedicarePartD
                 accumulator += dosingQuantity;
             }
 
-            var threshold = new MeasuredAmount(decimal.Zero, UnitOfMeasure.Milligram);
+            var zeroMilligrams = new MeasuredAmount(decimal.Zero, UnitOfMeasure.Milligram);
             // Rounded to five decimals before comparing, so sub-precision noise from the division
             // steps cannot decide whether the threshold is exceeded.
             var totalAccumulation = new MeasuredAmount(Math.Round(accumulator, 5), UnitOfMeasure.Milligram);
             // Compares only for a threshold above zero. A null threshold or a zero threshold
             // leaves exceededThreshold false; a null one also gives the no-threshold message.
-            if (threshold.IsLessThan(thresholdAmount, GALRITIXConstants.CLINCALSIG))
+            if (zeroMilligrams.IsLessThan(thresholdAmount, GALRITIXConstants.CLINCALSIG))
             {
-                exceededThreshold = totalAccumulation.IsGreaterThan(thresholdAmount, GALRITIXConstants.CLINCALSIG) ? true : false;
+                exceededThreshold = totalAccumulation.IsGreaterThan(thresholdAmount, GALRITIXConstants.CLINCALSIG);
             }
 
             // The base message comes first in the list and therefore first in the joined
             // ScreenMessage text.
             MedicareMessage screenMessage = buildBaseMedicarePartDScreenMessage(type, exceededThreshold, totalAccumulation, thresholdAmount);
 
-            MedicareMessages screenMessages = buildSecondaryScreenMessages(type, screenMessage, hasMissingFreqs: hasMixed, containsMultiIng: hasMultiIngredient,
+            MedicareMessages screenMessages = buildSecondaryScreenMessages(type, screenMessage, hasMissingFreqs: hasMissingFrequencies, containsMultiIng: hasMultiIngredient,
                 hasUnconvUnits: hasUnconversion, hasMixedDrugConcepts: hasUsupports, isWeightMissing: missingWeight,
                 isBsaMissing: missingBsa, containsGap: hasUnavailableMorphineData, hasMissingDosing: hasMissingDosing,
                 hasMissingDoseAmount: hasMissingDoseAmount);
