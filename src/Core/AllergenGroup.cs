@@ -221,7 +221,7 @@ namespace BrimeDex.DIF4.Core {
             {
                 lock (evBestMatchCache)
                 {
-                    if (!evBestMatchCache.ContainsKey(category.CategoryID) && result != null)
+                    if (!evBestMatchCache.ContainsKey(category.CategoryID))
                     {
                         evBestMatchCache.Add(category.CategoryID, result);
                     }

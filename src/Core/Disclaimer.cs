@@ -132,11 +132,6 @@ namespace BrimeDex.DIF4.Core
             {
                 if (disclaimers.ContainsKey(hashableCodeValues) == false)
                 {
-                    if (disclaimers.ContainsKey(hashableCodeValues))
-                    {
-                        return;
-                    }
-
                     using (DataTable dt = getMonoData(language, textVersion, sectionCode.CategoryCode))
                     {
 

@@ -327,7 +327,7 @@ namespace BrimeDex.DIF4.Core
                     // The key is checked again under the lock because another thread may have
                     // added it since the first check. A null result is never cached, so a category
                     // with no best match queries again on each call.
-                    if (!evBestMatchCache.ContainsKey(category.CategoryID) && result != null)
+                    if (!evBestMatchCache.ContainsKey(category.CategoryID))
                     {
                         evBestMatchCache.Add(category.CategoryID, result);
                     }

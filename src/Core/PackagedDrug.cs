@@ -1428,13 +1428,12 @@ namespace BrimeDex.DIF4.Core {
                         packPrice = new PackagedDrugPrice(row);
                         listPricesHist.Add(packPrice);
                     }
+                    // The price history uses the same stored procedure as current prices, but it
+                    // keeps every row, including those that are not current.
                     priceHistory = listPricesHist.ToArray();
                 }
                 dt.Dispose();
             }
-            // The price history uses the same stored procedure as current prices, but it keeps
-            // every row, including those that are not current.
-            priceHistory = listPricesHist.ToArray();
         }
     }
     private void loadProductPrices()
