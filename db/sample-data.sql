@@ -1024,20 +1024,22 @@ INSERT INTO galritix_class_ingredient (classunivid, hicseqno) VALUES
     ('GALRITIX.CLASS+1-28080400', 3006),
     ('GALRITIX.CLASS+1-28080800', 3005),
     ('GALRITIX.CLASS+1-28089200', 3003);
--- Allergen groups (4 replaced by 2, 5 retired), their ingredients, cross-sensitivities.
+-- Allergen groups (4 replaced by 2, 5 retired, 21 the antiplatelet agents), their ingredients, cross-sensitivities.
 INSERT INTO galritix_allergen_group (allergengroupid, descdisplay, statuscode, potentiallyinactivecode, descsearch, altdescsearch) VALUES
     (1, 'ACE Inhibitors', '0', NULL, 'ACE INHIBITORS', 'AS INHBTRS'),
     (2, 'NSAIDs', '0', NULL, 'NSAIDS', 'NSTS'),
     (3, 'Opioid Analgesics', '0', NULL, 'OPIOID ANALGESICS', 'OPT ANLJSKS'),
     (4, 'Salicylates', '1', NULL, 'SALICYLATES', 'SLSLTS'),
-    (5, 'Sulfonamides', '2', NULL, 'SULFONAMIDES', 'SLFNMTS');
+    (5, 'Sulfonamides', '2', NULL, 'SULFONAMIDES', 'SLFNMTS'),
+    (21, 'Antiplatelet Agents', '0', NULL, 'ANTIPLATELET AGENTS', 'ANTPLTLT AJNTS');
 INSERT INTO galritix_allergen_group_ingredient (allergengroupid, hicseqno) VALUES
     (1, 3001),
     (2, 3002),
     (2, 3006),
     (3, 3004),
     (3, 3005),
-    (4, 3006);
+    (4, 3006),
+    (21, 3006);
 INSERT INTO galritix_allergen_xsens (axsid, descdisplay, statuscode, potentiallyinactivecode) VALUES
     (1, 'NSAIDs and Salicylates', '0', NULL),
     (2, 'Opioid Analgesics (phenanthrenes)', '1', NULL);
@@ -1805,7 +1807,7 @@ INSERT INTO galritix_codedefinition (codetypeid, codevalue, description) VALUES
     (155, '0', 'Active ingredient'),
     (155, '1', 'Inactive ingredient');
 -- Ibuprofen (7003, 7004): the ingredient, the NSAIDs group (2) through the ingredient and as a group, the
--- NSAIDs-salicylates cross-sensitivity (1). Aspirin (7008): the ingredient, the NSAIDs and salicylates groups. Lisinopril 10 mg (7001):
+-- NSAIDs-salicylates cross-sensitivity (1). Aspirin (7008): the ingredient, the NSAIDs, salicylates and antiplatelet groups. Lisinopril 10 mg (7001):
 -- lisinopril and the inactive ingredient lactose. Oxyceta (7007): oxycodone and the opioid group (3).
 -- Acetaminophen 500 mg (7005): acetaminophen, also the allergen link of the replaced name paracetamol (13010).
 INSERT INTO galritix_dam_drug_link (drugunivid, hitunivid, relatedunivid, interactinghics, activeproductscode, ingredienttypebasiscode) VALUES
@@ -1820,6 +1822,7 @@ INSERT INTO galritix_dam_drug_link (drugunivid, hitunivid, relatedunivid, intera
     ('GALRITIX.DISPGEN+7008', 'GALRITIX.INGREDIENT+3006', 'GALRITIX.INGREDIENT+3006', '3006', '1', '0'),
     ('GALRITIX.DISPGEN+7008', 'GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', '3006', '1', '0'),
     ('GALRITIX.DISPGEN+7008', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', '3006', '1', '0'),
+    ('GALRITIX.DISPGEN+7008', 'GALRITIX.ALGNGRP+21', 'GALRITIX.ALGNGRP+21', '3006', '1', '0'),
     ('GALRITIX.DISPGEN+7001', 'GALRITIX.INGREDIENT+3001', 'GALRITIX.INGREDIENT+3001', '3001', '1', '0'),
     ('GALRITIX.DISPGEN+7001', 'GALRITIX.INGREDIENT+13001', 'GALRITIX.INGREDIENT+13001', '13001', '1', '1'),
     ('GALRITIX.DISPGEN+7007', 'GALRITIX.INGREDIENT+3004', 'GALRITIX.INGREDIENT+3005', '3004', '1', '0'),
@@ -1838,6 +1841,7 @@ INSERT INTO galritix_dam_allergen_link (allergenunivid, hitunivid, relatedunivid
     ('GALRITIX.INGREDIENT+13010', 'GALRITIX.INGREDIENT+3003', 'GALRITIX.INGREDIENT+3003', '3003', '1', '0'),
     ('GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', 'GALRITIX.ALGNGRP+2', NULL, '1', '0'),
     ('GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', 'GALRITIX.ALGNGRP+3', NULL, '1', '0'),
+    ('GALRITIX.ALGNGRP+21', 'GALRITIX.ALGNGRP+21', 'GALRITIX.ALGNGRP+21', NULL, '1', '0'),
     ('GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNGRP+4', NULL, '1', '0'),
     ('GALRITIX.ALGNGRP+4', 'GALRITIX.ALGNXSEN+1', 'GALRITIX.ALGNXSEN+1', NULL, '1', '0');
 INSERT INTO galritix_mc_inclusion_reason (galritix_inclusion_reason_cd, galritix_inclusion_reason_desc, galritix_inclusion_reason_def) VALUES

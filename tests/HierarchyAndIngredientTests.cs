@@ -218,7 +218,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(new[] { "1004" }, ids(salt.GetGenericDrugs()));
             Assert.Equal(new[] { "1003", "1004" }, ids(Ingredient.GetInstanceX(3003).GetGenericDrugs()));
             Assert.Equal("1", Ingredient.GetInstanceX(13010).StatusCode.CodeValue);
-            Assert.Equal(new[] { "2", "4" }, Ingredient.GetInstanceX(3006).GetAllergenGroups().Select(g => g.ID.ID).OrderBy(i => i));
+            Assert.Equal(new[] { "2", "21", "4" }, Ingredient.GetInstanceX(3006).GetAllergenGroups().Select(g => g.ID.ID).OrderBy(i => i));
             Assert.Equal("GALRITIX.CLASS+1-28080400", Assert.Single(Ingredient.GetInstanceX(3006).GetClassifications()).ID.ToString());
             Assert.Empty(Ingredient.GetInstanceX(13010).GetClassifications());
 

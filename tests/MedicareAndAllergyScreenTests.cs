@@ -168,6 +168,12 @@ namespace BrimeDex.DIF4.Tests
                 Messages(Scr.DrugAllergyScreen(Profile(new[] { 10003, 10001 }, AllergenGroup.GetInstanceX(2)), false, false)));
             Assert.Equal(new[] { "Acetaminophen 500 mg Oral Tablet contains an ingredient that matches the patient's reported allergy to paracetamol, which has been replaced by acetaminophen." },
                 Messages(Scr.DrugAllergyScreen(Profile(new[] { 10004 }, Ingredient.GetInstanceX(13010)), false, false)));
+
+            // the ids of groups 21 and 2 share a prefix: each group keeps its own result
+            Assert.Equal(new[] {
+                "Aspirin 81 mg Oral Tablet contains Antiplatelet Agents, which belongs to the allergen group of the patient's reported allergy to Antiplatelet Agents.",
+                "Aspirin 81 mg Oral Tablet contains NSAIDs, which belongs to the allergen group of the patient's reported allergy to NSAIDs." },
+                Messages(Scr.DrugAllergyScreen(Profile(new[] { 10006 }, AllergenGroup.GetInstanceX(21), AllergenGroup.GetInstanceX(2)), false, false)));
         }
 
         [Fact]

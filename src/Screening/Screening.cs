@@ -88,9 +88,10 @@ namespace BrimeDex.DIF4.Screening {
 
                                 // A prefix search finds any earlier result for this drug and
                                 // displayed allergen, whether that result was stored under a
-                                // two-part or a three-part key.
-                                if (dictHits.Any(x => x.Key.StartsWith(startsWith))) {
-                                    List<KeyValuePair<string, DrugAllergyScreenResult>> hits = dictHits.Where(x => x.Key.StartsWith(startsWith)).ToList();
+                                // two-part or a three-part key. The prefix ends at a key part, so
+                                // allergen 1 does not find the results of allergen 12.
+                                if (dictHits.Any(x => (x.Key + "|").StartsWith(startsWith + "|"))) {
+                                    List<KeyValuePair<string, DrugAllergyScreenResult>> hits = dictHits.Where(x => (x.Key + "|").StartsWith(startsWith + "|")).ToList();
 
                                     foreach (KeyValuePair<string, DrugAllergyScreenResult> hit in hits) {
                                         // Checks whether any stored result keyed by this allergen
