@@ -180,7 +180,7 @@ namespace BrimeDex.DIF4.Tests
             DosingFrequencyInterval q3h = DosingFrequencyInterval.GetInstanceX("Q3H");
             Assert.False(q3h.IsGALRITIXFrequency);
             Assert.Equal(8M, q3h.DosesPerDay.Amount);
-            Assert.Equal(0.33M, DosingFrequencyInterval.GetInstanceX("X3D").DoseScreeningDosesPerDay.Amount);
+            Assert.Equal(3M, DosingFrequencyInterval.GetInstanceX("X3D").DoseScreeningDosesPerDay.Amount);
             Assert.Equal(3M, DosingFrequencyInterval.GetInstanceX("QSHIFT").DosesPerDay.Amount);
             Assert.Equal(2.5M, DosingFrequencyInterval.GetInstanceX(2.5M).DosesPerDay.Amount);
             Assert.False(DosingFrequencyInterval.IsValidSigCode("Z2D"));

@@ -1387,8 +1387,8 @@ namespace BrimeDex.DIF4.Screening {
                                     DrugDiseaseContraindicationRecord rec = new DrugDiseaseContraindicationRecord(row);
 
                                     // conditionsList is the quoted DXID IN list. Rows whose
-                                    // indication condition ID text appears in it are skipped.
-                                    if (!conditionsList.Contains(indCond.ID.ToString())) {
+                                    // quoted indication condition ID appears in it are skipped.
+                                    if (!conditionsList.Contains("'" + escapeSqlValue(indCond.ID.ID) + "'")) {
                                         List<ScreenDrug> indDrugs = drugHash[indDrug.ID];
                                         List<ScreenDrug> conDrugs = drugHash[drug.ID];
                                         if (drugHash[indDrug.ID].Count > 1) {

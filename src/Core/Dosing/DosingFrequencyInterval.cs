@@ -492,19 +492,19 @@ namespace BrimeDex.DIF4.Core.Dosing {
 					this.intervalAmountUpper = new MeasuredAmount(freqMax, uom);
 				}
 				if (sigCode.StartsWith("X")) {
-					// X codes use the same per-day formulas as Q codes. For example, X3D gives 1 /
-					// 3 doses per day and a frequency amount of 3.
+					// X codes count the doses in the period. For example, X3D gives 3 doses per
+					// day and a frequency amount of 3.
 					if (sigCode.EndsWith("D")) {
 						uom = UnitOfMeasure.Day;
-						doses = 1M / freq;
+						doses = freq;
 					}
 					if (sigCode.EndsWith("W")) {
 						uom = UnitOfMeasure.Week;
-						doses = 1M / (freq * 7M);
+						doses = freq / 7M;
 					}
 					if (sigCode.EndsWith("L")) {
 						uom = UnitOfMeasure.Month;
-						doses = 1M / (freq * 30M);
+						doses = freq / 30M;
 					}
 					this.freqAmount = (Int32)Int32.Parse(getIntervalAsString(sigCode));
 					this.freqAmountUpper = (Int32)Int32.Parse(getIntervalAsString(sigCode));
