@@ -173,11 +173,10 @@ namespace BrimeDex.DIF4.Core
                         classDesc = xPrimaryDesc.Value;
                     }
 
-                    // Dictionary.Add throws on a duplicate key, so a monograph whose secondary
-                    // class repeats the primary class code, or lists two classes with no code
-                    // (both keyed by the empty string), fails construction with an
-                    // ArgumentException.
-                    monoClasses.Add(classID, classDesc);
+                    // A secondary class that repeats a class code already listed, or a second
+                    // class with no code (both keyed by the empty string), is listed once, under
+                    // its first entry.
+                    monoClasses.TryAdd(classID, classDesc);
                 }
             }
         }

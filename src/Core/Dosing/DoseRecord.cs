@@ -1914,7 +1914,7 @@ namespace BrimeDex.DIF4.Core.Dosing
 										? ClinicalRoute.GetInstanceX(Utils.GetInt32(row, fld_rtid))
 										: null;
 
-					record.doseType = NotNullOrZero(row, fld_rtid)
+					record.doseType = NotNullOrZero(row, fld_dosetypecode)
 										? DoseType.GetInstanceX(Utils.GetInt32(row, fld_dosetypecode))
 										: null;
 
