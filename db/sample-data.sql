@@ -1687,6 +1687,7 @@ INSERT INTO galritix_medcond_ext (vocabid, vocabtypeid, descriptionshort, descri
     ('K25', '05', 'GASTRIC ULCER', 'Gastric ulcer', '0', 'Y', 'N', 'N', 'Y', 'N', 'Y', '20151001', NULL, 'GASTRIC ULCER', 'GASTRIC ULCER', 'KSTRK ULSR', 'KSTRK ULSR'),
     ('K92.2', '05', 'GI HEMORRHAGE NOS', 'Gastrointestinal hemorrhage, unspecified', '0', 'Y', 'Y', 'N', 'N', 'N', 'Y', '20151001', NULL, 'GI HEMORRHAGE NOS', 'GASTROINTESTINAL HEMORRHAGE, UNSPECIFIED', 'J HMRHJ NS', 'KSTRNTSTNL HMRHJ UNSPSFT'),
     ('401.9', '01', 'HTN NOS', 'Hypertension, unspecified', '2', 'Y', 'N', 'Y', 'Y', 'N', 'Y', '19791001', '20150930', 'HTN NOS', 'HYPERTENSION, UNSPECIFIED', 'HTN NS', 'HPRTNXN UNSPSFT'),
+    ('533.9', '01', 'PEPTIC ULCER NOS', 'Peptic ulcer, unspecified', '1', 'N', 'N', 'N', 'N', 'N', 'Y', '19791001', '20150930', 'PEPTIC ULCER NOS', 'PEPTIC ULCER, UNSPECIFIED', 'PPTK ULSR NS', 'PPTK ULSR UNSPSFT'),
     ('38341003', '10', 'HYPERTENSIVE DIS', 'Hypertensive disorder', '0', 'Y', 'N', 'Y', 'Y', 'N', 'Y', NULL, NULL, 'HYPERTENSIVE DIS', 'HYPERTENSIVE DISORDER', 'HPRTNSF TS', 'HPRTNSF TSRTR'),
     ('397825006', '10', 'GASTRIC ULCER', 'Gastric ulcer', '0', 'Y', 'N', 'N', 'Y', 'N', 'Y', NULL, NULL, 'GASTRIC ULCER', 'GASTRIC ULCER', 'KSTRK ULSR', 'KSTRK ULSR'),
     ('49727002', '10', 'COUGH', 'Cough', '0', 'Y', 'Y', 'N', 'N', 'N', 'Y', NULL, NULL, 'COUGH', 'COUGH', 'KK', 'KK');

@@ -99,6 +99,7 @@ namespace BrimeDex.DIF4.Tests
             Assert.Equal(MedicalConditionStatusCode.Replaced, old.StatusCode);
             Assert.Equal(new[] { "15005" }, Ids(old.GetReplacementMedicalConditions()));
             Assert.Empty(Dx(15005).GetReplacementMedicalConditions());
+            Assert.True(MedicalCondition.GetInstanceX("533.9", MedicalConditionIDType.ICD9DISEASEINJURY).IsReplaced);
 
             Assert.Equal(new[] { "Cardiovascular", "Confirm with two readings on separate visits." },
                 Dx(15002).GetExtendedProperties().Select(x => x.PropertyValue.ToString()).ToArray());

@@ -216,6 +216,8 @@ namespace BrimeDex.DIF4.Core
 					else if (2 == medicalConditionStatusCodeValueAsInt)
 						medicalConditionStatusCode = MedicalConditionStatusCode.Retired;					
 				}
+				if (medicalConditionStatusCode == MedicalConditionStatusCode.Replaced)
+					isReplaced = true;
 
 				ICDFirstDate = Utils.GetString(row, FLD_ICDFIRSTDATE);
 				ICDLastDate = Utils.GetString(row, FLD_ICDLASTDATE);
