@@ -832,51 +832,46 @@ namespace BrimeDex.DIF4.Core
         {
             // One static list is cached for the last list type requested. Asking for a different
             // type clears it and reloads it, so callers that alternate between types reload every
-            // time.
-            if (listType != cachedListType)
+            // time. The check, the reload and the copy all run under one lock, so a caller never
+            // sees another type's titles or a list being filled.
+            lock (monoTitles)
             {
-                cachedListType = listType;
+                if (listType != cachedListType)
+                {
+                    cachedListType = listType;
 
-                monoTitles.Clear();
+                    monoTitles.Clear();
 
-                string dcq;
+                    string dcq;
 
-                if (listType == AHFSMonographListType.IncludeGeneralStatements)
-                {
-                    dcq = "AHFSMonographGetTitlesGS";
-                }
-                else if (listType == AHFSMonographListType.ExcludeGeneralStatements)
-                {
-                    dcq = "AHFSMonographGetTitlesNoGS";
-                }
-                else if (listType == AHFSMonographListType.OnlyGeneralStatements)
-                {
-                    dcq = "AHFSMonographGetTitlesOnlyGS";
-                }
-                else
-                {
-                    // An unrecognized list type falls through with an empty query name. What
-                    // ExecuteSQL does with an empty name is not decided here.
-                    dcq = string.Empty;
-                }
-                using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL(dcq))
-                {
-                    lock (monoTitles)
+                    if (listType == AHFSMonographListType.IncludeGeneralStatements)
                     {
-                        // A thread that got past the type check but waited on the lock skips the
-                        // fill if another thread already loaded rows. The clear above runs outside
-                        // the lock.
-                        if (monoTitles.Count == 0)
+                        dcq = "AHFSMonographGetTitlesGS";
+                    }
+                    else if (listType == AHFSMonographListType.ExcludeGeneralStatements)
+                    {
+                        dcq = "AHFSMonographGetTitlesNoGS";
+                    }
+                    else if (listType == AHFSMonographListType.OnlyGeneralStatements)
+                    {
+                        dcq = "AHFSMonographGetTitlesOnlyGS";
+                    }
+                    else
+                    {
+                        // An unrecognized list type falls through with an empty query name. What
+                        // ExecuteSQL does with an empty name is not decided here.
+                        dcq = string.Empty;
+                    }
+                    using (DataTable dt = DataConnectionDIF4.GetInstance().ExecuteSQL(dcq))
+                    {
+                        foreach (DataRow row in dt.Rows)
                         {
-                            foreach (DataRow row in dt.Rows)
-                            {
-                                monoTitles.Add(new AHFSMonographListItem(Utils.GetString(row, 0),Utils.GetString(row,1)));
-                            }
+                            monoTitles.Add(new AHFSMonographListItem(Utils.GetString(row, 0),Utils.GetString(row,1)));
                         }
                     }
                 }
+                return monoTitles.ToArray();
             }
-            return monoTitles.ToArray();
         }
 
         /// <summary>

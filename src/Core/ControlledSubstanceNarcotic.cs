@@ -134,9 +134,12 @@ namespace BrimeDex.DIF4.Core
                 }
             }
 
-            // Reads the dictionary without a lock, so this can run while another family is still
-            // being added.
-            return narcoticslibrary.ContainsKey(id);
+            // Reads the dictionary under the lock that the loads hold, so it never runs while
+            // another family is still being added.
+            lock (narcoticsLock)
+            {
+                return narcoticslibrary.ContainsKey(id);
+            }
         }
     }
 }
