@@ -91,11 +91,11 @@ namespace BrimeDex.DIF4.Tests
 
             // Both cells of the table row wrap; each keeps its wrapped text and every paragraph.
             string table = AHFSMonograph.GetInstance(124001).GetPlainText(false, false, false, 30);
-            // the secondary class repeats the primary one and is listed once
-            Assert.Contains("Class:" + Environment.NewLine + "  Nonsteroidal Anti-inflammatory Agents (28:08.04)" + Environment.NewLine, table);
             Assert.Contains("moderate", table);
             Assert.Contains("2 years", table);
             Assert.Contains("needed", table);
+            // the secondary class repeats the primary one and is listed once
+            Assert.Contains("Class:" + Environment.NewLine + "  Nonsteroidal Anti-inflammatory Agents (28:08.04)" + Environment.NewLine, table);
 
             string html = mono.GetHTML();
             Assert.Contains("<h1 class='ahfsTitle'>Lisinopril</h1>", html);
